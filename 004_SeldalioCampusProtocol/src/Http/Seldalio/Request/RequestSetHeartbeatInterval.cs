@@ -1,0 +1,34 @@
+using System;
+
+namespace Seldalio.Campus.Protocol.Http.Seldalio.Request
+{
+    /// <summary>
+    /// 远程设置心跳上报周期
+    /// </summary>
+    public class RequestSetHeartbeatInterval : Request
+    {
+        /// <summary>
+        /// 状态
+        /// </summary>
+        public int State { get; set; }
+
+        /// <summary>
+        /// 消息类型码
+        /// </summary>
+        public override string TypeCode
+        {
+            // The type code for this message is "44".
+            get { return "44"; }
+        }
+
+        /// <summary>
+        /// 处理消息体
+        /// </summary>
+        /// <param name="messageContent">消息体</param>
+        public override void SetProperties(string messageContent)
+        {
+            // A body that is empty or not a number throws.
+            State = int.Parse(messageContent);
+        }
+    }
+}
