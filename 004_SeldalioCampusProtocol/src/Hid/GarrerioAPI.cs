@@ -285,16 +285,16 @@ namespace Seldalio.Campus.Protocol.Hid
         /// <returns></returns>
         public static string CheckSum(byte[] memorySpage)
         {
-            // The sum stays below 65535. Only its significant bits are inverted before adding 1:
-            // 53 (110101) becomes 001010 = 10, plus 1 gives 11. The low byte, 11, is returned as
-            // two hex characters.
+            // The sum stays below 65535. All 16 bits are inverted before adding 1, which gives the
+            // two's complement: 0x35 becomes 0xFFCA, plus 1 gives 0xFFCB. The low byte, CB, is
+            // returned as two hex characters.
             int sun = 0;
             for (int i = 0; i < memorySpage.Length; i++)
             {
                 sun = (sun + memorySpage[i]) % 65535;
             }
 
-            string n1Str = Convert.ToString(sun, 2);
+            string n1Str = Convert.ToString(sun, 2).PadLeft(16, '0');
 
             n1Str = n1Str.Replace("1", "T");
             n1Str = n1Str.Replace("0", "1");
@@ -314,7 +314,7 @@ namespace Seldalio.Campus.Protocol.Hid
         /// </summary>
         /// <param name="Ans"></param>
         /// <returns></returns>
-        private static string GetAns(string Ans)
+        internal static string GetAns(string Ans)
         {
             string ankeys = "";
             // Ans must be hex. Bits 0-5 give A to F, bit 6 gives ×, bit 7 gives √, appended low to

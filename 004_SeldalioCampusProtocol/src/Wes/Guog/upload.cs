@@ -5,7 +5,7 @@ namespace Seldalio.Campus.Protocol.Wes.Guog {
     /// <summary>
     /// Each call here runs a web method of the same name on the remote service.
     /// </summary>
-    public class upload : Seldalio.Campus.Protocol.Wes.Guog.wbase {
+    public class upload : Seldalio.Campus.Protocol.Wes.wbase {
         
         public object AttendanceUp([System.Xml.Serialization.XmlIgnoreAttribute()] object[] i_args) {
             // The raw result is passed back unchanged for the caller to cast.

@@ -2,7 +2,7 @@ namespace Seldalio.Campus.Protocol.Wes.Local {
     using Seldalio.Campus.Protocol.Trans;
     
     
-    public class WcfHTTPService : Seldalio.Campus.Protocol.Wes.Local.wbase {
+    public class WcfHTTPService : Seldalio.Campus.Protocol.Wes.wbase {
         
         public object GetData([System.Xml.Serialization.XmlIgnoreAttribute()] object[] i_args) {
             // Runs the remote GetData and returns its raw result.

@@ -34,6 +34,16 @@ namespace Seldalio.Campus.Protocol.Http.Garrerio.Term2Ser
 
         public string DeviceID { get; set; }
 
+        /// <summary>
+        /// 业务编码：长度30
+        /// </summary>
+        public string BusinessNumber { get; set; }
+
+        /// <summary>
+        /// 数据域长度
+        /// </summary>
+        public string Length { get; set; }
+
         public int Len { get; set; }
 
         public string ChkCode { get; set; }
