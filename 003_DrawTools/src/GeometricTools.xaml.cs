@@ -682,7 +682,7 @@ namespace DrawTools
         {
             // The Tag text must exactly match a ToolType member name, or Enum.Parse throws.
             DrawType = (ToolType)Enum.Parse(typeof(ToolType), ((System.Windows.Controls.Primitives.ButtonBase)sender).Tag.ToString());
-            if (DrawType.ToString() == "PolyLine")
+            if (DrawType.ToString() == "Pencil")
             {
                 Panel.SetZIndex(inkCanvasGraphics, 1);
                 Panel.SetZIndex(inkCanvasNotes, 2);
@@ -1195,6 +1195,14 @@ namespace DrawTools
             ColorW window_1 = new ColorW(this);
             window_1.Owner = this;
             window_1.Show();
+        }
+
+        /// <summary>
+        /// A right click on the swatch opens the five preset colours above it.
+        /// </summary>
+        private void lblColor_MouseRightButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            pop_Color.IsOpen = true;
         }
         #endregion
 
