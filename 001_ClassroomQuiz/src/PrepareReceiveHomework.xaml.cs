@@ -1,15 +1,13 @@
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using ClassroomQuiz.kthd;
+using zalveza;
+using zalveza.mycontrol;
 using ClassroomQuiz.Command;
 using System.ComponentModel;
 using AnswerCard.DAL;

@@ -5,16 +5,14 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
-using System.Windows.Forms;
-using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using AnswerCard.DAL;
 using banbantong.DAL;
 using bbtPublic;
 using ClassroomQuiz.Command;
 using ClassroomQuiz.kthd;
-using System.Runtime.InteropServices;
-using System.Windows.Interop;
+using zalveza;
+using zalveza.mycontrol;
 
 namespace ClassroomQuiz
 {

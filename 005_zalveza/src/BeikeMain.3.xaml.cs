@@ -14,7 +14,7 @@ using Newtonsoft.Json.Linq;
 using System.Collections.ObjectModel;
 using System.IO;
 
-using MessageBox = zalveza.mycontrol.MessageBoxX;
+using MessageBox = zalveza.MessageBoxX;
 using System.ComponentModel;
 using System.Net;
 using System.Text;
@@ -411,7 +411,7 @@ namespace zalveza
                     if (hit == null)
                         return;
                     ListBoxItem source = (sender as Control) as ListBoxItem;
-                    ListBoxItem draggedItem = Utils.FindVisualParent<ListBoxItem>(hit.VisualHit);
+                    ListBoxItem draggedItem = zalveza.Utils.VisualHelper.FindVisualParent<ListBoxItem>(hit.VisualHit);
                     if (draggedItem == null)
                     {
                         return;

@@ -19,11 +19,10 @@ using System.Windows.Shapes;
 using System.IO;
 using System.Diagnostics;
 using System.Windows.Interop;
-using BBTFileUploadAndLoad;
-using DrawMeServer;
 using Newtonsoft.Json.Linq;
 using Microsoft.Win32;
 using Newtonsoft.Json;
+using Excel = Microsoft.Office.Interop.Excel;
 
 namespace zalveza
 {

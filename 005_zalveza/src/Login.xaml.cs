@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
-using System.Data.SQLite;
 using System.Diagnostics;
-using System.Drawing;
 using System.Linq;
 using System.Net;
 using System.Net.NetworkInformation;
@@ -17,9 +15,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using System.Drawing.Imaging;
-using System.Drawing.Drawing2D;
-using System.Media;
 using ThoughtWorks.QRCode.Codec;
 using bbtPublic;
 using System.ComponentModel;
@@ -257,7 +252,7 @@ namespace zalveza
 
         private void SetLoginInfo()
         {
-            if (PublicClass.Get_LoginInfo())
+            if (bbtPublic.PublicClass.Get_LoginInfo())
             {
                 if (LoginInfo.userInfo["cityName"].ToString() == "平凉市")
                 {

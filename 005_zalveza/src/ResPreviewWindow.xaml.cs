@@ -4,12 +4,8 @@ using System.Windows.Threading;
 using System;
 using zalveza.PublicClass;
 using bbtPublic;
-using CefSharp;
-using CefSharp.Wpf;
-using ResView;
 using zalveza.mycontrol;
 using System.Collections.ObjectModel;
-using DrawMeObjects;
 
 namespace zalveza
 {
@@ -26,7 +22,7 @@ namespace zalveza
         private string _resListType;
         int count = 4;
 
-        ResView.MainWindow resView;
+        global::ResView.MainWindow resView;
 
         private ObservableCollection<ResourseInfo> ResList { get; set; }
 

@@ -3,24 +3,17 @@ using zalveza.mycontrol;
 using zalveza.PublicClass;
 using zalveza.ResView;
 using System;
-using System.CodeDom.Compiler;
-using System.Collections.Generic;
-using System.ComponentModel;
-using System.Diagnostics;
-using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Interop;
-using System.Windows.Markup;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using System.Windows.Shapes;
 using System.Windows.Threading;
 namespace zalveza
 {
-	public class SKVideoPlay : UserControl, IComponentConnector
+	public partial class SKVideoPlay : UserControl
 	{
 		private string O_VideoFileUrl = "";
 
@@ -43,46 +36,6 @@ namespace zalveza
 		private bool isAutoPlay = false;
 
 		private bool isDragging = false;
-
-		internal Grid grdWindow;
-
-		internal Rectangle ResizeTopLeft;
-
-		internal Rectangle ResizeTop;
-
-		internal Rectangle ResizeTopRight;
-
-		internal Rectangle ResizeLeft;
-
-		internal Rectangle ResizeRight;
-
-		internal Rectangle ResizeBottomLeft;
-
-		internal Rectangle ResizeBottom;
-
-		internal Rectangle ResizeBottomRight;
-
-		internal Grid grdMain;
-
-		internal MediaElement MediaEL;
-
-		internal StackPanel mediaProgress;
-
-		internal Slider seekBar;
-
-		internal Grid grdPlayBtn;
-
-		internal Label lbCurTime;
-
-		internal Label lbTotalTime;
-
-		internal Button btnPlay;
-
-		internal Button btnStop;
-
-		internal Slider sliderVolume;
-
-		private bool _contentLoaded;
 
 		public TeachMain teachMain
 		{
@@ -458,108 +411,6 @@ namespace zalveza
 					MsgBoxEx msgBoxEx = new MsgBoxEx(2, message);
 					msgBoxEx.Show();
 				}
-			}
-		}
-
-		[DebuggerNonUserCode, GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-		public void InitializeComponent()
-		{
-			bool contentLoaded = this._contentLoaded;
-			if (!contentLoaded)
-			{
-				this._contentLoaded = true;
-				Uri resourceLocator = new Uri("/zalveza;component/resview/skvideoplay.xaml", UriKind.Relative);
-				Application.LoadComponent(this, resourceLocator);
-			}
-		}
-
-		[DebuggerNonUserCode, GeneratedCode("PresentationBuildTasks", "4.0.0.0"), EditorBrowsable(EditorBrowsableState.Never)]
-		void IComponentConnector.Connect(int connectionId, object target)
-		{
-			switch (connectionId)
-			{
-			case 1:
-				((SKVideoPlay)target).Loaded += new RoutedEventHandler(this.TSWindow_Loaded);
-				break;
-			case 2:
-				this.grdWindow = (Grid)target;
-				break;
-			case 3:
-				this.ResizeTopLeft = (Rectangle)target;
-				this.ResizeTopLeft.MouseDown += new MouseButtonEventHandler(this.ResizePressed);
-				break;
-			case 4:
-				this.ResizeTop = (Rectangle)target;
-				this.ResizeTop.MouseDown += new MouseButtonEventHandler(this.ResizePressed);
-				break;
-			case 5:
-				this.ResizeTopRight = (Rectangle)target;
-				this.ResizeTopRight.MouseDown += new MouseButtonEventHandler(this.ResizePressed);
-				break;
-			case 6:
-				this.ResizeLeft = (Rectangle)target;
-				this.ResizeLeft.MouseDown += new MouseButtonEventHandler(this.ResizePressed);
-				break;
-			case 7:
-				this.ResizeRight = (Rectangle)target;
-				this.ResizeRight.MouseDown += new MouseButtonEventHandler(this.ResizePressed);
-				break;
-			case 8:
-				this.ResizeBottomLeft = (Rectangle)target;
-				this.ResizeBottomLeft.MouseDown += new MouseButtonEventHandler(this.ResizePressed);
-				break;
-			case 9:
-				this.ResizeBottom = (Rectangle)target;
-				this.ResizeBottom.MouseDown += new MouseButtonEventHandler(this.ResizePressed);
-				break;
-			case 10:
-				this.ResizeBottomRight = (Rectangle)target;
-				this.ResizeBottomRight.MouseDown += new MouseButtonEventHandler(this.ResizePressed);
-				break;
-			case 11:
-				this.grdMain = (Grid)target;
-				this.grdMain.MouseLeftButtonDown += new MouseButtonEventHandler(this.grdMain_MouseLeftButtonDown);
-				this.grdMain.MouseDown += new MouseButtonEventHandler(this.grdMain_MouseDown);
-				break;
-			case 12:
-				this.MediaEL = (MediaElement)target;
-				this.MediaEL.MediaFailed += new EventHandler<ExceptionRoutedEventArgs>(this.MediaEL_MediaFailed);
-				this.MediaEL.MediaOpened += new RoutedEventHandler(this.MediaEL_MediaOpened);
-				this.MediaEL.MediaEnded += new RoutedEventHandler(this.MediaEL_MediaEnded);
-				break;
-			case 13:
-				this.mediaProgress = (StackPanel)target;
-				break;
-			case 14:
-				this.seekBar = (Slider)target;
-				this.seekBar.AddHandler(Thumb.DragStartedEvent, new DragStartedEventHandler(this.seekBar_DragStarted));
-				this.seekBar.AddHandler(Thumb.DragCompletedEvent, new DragCompletedEventHandler(this.seekBar_DragCompleted));
-				break;
-			case 15:
-				this.grdPlayBtn = (Grid)target;
-				break;
-			case 16:
-				this.lbCurTime = (Label)target;
-				break;
-			case 17:
-				this.lbTotalTime = (Label)target;
-				break;
-			case 18:
-				this.btnPlay = (Button)target;
-				this.btnPlay.Click += new RoutedEventHandler(this.btnPlay_Click);
-				break;
-			case 19:
-				this.btnStop = (Button)target;
-				this.btnStop.Click += new RoutedEventHandler(this.btnStop_Click);
-				break;
-			case 20:
-				this.sliderVolume = (Slider)target;
-				this.sliderVolume.AddHandler(Thumb.DragCompletedEvent, new DragCompletedEventHandler(this.sliderVolume_DragCompleted));
-				break;
-			default:
-				// An unknown connection ID marks the content as loaded.
-				this._contentLoaded = true;
-				break;
 			}
 		}
 	}

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Shell;
-using WPFMediaKit.DirectShow.Controls;
 using bbtPublic;
 using Microsoft.Win32;
 using System.ServiceModel;

@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Text;
-using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
@@ -19,7 +16,6 @@ using zalveza.PublicClass;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using zalveza.mycontrol;
-using System.Security.Cryptography;
 
 using bbtPublic;
 

@@ -1,16 +1,7 @@
 using System;
-using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using System.Windows.Interop;
-using System.Windows.Media.Animation;
 using zalveza.PublicClass;
-using System.Windows.Media.Effects;
-
-using Newtonsoft.Json;
-using WebSocketSharp;
-using DrawMeInterfaces;
-using Microsoft.Win32;
 
 namespace zalveza
 {
@@ -19,6 +10,8 @@ namespace zalveza
         #region 标签页放大
         private sealed partial class bq
         {
+            public TabItem item;
+            public br nf;
             /// <summary>
             /// Runs only when the tab's resource id equals the second socket field; any other tab
             /// is left untouched. The socket array needs at least two entries, and the tab Tag must

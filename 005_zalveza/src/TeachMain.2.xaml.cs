@@ -1,31 +1,10 @@
 using System;
-using System.Net.Sockets;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
 using System.Windows.Media;
-using System.IO.Ports;
-using System.Windows.Resources;
-using System.Windows.Interop;
-using System.Timers;
-using Microsoft.Win32;
-using System.ServiceModel;
-using System.ServiceModel.Description;
 using zalveza.ResView;
-using DrawMeInterfaces;
-using System.Windows.Threading;
-using CefSharp.Wpf;
-using CefSharp;
-using Newtonsoft.Json;
 using bbtPublic;
-using DrawMeObjects;
-using System.Windows.Ink;
-using OpenDP;
-using zalveza.mycontrol;
 
-using zalveza.httpdown;
-using zalveza.tongxinkejian;
-using ClassroomQuiz;
 namespace zalveza
 {
     /// <summary>

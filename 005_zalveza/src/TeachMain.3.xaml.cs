@@ -3,23 +3,14 @@ using System.Windows.Controls;
 using System.Windows;
 using bbtPublic;
 using System.Windows.Media.Imaging;
-using System.Windows.Ink;
 using System.Windows.Media;
-using System.Data;
-using System.Windows.Threading;
 using System.IO;
-using zalveza.MediaElementHelper;
-using System.Diagnostics;
-using ThoughtWorks.QRCode.Codec;
 using zalveza.PublicClass;
 using zalveza.ResView;
 using zalveza.mycontrol;
-using YMO;
-using CefSharp;
 using ClassroomQuiz;
 using bbtPublic.App.DAL;
 using Newtonsoft.Json;
-using zalveza.PublicPage;
 
 
 namespace zalveza

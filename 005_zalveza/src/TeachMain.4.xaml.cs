@@ -4,13 +4,10 @@ using zalveza.mycontrol;
 using zalveza.PublicClass;
 using zalveza.ResView;
 using Microsoft.Win32;
-using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
 using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media;
@@ -19,14 +16,7 @@ using bbtPublic;
 using System.IO;
 using bbtPublic.App.DAL;
 using System.Threading;
-using zalveza.InformationRelease;
-using zalveza.Models.Video;
 using ClassroomQuiz.Command;
-using bbtPublic.Interface;
-using bbtPublic.ApiModel.RequestResult;
-using bbtPublic.ApiClient;
-using bbtPublic.CustomTcp;
-using bbtPublic.ApiResult;
 using System.Diagnostics;
 
 namespace zalveza

@@ -2,31 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
-using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using System.Windows.Shapes;
 using System.IO;
 using System.Windows.Ink;
 using bbtPublic;
 using System.Windows.Threading;
-using System.Web;
-using System.Net.NetworkInformation;
-using System.Windows.Controls.Primitives;
-using ClassroomQuiz;
-using kany_record;
-using DrawMeServer;
 using zalveza.kthd;
-using System.Windows.Interop;
 using zalveza.mycontrol;
 using System.Diagnostics;
-using zalveza.ResView;
 using zalveza.PublicClass;
-using System.Windows.Forms;
-using UploadFileBymyself;
 using zalveza.PublicPage;
-using System.Windows.Markup;
 
 namespace zalveza
 {

@@ -1,7 +1,4 @@
 using bbtPublic;
-using ClassroomQuiz;
-using kecsz;
-using zalveza.PublicClass;
 using System;
 using System.Threading;
 using System.Windows;

@@ -1,47 +1,19 @@
-using Microsoft.Win32;
 using System;
-using System.Collections.Generic;
-using System.Data.SQLite;
 using System.IO;
 using System.Net.Sockets;
 using System.Text;
-using System.Web;
 using System.Windows;
-using System.Windows.Automation.Peers;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Interop;
 using System.Windows.Media;
-using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
-using System.Windows.Threading;
 using bbtPublic;
-using zalveza.GlobalObject;
 using zalveza.mycontrol;
-using System.Security.Cryptography;
 using zalveza.ResView;
-using ClassroomQuiz;
-using System.Security.Cryptography.X509Certificates;
 
-using System.Runtime.Serialization.Json;
-using System.Net.WebSockets;
-using System.Web.UI;
-using WebSocketSharp;
-using WebSocketSharp.Server;
-using System.Xaml;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using zalveza.PublicClass;
-using System.Windows.Media.Effects;
-using zalveza.xmlParse;
-using ThoughtWorks.QRCode.Codec;
-using ThoughtWorks.QRCode.Codec.Data;
-using System.Drawing.Imaging;
-using DrawMeObjects;
-using zalveza.multimedia;
 
-using DrawMeSignal;
-using Wpf.TabControl;
 
 
 namespace zalveza

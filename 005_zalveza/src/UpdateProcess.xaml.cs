@@ -4,7 +4,6 @@ using System.IO;
 using System.Net;
 using System.Text.RegularExpressions;
 using System.Windows;
-using System.Windows.Controls;
 using bbtPublic;
 using zalveza.mycontrol;
 

@@ -1,7 +1,5 @@
 using System.Xml;
 using System;
-using System.Windows;
-using System.Xml;
 using System.Diagnostics;
 using bbtPublic;
 

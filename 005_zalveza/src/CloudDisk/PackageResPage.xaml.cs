@@ -16,7 +16,6 @@ using System.Collections.ObjectModel;
 using Microsoft.Win32;
 using System.ComponentModel;
 using System.Windows.Threading;
-using WPFMediaKit.DirectShow.Controls;
 using System.Runtime.InteropServices;
 using System.Windows.Forms.Integration;
 

@@ -8,11 +8,9 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using ThoughtWorks.QRCode.Codec;
 using System.IO.Compression;
 using bbtPublic;
 using System.Drawing.Imaging;
-using zalveza.MainWindow_LKGK;
 
 namespace zalveza.PublicClass
 {

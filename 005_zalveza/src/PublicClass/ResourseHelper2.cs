@@ -10,11 +10,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Shapes;
-using ThoughtWorks.QRCode.Codec;
 using System.IO.Compression;
 using bbtPublic;
 using System.Drawing.Imaging;
-using zalveza.MainWindow_LKGK;
 
 namespace zalveza.PublicClass
 {

@@ -1,7 +1,5 @@
 using ClassroomQuiz;
-using System.Drawing;
 using System.Windows;
-using System.Windows.Controls;
 using System.Windows.Input;
 
 namespace zalveza.ResView

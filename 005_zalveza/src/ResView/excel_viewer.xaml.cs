@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Excel = Microsoft.Office.Interop.Excel;
-using System.Runtime.InteropServices;
 using zalveza.PublicClass;
 using zalveza.mycontrol;
 using System.Windows.Media;

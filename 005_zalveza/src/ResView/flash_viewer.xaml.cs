@@ -214,7 +214,7 @@ namespace zalveza.ResView
                 // The chosen class is read from PersonalityClass static fields, which the picker
                 // dialog is expected to fill.
                 ResourseHelper.SendRes_ToClass(PersonalityClass.ClassID, PersonalityClass.GradeID,
-                    PersonalityClass.GradeName, PersonalityClass.ClassName, resInfo, out msg);
+                    PersonalityClass.GradeName, PersonalityClass.ClassName, resInfo, ref msg);
 
                 mycontrol.MsgBoxEx msgBox = new mycontrol.MsgBoxEx(2, msg);
                 msgBox.Show();

@@ -13,7 +13,6 @@ using System.ComponentModel;
 using System.IO;
 using bbtPublic;
 using System.Windows.Threading;
-using DrawMeServer;
 using zalveza.PublicPage;
 using System.Collections;
 using System.Windows.Resources;
@@ -79,7 +78,7 @@ namespace zalveza.mycontrol
             // tbNoRes is only made visible when LoginInfo.classList is null or empty.
             if (tbNoRes.Visibility == Visibility.Visible)
             {
-                MsgBoxEx messagebox = new MsgBoxEx(msgType.Error, "没有可选择的班级，请先绑定班级");
+                MsgBoxEx messagebox = new MsgBoxEx(MsgBoxEx.MasBoxIcon.Error, "没有可选择的班级，请先绑定班级");
                 messagebox.Show();
                 return;
             }
@@ -107,7 +106,7 @@ namespace zalveza.mycontrol
             // counts are 0 and tbNoRes stays collapsed.
             if (unselected == scrList.Children.Count)
             {
-                MsgBoxEx messagebox = new MsgBoxEx(msgType.Error, "请至少选择一个班级");
+                MsgBoxEx messagebox = new MsgBoxEx(MsgBoxEx.MasBoxIcon.Error, "请至少选择一个班级");
                 messagebox.Show();
                 return;
             }

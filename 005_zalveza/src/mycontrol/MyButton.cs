@@ -85,16 +85,22 @@ namespace zalveza.mycontrol
             set { SetValue(MouseOutBackgroundProperty, value); }
         }
 
+        /// <summary>Shown while the mouse is over, where no MouseMoveBackground is set.</summary>
+        public ImageBrush MyEnterBrush { get; set; }
+
+        /// <summary>Shown once the mouse has left, where no MouseOutBackground is set.</summary>
+        public ImageBrush MyMoverBrush { get; set; }
+
         protected override void OnMouseEnter(MouseEventArgs e)
         {
             base.OnMouseEnter(e);
-            ShowImage(MouseMoveBackground);
+            ShowImage(MouseMoveBackground ?? MyEnterBrush);
         }
 
         protected override void OnMouseLeave(MouseEventArgs e)
         {
             base.OnMouseLeave(e);
-            ShowImage(MouseOutBackground);
+            ShowImage(MouseOutBackground ?? MyMoverBrush);
         }
 
         protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)

@@ -1,14 +1,9 @@
-using CefSharp;
-using CefSharp.Wpf;
 using zalveza.PublicClass;
-using zalveza.ResView;
 using PowerPoint;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows;
-using System.Windows.Ink;
 using System.Windows.Media;
 using bbtPublic;
 using System.Windows.Controls;
@@ -16,9 +11,9 @@ using System.Windows.Controls;
 namespace zalveza.ResView
 {
     /// <summary>
-    /// ppt_viewer_2.xaml 的交互逻辑
+    /// ppt_viewer.xaml 的交互逻辑
     /// </summary>
-    public partial class ppt_viewer_2 : UserControl
+    public partial class ppt_viewer : UserControl
     {
         [DllImport("user32", CharSet = CharSet.Auto, CallingConvention = CallingConvention.StdCall)]
         public extern static void mouse_event(int dwFlags, int dx, int dy, int dwData, int dwExtraInfo);
@@ -92,17 +87,17 @@ namespace zalveza.ResView
         string clickType = "1";
         int fristSlide = 0;
         public string _openState = "";
-        IntPtr officeHHwnd = IntPtr.Zero;
+        public IntPtr officeHHwnd = IntPtr.Zero;
         int nextPPTShow = 0;
 
-        public ppt_viewer_2()
+        public ppt_viewer()
         {
             InitializeComponent();
             listCanvas = new List<InkCanvas>();
         }
 
         public TeachMain teachMain { get; set; }
-        public ppt_viewer_2(PublicClass.ResourseInfo resInfo, TeachMain teachMain, string openState)
+        public ppt_viewer(PublicClass.ResourseInfo resInfo, TeachMain teachMain, string openState)
         {
             InitializeComponent();
             listCanvas = new List<InkCanvas>();
@@ -522,7 +517,7 @@ namespace zalveza.ResView
             ViewTool_Left.ButtonVisible("ppt");
 
             ViewTool_Left.PositionTag = "Left";
-            ViewTool_Left.OwnerName = "ppt_viewer_2";
+            ViewTool_Left.OwnerName = "ppt_viewer";
             ViewTool_Left.Left = 20;
             ViewTool_Left.Top = teachMain.border_res.RenderSize.Height - 25 - ViewTool_Left.Height;
             ViewTool_Left.Owner = toolLayer;
@@ -537,7 +532,7 @@ namespace zalveza.ResView
             ViewTool_Right.ButtonVisible("ppt");
 
             ViewTool_Right.PositionTag = "Right";
-            ViewTool_Right.OwnerName = "ppt_viewer_2";
+            ViewTool_Right.OwnerName = "ppt_viewer";
             // The right bar's right edge sits at the border width plus 10. Its Top uses the left
             // bar's height, so both bars share one baseline.
             ViewTool_Right.Left = teachMain.border_res.RenderSize.Width + 10 - ViewTool_Right.Width;

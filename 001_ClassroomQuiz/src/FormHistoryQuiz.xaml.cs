@@ -1,0 +1,36 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using ClassroomQuiz.Command;
+
+namespace ClassroomQuiz
+{
+    /// <summary>
+    /// Lists the past quizzes; on OK, examId is the chosen one and the dialog closes with true.
+    /// </summary>
+    public partial class FormHistoryQuiz : Window
+    {
+        private QuizWindow quizWindow;
+        private List<ExamMainModel> historyList;
+
+        /// <summary>Id of the chosen exam.</summary>
+        public string examId { get; private set; }
+
+        public FormHistoryQuiz(QuizWindow quizWindow, List<ExamMainModel> historyList)
+        {
+            InitializeComponent();
+            this.quizWindow = quizWindow;
+            this.historyList = historyList;
+        }
+
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            throw new NotImplementedException();
+        }
+
+        private void btnOk_Click(object sender, RoutedEventArgs e)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

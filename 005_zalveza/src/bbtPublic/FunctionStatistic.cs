@@ -1,0 +1,39 @@
+using System;
+
+namespace bbtPublic
+{
+    /// <summary>Usage record of a function: code ("SK_0042"), name, and "1" in class / "0" in lesson preparation.</summary>
+    public delegate void Delegate_Function_Action(string functionCode, string functionName, string functionType);
+
+    /// <summary>Usage record of a resource: id, name, type, size, extension, then the operation fields and the code ("FC_0033").</summary>
+    public delegate void Delegate_Resources_Action(string resId, string resName, string resType, string resSize, string resExt,
+        string resFrom, string operateType, string functionType, string functionCode);
+
+    /// <summary>Watch record of a video: id, name, type, source, operation, seconds watched, flag, start, end and code ("FC_0034").</summary>
+    public delegate void Delegate_Video_Action(string resId, string resName, string resType, string resFrom, string operateType,
+        string seconds, string functionType, string startTime, string endTime, string functionCode);
+
+    /// <summary>
+    /// Sends usage statistics to the platform. The callers run these through the delegates above
+    /// with BeginInvoke, so they do not wait for the server.
+    /// </summary>
+    public static class FunctionStatistic
+    {
+        public static void Function_Action(string functionCode, string functionName, string functionType)
+        {
+            throw new NotImplementedException();
+        }
+
+        public static void Resources_Action(string resId, string resName, string resType, string resSize, string resExt,
+            string resFrom, string operateType, string functionType, string functionCode)
+        {
+            throw new NotImplementedException();
+        }
+
+        public static void Video_Action(string resId, string resName, string resType, string resFrom, string operateType,
+            string seconds, string functionType, string startTime, string endTime, string functionCode)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,122 @@
+// Stand-in for Interop.PowerPoint (the COM interop of the PowerPoint type library, whose namespace is the bare
+// `PowerPoint`; PowerPoint is a host program that cannot be had): plain classes with the members the client
+// calls. They keep the values they are given and show nothing; a presentation has no slides.
+namespace PowerPoint
+{
+    public enum MsoTriState
+    {
+        msoTrue = -1,
+        msoFalse = 0
+    }
+
+    public class Application
+    {
+        public Application()
+        {
+            Presentations = new Presentations();
+            Windows = new DocumentWindows(this);
+            SlideShowWindows = new SlideShowWindows(this);
+        }
+
+        public MsoTriState Visible { get; set; }
+        public int HWND { get; set; }
+        public Presentations Presentations { get; private set; }
+        public DocumentWindows Windows { get; private set; }
+        public SlideShowWindows SlideShowWindows { get; private set; }
+
+        public void Activate() { }
+
+        public void Quit() { }
+
+        public void Close() { }
+
+        public void Dispose() { }
+    }
+
+    public class DocumentWindows
+    {
+        internal DocumentWindows(Application application) { Application = application; }
+
+        public Application Application { get; private set; }
+    }
+
+    public class SlideShowWindows
+    {
+        internal SlideShowWindows(Application application) { Application = application; }
+
+        public Application Application { get; private set; }
+    }
+
+    public class Presentations
+    {
+        public _Presentation Open(string FileName, MsoTriState ReadOnly, MsoTriState Untitled, MsoTriState WithWindow)
+        {
+            return new _Presentation();
+        }
+    }
+
+    public class _Presentation
+    {
+        internal _Presentation()
+        {
+            Slides = new Slides();
+            SlideShowSettings = new SlideShowSettings();
+            SlideShowWindow = new SlideShowWindow(this);
+        }
+
+        public Slides Slides { get; private set; }
+        public SlideShowSettings SlideShowSettings { get; private set; }
+        public SlideShowWindow SlideShowWindow { get; private set; }
+        public MsoTriState Saved { get; set; }
+
+        public void NewWindow() { }
+
+        public void Close() { }
+    }
+
+    public class Slides
+    {
+        public int Count { get; set; }
+    }
+
+    public class SlideShowSettings
+    {
+        public MsoTriState LoopUntilStopped { get; set; }
+
+        public void Run() { }
+    }
+
+    public class SlideShowWindow
+    {
+        internal SlideShowWindow(_Presentation presentation) { View = new SlideShowView(presentation); }
+
+        public SlideShowView View { get; private set; }
+    }
+
+    public class SlideShowView
+    {
+        private readonly _Presentation presentation;
+
+        internal SlideShowView(_Presentation presentation)
+        {
+            this.presentation = presentation;
+            CurrentShowPosition = 1;
+        }
+
+        public int CurrentShowPosition { get; set; }
+
+        public void Next()
+        {
+            if (CurrentShowPosition < presentation.Slides.Count) CurrentShowPosition++;
+        }
+
+        public void Previous()
+        {
+            if (CurrentShowPosition > 1) CurrentShowPosition--;
+        }
+    }
+
+    public class Effect
+    {
+    }
+}
