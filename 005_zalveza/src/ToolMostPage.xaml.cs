@@ -88,6 +88,8 @@ namespace zalveza
             keyHook.OnKeyDownEvent += new KeyboardHook.KeyDownEvent(KeyDown_Event);
             keyHook.SetHook();
             timer.Start();
+            // However the toolbar closes (click, double-click, F10), its hook and clock stop with it.
+            Closed += delegate { keyHook.UnHook(); timer.Stop(); };
         }
 
         #region 发送Handle

@@ -29,6 +29,7 @@ namespace zalveza.PublicPage
         private ToolMostPage toolMostPage;
         private BackgroundWorker uploadWorker;
         private Login login;
+        private System.Windows.Forms.NotifyIcon notifyIcon;//托盘图标
         #endregion
 
         #region 绑定'录制状态'属性
@@ -95,6 +96,18 @@ namespace zalveza.PublicPage
             this.SourceInitialized += new EventHandler(MainWindow_SourceInitialized);
             this.O_strFrom = strFrom;
             RecordInterface.Status = RecordInterface.RecordStatus.未录制;
+            // The recorder can be opened again (TeachMain waits for Unstart) once this window is gone.
+            this.Closed += delegate { notifyIcon.Dispose(); RecordInterface.Status = RecordInterface.RecordStatus.Unstart; };
+
+            #region 托盘图标
+            // Shown by btn_min_Click; its menu and double-click call the Show/Hide/Close handlers below.
+            notifyIcon = new System.Windows.Forms.NotifyIcon();
+            notifyIcon.Icon = System.Drawing.Icon.ExtractAssociatedIcon(System.Windows.Forms.Application.ExecutablePath);
+            notifyIcon.Text = "教学录屏";
+            notifyIcon.ContextMenu = new System.Windows.Forms.ContextMenu(new System.Windows.Forms.MenuItem[] {
+                new System.Windows.Forms.MenuItem("显示", Show), new System.Windows.Forms.MenuItem("隐藏", Hide), new System.Windows.Forms.MenuItem("退出", Close) });
+            notifyIcon.DoubleClick += Show;
+            #endregion
 
             #region 上传视频
             // DoWork runs on a pool thread. RunWorkerCompleted comes back on the UI thread, which
@@ -108,6 +121,7 @@ namespace zalveza.PublicPage
         }
         private void Show(object sender, EventArgs e)
         {
+            notifyIcon.Visible = false;
             this.Visibility = Visibility.Visible;
             this.Activate();
         }
@@ -189,7 +203,8 @@ namespace zalveza.PublicPage
         private void btn_min_Click(object sender, RoutedEventArgs e)
         {
             // The window is hidden, not minimized. It comes back through the show message handled
-            // in WndProc or through the Show handler.
+            // in WndProc or through the Show handler (tray icon).
+            notifyIcon.Visible = true;
             this.ShowInTaskbar = false;
             this.Visibility = Visibility.Hidden; //最小化到托盘
         }

@@ -410,7 +410,7 @@ namespace zalveza.mycontrol
                 {
                     if (classlist[i]["ClassId"] == null)
                     {
-                        classIds += classlist[i]["classCircleId"].ToString() + ",";
+                        classIds += classlist[i]["ClassCircleId"].ToString() + ",";
                     }
                     else
                     {
