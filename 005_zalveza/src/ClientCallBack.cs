@@ -1,5 +1,5 @@
-using System;
 using System.Collections.Generic;
+using System.ServiceModel;
 using System.Threading;
 using DrawMeInterfaces;
 using DrawMeObjects;
@@ -8,8 +8,10 @@ namespace zalveza
 {
     /// <summary>
     /// Receives the DrawMe service's callbacks and hands them to the teaching window on the UI
-    /// thread (OnInkStrokesUpdate, UpdateUsersList, LastUserDraw, ServerDisconnected).
+    /// thread (OnInkStrokesUpdate, UpdateUsersList, LastUserDraw, ServerDisconnected). WCF calls it on
+    /// its own threads, so a callback never waits for a UI thread that waits for the service.
     /// </summary>
+    [CallbackBehavior(UseSynchronizationContext = false)]
     public class ClientCallBack : IDrawMeServiceCallback
     {
         public static ClientCallBack Instance;
@@ -25,17 +27,21 @@ namespace zalveza
 
         public void UpdateUsersList(List<ChatUser> listChatUsers)
         {
-            throw new NotImplementedException();
+            uiSyncContext.Post(state => teachMain.UpdateUsersList(listChatUsers), null);
         }
 
         public void OnInkStrokesUpdate(ChatUser chatUser, byte[] bytesStroke)
         {
-            throw new NotImplementedException();
+            uiSyncContext.Post(state =>
+            {
+                teachMain.OnInkStrokesUpdate(bytesStroke);
+                teachMain.LastUserDraw(chatUser);
+            }, null);
         }
 
         public void ServerDisconnected()
         {
-            throw new NotImplementedException();
+            uiSyncContext.Post(state => teachMain.ServerDisconnected(), null);
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.ServiceModel;
 using DrawMeInterfaces;
 using DrawMeObjects;
@@ -26,13 +25,13 @@ namespace zalveza
         /// <summary>Joins the drawing session as chatUser; false when the service refuses.</summary>
         public bool Join()
         {
-            throw new NotImplementedException();
+            return Channel.Join(chatUser);
         }
 
         /// <summary>Leaves the drawing session.</summary>
         public void Leave()
         {
-            throw new NotImplementedException();
+            Channel.Leave(chatUser);
         }
     }
 }

@@ -32,9 +32,9 @@ namespace zalveza
     {
         BackgroundWorker loginWatchWorker = new BackgroundWorker();
         string sessionId = "";
-        TeachMain teachMain = new TeachMain(null);
         ValidCode validCode;
-        string WCFport = "";
+        /// <summary>The DrawMe service port StartServer chose (App.StartServer hosts on it).</summary>
+        internal static string WCFport = "";
         public Login()
         {
             InitializeComponent();
@@ -118,7 +118,7 @@ namespace zalveza
                     try
                     {
                         ServerHelper serverPost = new ServerHelper();
-                        string url = @"http://bbt.edu-platform.example/bbtclient/loginregx.html";
+                        string url = ServerConfig.ServerAddress + "/bbtclient/loginregx.html";
                         string result = serverPost.GetHttp(url);
                         Newtonsoft.Json.Linq.JObject jRoot = Newtonsoft.Json.Linq.JObject.Parse(result);
                         regx = jRoot["regx"].ToString();
@@ -137,7 +137,7 @@ namespace zalveza
                     {
                         Alert.Show("您好，您的当前密码过于简单，为了保障您的账号安全，请修改密码!");
                         string newBase64Password = MD5Utils.Base64Encode(Encoding.UTF8, txtPassword.Password.ToString().Trim());
-                        Process.Start("http://www.vendor.example/personal/repassword.action?flag=1&UserAccount=" + Uri.EscapeDataString(txtAccount.Text.ToString()) + "&newPassword=" + newBase64Password);
+                        Process.Start(ServerConfig.ServerAddress + "/personal/repassword.action?flag=1&UserAccount=" + Uri.EscapeDataString(txtAccount.Text.ToString()) + "&newPassword=" + newBase64Password);
                         return;
                     }
                     #endregion
@@ -259,7 +259,7 @@ namespace zalveza
                     bool? result = MessageBoxX.Show("系统提示", "系统检测到新版本尚课，请点击确定按钮前往网站下载并重新安装后使用！", this);
                     if (result == true)
                     {
-                        Process.Start("http://203.0.113.10:8090/shangk/shangk.html");
+                        Process.Start(ServerConfig.ServerAddress + "/shangk/shangk.html");
                         this.Close();
                         Application.Current.Shutdown();
                         BBTPublic.StopSKServer();
@@ -450,9 +450,10 @@ namespace zalveza
         }
 
         /// <summary>
-        /// 启动服务
+        /// 启动服务: the DrawMe service and client for teachMain's ink, and the pad listeners, whose
+        /// connections on port 64448 each run teachMain.ReceiveMessage on a thread.
         /// </summary>
-        private void StartServer()
+        public static void StartServer(TeachMain teachMain)
         {
             int port = GetFirstAvailablePort(8000, 8999);
             if (port != -1)
@@ -479,7 +480,7 @@ namespace zalveza
                     DrawMeServiceClient.Instance = null;
                     LogText log = new LogText(DateTime.Now.ToString("yyyy-MM-dd"));
                     log.ErrWriter(exp, false);
-                    Alert.Show("无法初始化笔迹同步服务：" + exp.Message, this);
+                    Alert.Show("无法初始化笔迹同步服务：" + exp.Message, teachMain);
                     return;
                 }
             }
@@ -488,7 +489,7 @@ namespace zalveza
             {
                 if (!DrawMeServiceClient.Instance.Join())
                 {
-                    Alert.Show("无法建立连接", this);
+                    Alert.Show("无法建立连接", teachMain);
                     DrawMeServiceClient.Instance = null;
                     App.StopServer();
                     return;
@@ -498,7 +499,7 @@ namespace zalveza
             {
                 LogText log = new LogText(DateTime.Now.ToString("yyyy-MM-dd"));
                 log.ErrWriter(exp, false);
-                Alert.Show("无法建立连接：" + exp.Message, this);
+                Alert.Show("无法建立连接：" + exp.Message, teachMain);
                 DrawMeServiceClient.Instance = null;
                 App.StopServer();
                 return;
@@ -528,12 +529,33 @@ namespace zalveza
                         //*绑定一个Socket
                         ConSocket.serverSocketImg.Bind(ipEnd);
                         ConSocket.serverSocketImg.Listen(10);
+
+                        //*接收平板连接
+                        Socket listener = ConSocket.serverSocket;
+                        Thread acceptThread = new Thread(() =>
+                        {
+                            try
+                            {
+                                while (true)
+                                {
+                                    Thread receiveThread = new Thread(teachMain.ReceiveMessage);
+                                    receiveThread.IsBackground = true;
+                                    receiveThread.Start(listener.Accept());
+                                }
+                            }
+                            catch (Exception)
+                            {
+                                //监听已关闭
+                            }
+                        });
+                        acceptThread.IsBackground = true;
+                        acceptThread.Start();
                     }
                     catch (Exception exp)
                     {
                         LogText log = new LogText(DateTime.Now.ToString("yyyy-MM-dd"));
                         log.ErrWriter(exp, false);
-                        Alert.Show("无法建立连接：" + exp.Message, this);
+                        Alert.Show("无法建立连接：" + exp.Message, teachMain);
                         ConSocket.conSocket = null;
                         ConSocket.serverSocket = null;
                         ConSocket.serverSocketImg = null;

@@ -41,7 +41,7 @@ namespace zalveza
             }
         }
 
-        private void ReceiveMessage(object clientSocket)
+        public void ReceiveMessage(object clientSocket)
         {
             {
                 Socket myClientSocket = (Socket)clientSocket;

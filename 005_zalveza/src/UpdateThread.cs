@@ -8,9 +8,9 @@ namespace zalveza
     public class UpdateThread
     {
         //软件更新服务器地址
-        public static string UpdateBaseUrl = "http://update-server.example/shangk/update/";
+        public static string UpdateBaseUrl { get { return ServerConfig.ServerAddress + "/shangk/update/"; } }
         //软件更新配置文件下载地址
-        public static string UpdateINI_URL = "http://update-server.example/shangk/update/updateconfig.xml";
+        public static string UpdateINI_URL { get { return UpdateBaseUrl + "updateconfig.xml"; } }
         private static string _serverVersion = "";
         private static string _fileSize;
         private static string _localVersion;

@@ -14,5 +14,9 @@ namespace DrawMeInterfaces
 
         [OperationContract(IsOneWay = true, IsTerminating = true)]
         void Leave(ChatUser chatUser);
+
+        /// <summary>Sends the sender's strokes (a serialized StrokeCollection) to the other joined users.</summary>
+        [OperationContract(IsOneWay = true, IsInitiating = false)]
+        void SendInkStrokes(byte[] bytesStroke);
     }
 }

@@ -1,4 +1,6 @@
+using System;
 using System.Windows;
+using System.Windows.Media.Animation;
 
 namespace zalveza.PublicPage
 {
@@ -8,11 +10,15 @@ namespace zalveza.PublicPage
     public partial class StartAnimation : Window
     {
         /// <summary>
-        /// This window has no code of its own, and its XAML holds an empty grid.
+        /// The splash at start: fades in and out, then closes itself.
         /// </summary>
         public StartAnimation()
         {
             InitializeComponent();
+            DoubleAnimation fade = new DoubleAnimation(0, 1, TimeSpan.FromSeconds(1.5));
+            fade.AutoReverse = true;
+            fade.Completed += (s, e) => Close();
+            Loaded += (s, e) => BeginAnimation(OpacityProperty, fade);
         }
     }
 }
