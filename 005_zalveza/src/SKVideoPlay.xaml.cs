@@ -120,8 +120,7 @@ namespace zalveza
 			bool flag = e.LeftButton == MouseButtonState.Pressed;
 			if (flag)
 			{
-				// _hwndSource is never assigned in this class, so this call depends on it being
-				// set elsewhere before a resize handle is pressed.
+				// _hwndSource is the window the control is shown in (set in TSWindow_Loaded).
 				BaseWindow.ResizeWind(this._hwndSource.Handle, tag);
 			}
 		}
@@ -132,6 +131,7 @@ namespace zalveza
 
 		private void TSWindow_Loaded(object sender, RoutedEventArgs e)
 		{
+			this._hwndSource = (HwndSource)PresentationSource.FromVisual(this);
 			// inkCanvas is always created in the constructor via InitToolLayer, so this branch
 			// only runs if that field is cleared before the control loads.
 			bool flag = this.inkCanvas == null;

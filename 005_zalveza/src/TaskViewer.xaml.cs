@@ -110,6 +110,7 @@ namespace zalveza
             if (resInfo != null)
             {
                 InitToolLayer();
+                lvFileList.ItemsSource = Get_DetailList();
 
                 for (int i = 0; i < WorkList.Count; i++)
                 {

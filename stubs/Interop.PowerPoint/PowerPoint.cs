@@ -9,6 +9,11 @@ namespace PowerPoint
         msoFalse = 0
     }
 
+    public delegate void EApplication_SlideShowNextSlideEventHandler(SlideShowWindow Wn);
+    public delegate void EApplication_SlideShowNextClickEventHandler(SlideShowWindow Wn, Effect nEffect);
+    public delegate void EApplication_SlideShowOnNextEventHandler(SlideShowWindow Wn);
+    public delegate void EApplication_SlideShowOnPreviousEventHandler(SlideShowWindow Wn);
+
     public class Application
     {
         public Application()
@@ -23,6 +28,13 @@ namespace PowerPoint
         public Presentations Presentations { get; private set; }
         public DocumentWindows Windows { get; private set; }
         public SlideShowWindows SlideShowWindows { get; private set; }
+
+#pragma warning disable 67 // raised by PowerPoint only
+        public event EApplication_SlideShowNextSlideEventHandler SlideShowNextSlide;
+        public event EApplication_SlideShowNextClickEventHandler SlideShowNextClick;
+        public event EApplication_SlideShowOnNextEventHandler SlideShowOnNext;
+        public event EApplication_SlideShowOnPreviousEventHandler SlideShowOnPrevious;
+#pragma warning restore 67
 
         public void Activate() { }
 

@@ -289,7 +289,7 @@ namespace zalveza.ResView
         {
             if (fileExt.ToLower().Equals("ppt") || fileExt.ToLower().Equals("pptx"))
             {
-                
+                pptBar.Visibility = Visibility.Visible;
             }
             if (this.IsVisible)
             {

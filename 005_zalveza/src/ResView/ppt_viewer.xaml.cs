@@ -125,6 +125,10 @@ namespace zalveza.ResView
                 // the catch below runs, and objPres1 and objSlides stay null.
                 dsoFramer = (PowerPoint.Application)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("91493441-5A91-11CF-8700-00AA0060263B")));
                 dsoFramer.Visible = MsoTriState.msoTrue;
+                dsoFramer.SlideShowNextSlide += ObjApp_SlideShowNextSlide;
+                dsoFramer.SlideShowNextClick += ObjApp_SlideShowNextClick;
+                dsoFramer.SlideShowOnNext += ObjApp_SlideShowOnNext;
+                dsoFramer.SlideShowOnPrevious += ObjApp_SlideShowOnPrevious;
                 objPresSet = dsoFramer.Presentations;
                 // The file is opened read-only, without an untitled copy and without its own
                 // window. The slideshow window run below is what gets embedded.
@@ -510,6 +514,7 @@ namespace zalveza.ResView
             toolLayer.Top = 10;
             toolLayer.Owner = teachMain;
             toolLayer.Show();
+            toolLayer.ToolbarVisible(resInfo.resExt);
 
 
 
