@@ -1,6 +1,6 @@
-using System;
 using System.Windows;
 using ClassroomQuiz.Command;
+using zalveza.mycontrol;
 
 namespace ClassroomQuiz
 {
@@ -18,9 +18,16 @@ namespace ClassroomQuiz
             this.examModel = examModel;
         }
 
+        /// <summary>The answer is the card's mark: "√" for 对, "×" for 错.</summary>
         private void btnOk_Click(object sender, RoutedEventArgs e)
         {
-            throw new NotImplementedException();
+            if (rdoRight.IsChecked != true && rdoWrong.IsChecked != true)
+            {
+                Alert.Show("请选择正确答案", this);
+                return;
+            }
+            examModel.examValue = rdoRight.IsChecked == true ? "√" : "×";
+            DialogResult = true;
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Windows;
 using ClassroomQuiz.Command;
@@ -25,12 +24,18 @@ namespace ClassroomQuiz
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            throw new NotImplementedException();
+            dataGrid1.ItemsSource = historyList;
+            if (historyList == null || historyList.Count == 0)
+                tbNoRes.Visibility = Visibility.Visible;
         }
 
         private void btnOk_Click(object sender, RoutedEventArgs e)
         {
-            throw new NotImplementedException();
+            ExamMainModel selected = dataGrid1.SelectedItem as ExamMainModel;
+            if (selected == null)
+                return;
+            examId = selected.examId;
+            DialogResult = true;
         }
     }
 }

@@ -1,5 +1,7 @@
-using System;
+using System.Collections.Generic;
 using System.Windows;
+using AnswerCard.DAL;
+using ClassroomQuiz.Command;
 
 namespace ClassroomQuiz
 {
@@ -30,7 +32,35 @@ namespace ClassroomQuiz
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            throw new NotImplementedException();
+            List<StudentModel> list;
+            if (examId != null)
+            {
+                txTitle.Text = "第" + qNo + "题 答案为" + answerValue + "的学生";
+                List<CardInfo> cards = CardInfoDAL.getValueList(examId);
+                list = ShowExamModel.StudentList.FindAll(s => cards.Exists(c => c.cardId == s.cardId
+                    && new[] { c.q1, c.q2, c.q3, c.q4, c.q5, c.q6, c.q7, c.q8, c.q9, c.q10 }[qNo - 1] == answerValue));
+            }
+            else if (showType == "yd")
+            {
+                txTitle.Text = "已答学生";
+                list = ShowExamModel.QuizStudent;
+            }
+            else if (showType == "wd")
+            {
+                txTitle.Text = "未答学生";
+                list = ShowExamModel.NoStudentList;
+            }
+            else
+            {
+                txTitle.Text = "全部学生";
+                list = ShowExamModel.StudentList;
+            }
+            dataGrid1.ItemsSource = list;
+            if (list.Count == 0)
+            {
+                tbNoRes.Visibility = Visibility.Visible;
+                dataGrid1.Visibility = Visibility.Hidden;
+            }
         }
     }
 }

@@ -216,14 +216,14 @@ namespace ClassroomQuiz
                         //修改答题卡号的提交时间
                         foreach (var i in CommonClass.QuizStudent)
                         {
-                            // Card ids are left-padded with zeros to 10 characters to match the
-                            // submitted card's id, e.g. "12345" becomes "0000012345". This changes
-                            // the shared student objects. Entries after the match stay unpadded.
+                            // Card ids are left-padded with zeros to 10 characters, and so is the
+                            // submitted card's id for the match, e.g. "12345" becomes "0000012345". This
+                            // changes the shared student objects. Entries after the match stay unpadded.
                             while (i.cardId.Length < 10)
                             {
                                 i.cardId = "0" + i.cardId;
                             }
-                            if (i.cardId == item.cardId)
+                            if (i.cardId == item.cardId.PadLeft(10, '0'))
                             {
                                 i.examId = KthdPublic.examId;
                                 i.startTime = KthdPublic.startTime;

@@ -555,7 +555,15 @@ namespace ClassroomQuiz
                 testWorker.CancelAsync();
                 testWorker.Dispose();
                 examModel.endTime = KthdPublic.endTime;
-                quizStart = "";
+                // The window comes back (result page "继续") on the result panel: question 1 in
+                // the chart, the arrows only for several questions.
+                curNum = 1;
+                this.txQnum.Text = curNum.ToString();
+                loadChart(1);
+                btnPrev.Visibility = btnNext.Visibility = TotalNum > 1 ? Visibility.Visible : Visibility.Hidden;
+                btnPrev.IsEnabled = false;
+                btnNext.IsEnabled = true;
+                quizStart = "end";
                 BackgroundWorker SubmitWorker = new BackgroundWorker();
                 SubmitWorker.WorkerSupportsCancellation = true;
                 SubmitWorker.DoWork += SubmitWorker_DoWork;

@@ -1,5 +1,9 @@
-using System;
 using System.Windows;
+using System.Windows.Controls;
+using bbtPublic;
+using ClassroomQuiz.Command;
+using Newtonsoft.Json.Linq;
+using zalveza.mycontrol;
 
 namespace ClassroomQuiz
 {
@@ -24,12 +28,24 @@ namespace ClassroomQuiz
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            throw new NotImplementedException();
+            if (LoginInfo.classList == null)
+                return;
+            foreach (JObject item in LoginInfo.classList)
+                lstClass.Items.Add(new ListBoxItem { Content = item["GradeName"] + "" + item["ClassName"], Tag = item });
         }
 
         private void btnOk_Click(object sender, RoutedEventArgs e)
         {
-            throw new NotImplementedException();
+            ListBoxItem selected = lstClass.SelectedItem as ListBoxItem;
+            if (selected == null)
+            {
+                Alert.Show("请选择班级", this);
+                return;
+            }
+            bbtConfig.classId = ((JObject)selected.Tag)["ClassId"].ToString();
+            bbtConfig.className = selected.Content.ToString();
+            CommonClass.StudentList = CommonClass.Get_Student(bbtConfig.classId);
+            DialogResult = true;
         }
     }
 }

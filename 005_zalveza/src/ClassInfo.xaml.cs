@@ -1,5 +1,5 @@
-using System;
 using System.Windows;
+using bbtPublic;
 
 namespace zalveza
 {
@@ -10,19 +10,31 @@ namespace zalveza
     public partial class ClassInfo : Window
     {
         private TeachMain teachMain;
+        private string infoShow;
 
-        /// <summary>"exam" while a quiz runs, "" otherwise.</summary>
-        public string InfoShow { get; set; }
+        /// <summary>"exam" while a quiz runs (the answered and not-answered counts show), "" otherwise.</summary>
+        public string InfoShow
+        {
+            get { return infoShow; }
+            set
+            {
+                infoShow = value;
+                pnlExam.Visibility = value == "exam" ? Visibility.Visible : Visibility.Collapsed;
+            }
+        }
 
+        /// <summary>
+        /// The counts start here, not on Loaded: the socket's first online list (code 2000) can
+        /// arrive before the window has loaded.
+        /// </summary>
         public ClassInfo(TeachMain teachMain)
         {
             InitializeComponent();
             this.teachMain = teachMain;
-        }
-
-        private void Window_Loaded(object sender, RoutedEventArgs e)
-        {
-            throw new NotImplementedException();
+            string count = PersonalityClass.StudentList == null ? "0" : PersonalityClass.StudentList.Count.ToString();
+            lblStudentCount.Text = count;
+            lblOffLineCount.Text = count;
+            lblNOExanCount.Text = count;
         }
     }
 }

@@ -12,6 +12,9 @@ namespace ClassroomQuiz.Command
         /// <summary>Account of the student (the online quiz's stuId/studentId).</summary>
         public string userAccount { get; set; }
 
+        /// <summary>Name of the student (shown in the student lists and by the random pick).</summary>
+        public string userName { get; set; }
+
         /// <summary>Id of the student's answer card.</summary>
         public string cardId { get; set; }
 

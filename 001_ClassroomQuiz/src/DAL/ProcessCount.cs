@@ -1,5 +1,3 @@
-using System;
-
 namespace banbantong.DAL
 {
     /// <summary>
@@ -18,19 +16,22 @@ namespace banbantong.DAL
         /// <summary>False when no second is left; otherwise counts one second down and returns true.</summary>
         public bool ProcessCountDown()
         {
-            throw new NotImplementedException();
+            if (TotalSecond <= 0)
+                return false;
+            TotalSecond--;
+            return true;
         }
 
         /// <summary>Minutes left, two digits ("05").</summary>
         public string GetTotalMinute()
         {
-            throw new NotImplementedException();
+            return (TotalSecond / 60).ToString("00");
         }
 
         /// <summary>Seconds of the current minute, two digits ("09").</summary>
         public string GetSecond()
         {
-            throw new NotImplementedException();
+            return (TotalSecond % 60).ToString("00");
         }
     }
 }

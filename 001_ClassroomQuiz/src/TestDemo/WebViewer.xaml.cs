@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Controls;
 
 namespace ClassroomQuiz.TestDemo
@@ -7,12 +8,10 @@ namespace ClassroomQuiz.TestDemo
     /// </summary>
     public partial class WebViewer : UserControl
     {
-        private string url;
-
         public WebViewer(string url)
         {
             InitializeComponent();
-            this.url = url;
+            webBrowser.Source = new Uri(url);
         }
     }
 }

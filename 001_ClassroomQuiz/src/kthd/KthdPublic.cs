@@ -1,4 +1,4 @@
-using System;
+using Seldalio.Campus.Protocol.Hid;
 
 namespace ClassroomQuiz.kthd
 {
@@ -32,16 +32,20 @@ namespace ClassroomQuiz.kthd
         /// <summary>True when the receiver's cards answer up to ten questions (q1..q10) in one session.</summary>
         public static bool isSupportMulti = false;
 
-        /// <summary>Finds and opens the answer-card receiver; sets deviceType and isSupportMulti.</summary>
+        /// <summary>Finds and opens the answer-card receiver (the HID receiver of GarrerioAPI); sets
+        /// deviceType and isSupportMulti. Its cards answer ten questions (q1..q10) in one report and
+        /// may press several letters, so a code of letters can be keyed in to hand in homework.</summary>
         public static void InitCardDevice()
         {
-            throw new NotImplementedException();
+            deviceType = GarrerioAPI.HID_GetDeviceNo() == "" ? "none" : "tb_pay";
+            isSupportMulti = deviceType != "none";
         }
 
-        /// <summary>Closes the receiver.</summary>
+        /// <summary>Ends a running session without results and closes the receiver.</summary>
         public static void ReleaseDevices()
         {
-            throw new NotImplementedException();
+            TeachTest.stop();
+            GarrerioAPI.HID_Close();
         }
     }
 }

@@ -1,5 +1,6 @@
-using System;
 using System.Windows;
+using System.Windows.Controls;
+using zalveza.mycontrol;
 
 namespace zalveza.kthd
 {
@@ -19,9 +20,21 @@ namespace zalveza.kthd
             this.teachMain = teachMain;
         }
 
-        private void Window_Loaded(object sender, RoutedEventArgs e)
+        /// <summary>The answer is the chosen letters in order, e.g. "AC".</summary>
+        private void btnOk_Click(object sender, RoutedEventArgs e)
         {
-            throw new NotImplementedException();
+            string answer = "";
+            foreach (CheckBox option in pnlOptions.Children)
+                if (option.IsChecked == true)
+                    answer += option.Content;
+            if (answer == "")
+            {
+                Alert.Show("请选择正确答案", this);
+                return;
+            }
+            ObjectiveResult.SetAnswer(examId, answer);
+            teachMain.OpenObjectiveResult(examId, answer);
+            DialogResult = true;
         }
     }
 }

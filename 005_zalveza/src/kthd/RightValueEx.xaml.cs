@@ -1,10 +1,11 @@
-using System;
 using System.Windows;
+using zalveza.mycontrol;
 
 namespace zalveza.kthd
 {
     /// <summary>
-    /// The teacher sets the right answer of a true/false quiz (examType 2).
+    /// The teacher sets the right answer of a true/false quiz (examType 2); the result opens through
+    /// teachMain.OpenObjectiveResult.
     /// </summary>
     public partial class RightValueEx : Window
     {
@@ -18,9 +19,18 @@ namespace zalveza.kthd
             this.teachMain = teachMain;
         }
 
-        private void Window_Loaded(object sender, RoutedEventArgs e)
+        /// <summary>The answer is the pads' mark: "√" for 对, "×" for 错.</summary>
+        private void btnOk_Click(object sender, RoutedEventArgs e)
         {
-            throw new NotImplementedException();
+            if (rdoRight.IsChecked != true && rdoWrong.IsChecked != true)
+            {
+                Alert.Show("请选择正确答案", this);
+                return;
+            }
+            string answer = rdoRight.IsChecked == true ? "√" : "×";
+            ObjectiveResult.SetAnswer(examId, answer);
+            teachMain.OpenObjectiveResult(examId, answer);
+            DialogResult = true;
         }
     }
 }

@@ -1,5 +1,8 @@
 using System;
 using System.Windows;
+using bbtPublic;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace zalveza.kthd
 {
@@ -14,7 +17,19 @@ namespace zalveza.kthd
         public StartExam()
         {
             InitializeComponent();
-            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// examType 1 choice, 2 true/false, 3 subjective; the message to the pads is
+        /// {"code":"1000","info":{examId, classId, examType}}.
+        /// </summary>
+        private void btnOk_Click(object sender, RoutedEventArgs e)
+        {
+            teachMain.examType = rbChoice.IsChecked == true ? "1" : rbJudge.IsChecked == true ? "2" : "3";
+            teachMain.examId = Guid.NewGuid().ToString("N");
+            JObject info = new JObject { ["examId"] = teachMain.examId, ["classId"] = PersonalityClass.ClassID, ["examType"] = teachMain.examType };
+            teachMain.sendMessage = new JObject { ["code"] = "1000", ["info"] = info }.ToString(Formatting.None);
+            DialogResult = true;
         }
     }
 }
