@@ -51,6 +51,8 @@ namespace zalveza
         /// </summary>
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
+            // 选用 (into the current package) is offered only when a BeikeMain is set.
+            btnSelect.Visibility = beikeMain == null ? Visibility.Collapsed : Visibility.Visible;
             SelectChange_Click(resInfo);
         }
 

@@ -266,11 +266,14 @@ namespace zalveza.CloudDisk
 
         private void Download_Click(object sender, RoutedEventArgs e)
         {
+            list_package_res.SelectedItem = (sender as MenuItem).DataContext;
+            DownPackageRes();
         }
 
         private void Delete_Click(object sender, RoutedEventArgs e)
         {
-
+            list_package_res.SelectedItem = (sender as MenuItem).DataContext;
+            btnDelete_Click(sender, e);
         }
 
         private void chkOver_Checked(object sender, RoutedEventArgs e)

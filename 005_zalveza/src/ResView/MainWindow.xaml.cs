@@ -1,4 +1,4 @@
-using System;
+using System.Windows;
 using System.Windows.Controls;
 
 namespace ResView
@@ -21,7 +21,7 @@ namespace ResView
         /// </summary>
         public void VideoPaly(string url)
         {
-            throw new NotImplementedException();
+            Open(url);
         }
 
         /// <summary>
@@ -29,7 +29,7 @@ namespace ResView
         /// </summary>
         public void OfficeView(string url)
         {
-            throw new NotImplementedException();
+            Open(url);
         }
 
         /// <summary>
@@ -37,7 +37,17 @@ namespace ResView
         /// </summary>
         public void Print()
         {
-            throw new NotImplementedException();
+            web.Print();
+        }
+
+        /// <summary>
+        /// Shows the preview page at url (the server's page plays or shows the resource).
+        /// </summary>
+        private void Open(string url)
+        {
+            web = new zalveza.pub.WebViewer(url, Window.GetWindow(this));
+            grdWeb.Children.Clear();
+            grdWeb.Children.Add(web);
         }
     }
 }

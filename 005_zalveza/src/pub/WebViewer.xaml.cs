@@ -1,11 +1,13 @@
 using System;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls;
 
 namespace zalveza.pub
 {
     /// <summary>
-    /// Browser showing the page url; the page calls back into owner (e.g. beike.Exercise.Finished).
+    /// Browser showing the page url; the page calls back into owner (e.g. beike.Exercise.Finished)
+    /// through window.external.
     /// </summary>
     public partial class WebViewer : UserControl
     {
@@ -17,6 +19,8 @@ namespace zalveza.pub
             InitializeComponent();
             this.url = url;
             this.owner = owner;
+            webBrowser.ObjectForScripting = new ScriptBridge(owner);
+            webBrowser.Source = new Uri(url);
         }
 
         /// <summary>
@@ -24,7 +28,44 @@ namespace zalveza.pub
         /// </summary>
         public void setDispose()
         {
-            throw new NotImplementedException();
+            webBrowser.Dispose();
+        }
+
+        /// <summary>
+        /// Prints the shown page.
+        /// </summary>
+        public void Print()
+        {
+            if (webBrowser.Document != null)
+            {
+                webBrowser.InvokeScript("execScript", "window.print()", "JavaScript");
+            }
+        }
+
+        /// <summary>
+        /// window.external of the page.
+        /// </summary>
+        [ComVisible(true)]
+        public class ScriptBridge
+        {
+            private Window owner;
+
+            public ScriptBridge(Window owner)
+            {
+                this.owner = owner;
+            }
+
+            /// <summary>
+            /// The page is done: the exercise editor closes (after the script call has returned).
+            /// </summary>
+            public void Finished()
+            {
+                beike.Exercise exercise = owner as beike.Exercise;
+                if (exercise != null)
+                {
+                    exercise.Dispatcher.BeginInvoke(new Action(exercise.Finished));
+                }
+            }
         }
     }
 }
