@@ -350,6 +350,10 @@ namespace zalveza
             gridMask.Visibility = System.Windows.Visibility.Visible;
             lnm.ShowDialog();
             gridMask.Visibility = System.Windows.Visibility.Hidden;
+            if (lnm.DialogResult == true)
+            {
+                queryDaoXueList();
+            }
         }
 
         /// <summary>

@@ -138,6 +138,12 @@ namespace zalveza
                 LogText log = new LogText(DateTime.Now.ToString("yyyy-MM-dd"));
                 log.ErrWriter(ex, "从备课退出系统异常");
             }
+            // Shut-down is explicit: closing the lesson-preparation window that is not a dialog exits the system.
+            if (Owner == null)
+            {
+                ExitChat();
+                Application.Current.Shutdown();
+            }
         }
 
         private void btn_max_Click(object sender, RoutedEventArgs e)

@@ -1,4 +1,7 @@
+using System;
 using System.Windows;
+using bbtPublic.App.DAL;
+using zalveza.ToolBoxPage;
 
 namespace zalveza
 {
@@ -19,6 +22,21 @@ namespace zalveza
         {
             InitializeComponent();
             this.from = from;
+            foreach (string name in new[] { "互动答题", "教学录屏" })
+            {
+                MyApp app = new MyApp();
+                app.plugName = name;
+                app.iconPath = "skin/ToolBox/toolImage.png";
+                ToolControl tool = new ToolControl(app);
+                tool.PicClick += Tool_Click;
+                wpTools.Children.Add(tool);
+            }
+        }
+
+        private void Tool_Click(object sender, EventArgs e)
+        {
+            isOpenHDDT = ((MyApp)((ToolControl)sender).Tag).plugName == "互动答题";
+            DialogResult = true;
         }
     }
 }

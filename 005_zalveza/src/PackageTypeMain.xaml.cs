@@ -1,4 +1,5 @@
 using System.Windows;
+using bbtPublic;
 
 namespace zalveza
 {
@@ -14,6 +15,14 @@ namespace zalveza
         {
             InitializeComponent();
             this.beikeMain = beikeMain;
+            // 导学 packages are for users with the LearnersDong item only.
+            btnDx.Visibility = UserItemsClass.IsItemsHave(UserItemsClass.LearnersDong) ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        private void Type_Click(object sender, RoutedEventArgs e)
+        {
+            beikeMain.packageType = int.Parse(((FrameworkElement)sender).Tag.ToString());
+            DialogResult = true;
         }
     }
 }

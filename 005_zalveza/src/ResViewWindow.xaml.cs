@@ -1,5 +1,7 @@
 using System.Collections.ObjectModel;
 using System.Windows;
+using bbtPublic;
+using zalveza.mycontrol;
 using zalveza.PublicClass;
 
 namespace zalveza
@@ -15,6 +17,7 @@ namespace zalveza
         private ObservableCollection<ResourseInfo> resList;
         private BeikeMain beikeMain;
         private string resListType;
+        private global::ResView.MainWindow resView;
 
         public ResViewWindow(ResourseInfo res, ObservableCollection<ResourseInfo> resList, BeikeMain beikeMain, string resListType)
         {
@@ -23,6 +26,59 @@ namespace zalveza
             this.resList = resList;
             this.beikeMain = beikeMain;
             this.resListType = resListType;
+        }
+
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            OpenRes(resInfo);
+        }
+
+        /// <summary>
+        /// Shows res in a new previewer: the player page for swf/flv/mp4/mp3, the document page otherwise.
+        /// </summary>
+        private void OpenRes(ResourseInfo res)
+        {
+            resInfo = res;
+            txTitle.Text = "资源预览 - " + res.resName + "." + (res.resExt ?? "").ToLower();
+            Window_Closed(null, null);
+            resView = new global::ResView.MainWindow();
+            webGrid.Children.Clear();
+            webGrid.Children.Add(resView);
+            string url = ServerConfig.SERVER_RES_VIEW2 + res.resId + "&userAccount=" + LoginInfo.UserId;
+            if ("swf flv mp4 mp3".Contains((res.resExt ?? "?").ToLower()))
+                resView.VideoPaly(url);
+            else
+                resView.OfficeView(url);
+        }
+
+        private void btnPrev_Click(object sender, RoutedEventArgs e)
+        {
+            int i = resList.IndexOf(resInfo);
+            if (i <= 0)
+                Alert.Show("已经是第一个", this);
+            else
+                OpenRes(resList[i - 1]);
+        }
+
+        private void btnNext_Click(object sender, RoutedEventArgs e)
+        {
+            int i = resList.IndexOf(resInfo);
+            if (i == resList.Count - 1)
+                Alert.Show("已经是最后一个", this);
+            else
+                OpenRes(resList[i + 1]);
+        }
+
+        private void btnSelect_Click(object sender, RoutedEventArgs e)
+        {
+            beikeMain.XuanYong(resInfo);
+        }
+
+        // Releases the browser of the shown previewer.
+        private void Window_Closed(object sender, System.EventArgs e)
+        {
+            if (resView != null && resView.web != null)
+                resView.web.setDispose();
         }
     }
 }

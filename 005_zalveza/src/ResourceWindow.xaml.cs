@@ -1,4 +1,7 @@
+using System.Collections.ObjectModel;
 using System.Windows;
+using zalveza.beike;
+using zalveza.PublicClass;
 
 namespace zalveza
 {
@@ -11,6 +14,7 @@ namespace zalveza
         private BeikeMain beikeMain;
         private string parentId;
         private string resFrom;
+        private ObservableCollection<ResourseInfo> resList;
 
         public ResourceWindow(BeikeMain beikeMain, string parentId, string resFrom)
         {
@@ -18,6 +22,27 @@ namespace zalveza
             this.beikeMain = beikeMain;
             this.parentId = parentId;
             this.resFrom = resFrom;
+            cmbType.SelectionChanged += delegate { Search_Click(null, null); };
+        }
+
+        private void Search_Click(object sender, RoutedEventArgs e)
+        {
+            lbRes.ItemsSource = resList = TuiJianView.GetRes(parentId, cmbType.SelectedIndex, resFrom, tbName.Text.Trim());
+            // Resources already in the package are shown as chosen.
+            foreach (ResourseInfo res in resList)
+                beikeMain.IsExists(res);
+        }
+
+        private void Select_Click(object sender, RoutedEventArgs e)
+        {
+            beikeMain.XuanYong((ResourseInfo)((FrameworkElement)sender).DataContext);
+        }
+
+        private void Preview_Click(object sender, RoutedEventArgs e)
+        {
+            ResViewWindow win = new ResViewWindow((ResourseInfo)((FrameworkElement)sender).DataContext, resList, beikeMain, "");
+            win.Owner = this;
+            win.ShowDialog();
         }
     }
 }

@@ -1,4 +1,10 @@
 using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Security.Cryptography;
+using System.Text;
 
 namespace zalveza.PublicClass
 {
@@ -7,12 +13,35 @@ namespace zalveza.PublicClass
     /// </summary>
     public static class OfficeHelper
     {
+        private delegate bool EnumWindowsProc(IntPtr hWnd, IntPtr lParam);
+
+        [DllImport("user32.dll")]
+        private static extern bool EnumWindows(EnumWindowsProc callback, IntPtr lParam);
+
+        [DllImport("user32.dll", CharSet = CharSet.Unicode)]
+        private static extern int GetWindowText(IntPtr hWnd, StringBuilder text, int count);
+
+        [DllImport("user32.dll")]
+        private static extern int GetWindowThreadProcessId(IntPtr hWnd, out int processId);
+
+        [DllImport("user32.dll")]
+        private static extern bool IsWindowVisible(IntPtr hWnd);
+
         /// <summary>
         /// MD5 of the file at path; "" while the file is locked (still open in Office/WPS).
         /// </summary>
         public static string GetFileMD5(string path)
         {
-            throw new NotImplementedException();
+            try
+            {
+                using (FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+                using (MD5 md5 = MD5.Create())
+                    return BitConverter.ToString(md5.ComputeHash(stream)).Replace("-", "");
+            }
+            catch (IOException)
+            {
+                return "";
+            }
         }
 
         /// <summary>
@@ -21,7 +50,27 @@ namespace zalveza.PublicClass
         /// </summary>
         public static IntPtr GetOfficeHwnd(string ext, string fileName)
         {
-            throw new NotImplementedException();
+            ext = ext.ToLower();
+            string[] programs = ext.StartsWith("ppt") || ext == "dps" ? new[] { "powerpnt", "wpp", "wps" }
+                : ext.StartsWith("doc") || ext == "wps" ? new[] { "winword", "wps" } : new[] { "excel", "et", "wps" };
+            // The title may show the name without its extension (Explorer setting).
+            string name = Path.GetFileNameWithoutExtension(fileName);
+            IntPtr found = IntPtr.Zero;
+            EnumWindows(delegate (IntPtr hWnd, IntPtr lParam)
+            {
+                StringBuilder title = new StringBuilder(512);
+                GetWindowText(hWnd, title, title.Capacity);
+                int processId;
+                GetWindowThreadProcessId(hWnd, out processId);
+                if (IsWindowVisible(hWnd) && title.ToString().Contains(name)
+                    && programs.Contains(Process.GetProcessById(processId).ProcessName.ToLower()))
+                {
+                    found = hWnd;
+                    return false;
+                }
+                return true;
+            }, IntPtr.Zero);
+            return found;
         }
     }
 }

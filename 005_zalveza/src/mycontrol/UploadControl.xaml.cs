@@ -1,4 +1,3 @@
-using System;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -22,12 +21,23 @@ namespace zalveza.mycontrol
         /// </summary>
         public string AddTxtName
         {
-            set { throw new NotImplementedException(); }
+            set { txt_add_res.Text = value; }
         }
 
         public UploadControl()
         {
             InitializeComponent();
+        }
+
+        // The button consumes its own mouse-up, so one gesture raises one of the two events.
+        private void Button_Click(object sender, RoutedEventArgs e)
+        {
+            UploadEvent?.Invoke(this, e);
+        }
+
+        private void Grid_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            MouseUpEvent?.Invoke(this, e);
         }
     }
 }
