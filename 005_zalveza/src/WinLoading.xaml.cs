@@ -2,20 +2,21 @@ using System.Windows;
 
 namespace zalveza
 {
-    /// <summary>"Please wait" window with a text, shown while work runs.</summary>
+    /// <summary>"Please wait" window with a text, shown while work runs; hidden (not closed) when it is done.</summary>
     public partial class WinLoading : Window
     {
         private string text;
 
         public WinLoading()
+            : this("正在加载，请稍候")
         {
-            InitializeComponent();
         }
 
         public WinLoading(string text)
         {
             InitializeComponent();
             this.text = text;
+            txtText.Text = text;
         }
     }
 }

@@ -2,8 +2,9 @@
 // not served): a working replacement written for this project.
 //   MD5(text)                     MD5 of the UTF-8 text, as 32 upper-case hex digits.
 //   DoSignature(params, secret)   the parameters as "key=value" pairs in ordinal key order, joined
-//                                 with "&", followed by the secret, and hashed with MD5(text) above.
-// Example: {appId=a, loginName=b} with secret s signs "appId=a&loginName=bs".
+//                                 with "&", followed by "&appSecret=" + secret, hashed with MD5(text)
+//                                 above and written in lower case.
+// Example: {appId=a, loginName=b} with secret s signs "appId=a&loginName=b&appSecret=s".
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
@@ -31,7 +32,7 @@ namespace open189_sign.v1
             IEnumerable<string> pairs = parameters
                 .OrderBy(p => p.Key, System.StringComparer.Ordinal)
                 .Select(p => p.Key + "=" + p.Value);
-            return MD5(string.Join("&", pairs) + appSecret);
+            return MD5(string.Join("&", pairs) + "&appSecret=" + appSecret).ToLowerInvariant();
         }
     }
 }

@@ -1,6 +1,7 @@
-using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 
 namespace zalveza.Utils
 {
@@ -9,7 +10,7 @@ namespace zalveza.Utils
         /// <summary>IPv4 addresses of this machine.</summary>
         public static List<IPAddress> GetLocalhostIPv4Addresses()
         {
-            throw new NotImplementedException();
+            return Dns.GetHostAddresses(Dns.GetHostName()).Where(a => a.AddressFamily == AddressFamily.InterNetwork).ToList();
         }
     }
 }

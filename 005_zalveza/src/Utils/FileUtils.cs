@@ -1,13 +1,14 @@
 using System;
+using System.IO;
 
 namespace zalveza.Utils
 {
     public static class FileUtils
     {
-        /// <summary>Creates the user's local folders.</summary>
+        /// <summary>Creates the user's local folder (users\&lt;account&gt;\ under the application folder).</summary>
         public static void InitUserFolders(string userAccount)
         {
-            throw new NotImplementedException();
+            Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users", userAccount));
         }
     }
 }

@@ -8,7 +8,7 @@ namespace zalveza.Utils
         /// <summary>Base64 of the text in the given encoding.</summary>
         public static string Base64Encode(Encoding encoding, string text)
         {
-            throw new NotImplementedException();
+            return Convert.ToBase64String(encoding.GetBytes(text));
         }
     }
 }

@@ -1,5 +1,5 @@
-using System;
 using System.Windows;
+using System.Windows.Media;
 
 namespace zalveza.Utils
 {
@@ -8,7 +8,11 @@ namespace zalveza.Utils
         /// <summary>The nearest ancestor of type T in the visual tree, or null.</summary>
         public static T FindVisualParent<T>(DependencyObject obj) where T : DependencyObject
         {
-            throw new NotImplementedException();
+            while (obj != null && !(obj is T))
+            {
+                obj = VisualTreeHelper.GetParent(obj);
+            }
+            return obj as T;
         }
     }
 }

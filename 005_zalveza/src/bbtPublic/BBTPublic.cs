@@ -1,4 +1,6 @@
 using System;
+using System.Net.Sockets;
+using Microsoft.Win32;
 
 namespace bbtPublic
 {
@@ -8,14 +10,14 @@ namespace bbtPublic
     /// </summary>
     public static class BBTPublic
     {
-        /// <summary>Application id sent to the platform (login, uploads).</summary>
-        public static string APPID = "YOUR_APP_ID";
+        /// <summary>Application id sent to the platform (login, uploads); appSettings key "APPID".</summary>
+        public static string APPID = Setting("APPID", "YOUR_APP_ID");
         /// <summary>Application id sent in the JSON resource requests.</summary>
         public static string APPID_2 = "YOUR_APP_ID";
         /// <summary>Client type sent as "Source".</summary>
         public static string APPID_Type = "YOUR_APP_TYPE";
-        /// <summary>Secret used to sign requests (open189_sign).</summary>
-        public static string appSecret = "YOUR_APP_SECRET";
+        /// <summary>Secret used to sign and encrypt requests (open189_sign, EncodeUtils); appSettings key "appSecret".</summary>
+        public static string appSecret = Setting("appSecret", "YOUR_APP_SECRET");
 
         /// <summary>Version of the running client, e.g. "V1.5".</summary>
         public static string bbtVersion = "";
@@ -52,34 +54,79 @@ namespace bbtPublic
         public static string SocketInfo = "";
         public static string SocketPadIP = "";
 
-        /// <summary>Install folder of WPS ("" when WPS is not installed).</summary>
+        /// <summary>Install folder of WPS, ending with a backslash ("" when WPS is not installed).</summary>
         public static string WpsPath
         {
-            get { throw new NotImplementedException(); }
+            get
+            {
+                string root = WpsValue("InstallRoot");
+                return root == "" ? "" : root.TrimEnd('\\') + "\\";
+            }
         }
 
-        /// <summary>Installed WPS version ("" when WPS is not installed).</summary>
+        /// <summary>Version of a WPS that starts through wpsoffice.exe (2019 and later); "" otherwise.</summary>
         public static string WpsVersion
         {
-            get { throw new NotImplementedException(); }
+            get { return WpsPath == "" ? "" : WpsValue("Version"); }
         }
 
-        /// <summary>Sends the length of the finished lesson to the platform.</summary>
+        /// <summary>A value of WPS's "Common" registry key (current user, else machine); "" when absent.</summary>
+        private static string WpsValue(string name)
+        {
+            foreach (RegistryKey hive in new[] { Registry.CurrentUser, Registry.LocalMachine })
+            {
+                using (RegistryKey key = hive.OpenSubKey(@"Software\Kingsoft\Office\6.0\Common"))
+                {
+                    object value = key == null ? null : key.GetValue(name);
+                    if (value != null && value.ToString() != "")
+                    {
+                        return value.ToString();
+                    }
+                }
+            }
+            return "";
+        }
+
+        /// <summary>An appSettings value of the program's config file, or defaultValue when it is absent.</summary>
+        public static string Setting(string key, string defaultValue)
+        {
+            string value = System.Configuration.ConfigurationSettings.AppSettings[key];
+            return string.IsNullOrEmpty(value) ? defaultValue : value;
+        }
+
+        /// <summary>Start of the lesson time sent by SaveTeachLongTime (login or the last save).</summary>
+        private static DateTime teachStart = DateTime.Now;
+
+        /// <summary>Sends the length of the finished lesson to the platform (statistics record "teachtime").</summary>
         public static void SaveTeachLongTime()
         {
-            throw new NotImplementedException();
+            DateTime end = DateTime.Now;
+            FunctionStatistic.Send("teachtime", "startTime", teachStart.ToString("yyyy-MM-dd HH:mm:ss"),
+                "endTime", end.ToString("yyyy-MM-dd HH:mm:ss"), "seconds", ((int)(end - teachStart).TotalSeconds).ToString());
+            teachStart = end;
         }
 
-        /// <summary>Stops the local services the client started.</summary>
+        /// <summary>Stops the local services the client started: the DrawMe host and the pad sockets.</summary>
         public static void StopSKServer()
         {
-            throw new NotImplementedException();
+            if (zalveza.App.s_IsServer)
+            {
+                zalveza.App.StopServer();
+            }
+            foreach (Socket socket in new[] { ConSocket.clientSocket, ConSocket.serverSocket, ConSocket.serverSocketImg })
+            {
+                if (socket != null)
+                {
+                    socket.Close();
+                }
+            }
         }
 
-        /// <summary>Records the login with the platform (thread body).</summary>
+        /// <summary>Records the login with the platform (thread body; statistics record "login").</summary>
         public static void clientLoginLog()
         {
-            throw new NotImplementedException();
+            teachStart = DateTime.Now;
+            FunctionStatistic.Send("login", "version", bbtVersion, "ip", CurrentIp);
         }
     }
 }

@@ -1,5 +1,5 @@
-using System;
 using System.Net.Sockets;
+using System.Text;
 
 namespace bbtPublic
 {
@@ -9,6 +9,9 @@ namespace bbtPublic
     /// </summary>
     public class ConSocket
     {
+        /// <summary>Port the pad listens on for the client's connection back (the number of the client's own command port).</summary>
+        public const int PadPort = 64448;
+
         /// <summary>The connection in use (null until the listeners are opened).</summary>
         public static ConSocket conSocket;
         /// <summary>Listener for pad commands and listener for pad pictures.</summary>
@@ -19,22 +22,32 @@ namespace bbtPublic
         /// <summary>Code shown on the pad-login QR code ("" or null when none is registered).</summary>
         public static string LoginCode;
 
-        /// <summary>Removes the pad-login code from the platform.</summary>
+        /// <summary>Removes the pad-login code from the platform (ServerAddress + "/Del_LoginCode", form loginCode).</summary>
         public static void Del_LoginCode(string loginCode)
         {
-            throw new NotImplementedException();
+            new ServerHelper().PostData_test(ServerConfig.ServerAddress + "/Del_LoginCode", ServerHelper.Form("loginCode", loginCode));
+            LoginCode = "";
         }
 
-        /// <summary>Connects clientSocket to the pad (BBTPublic.SocketPadIP).</summary>
+        /// <summary>Connects clientSocket to the pad (BBTPublic.SocketPadIP), closing an earlier connection.</summary>
         public void openSocket()
         {
-            throw new NotImplementedException();
+            if (clientSocket != null && clientSocket.Connected)
+            {
+                clientSocket.Close();
+                clientSocket = null;
+            }
+            if (clientSocket == null)
+            {
+                clientSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+            }
+            clientSocket.Connect(BBTPublic.SocketPadIP, PadPort);
         }
 
-        /// <summary>Sends a command to the pad.</summary>
+        /// <summary>Sends a command to the pad (ASCII, as the pad's commands arrive).</summary>
         public void sendSocket(string message)
         {
-            throw new NotImplementedException();
+            clientSocket.Send(Encoding.ASCII.GetBytes(message));
         }
     }
 }

@@ -14,26 +14,37 @@ namespace bbtPublic
         string seconds, string functionType, string startTime, string endTime, string functionCode);
 
     /// <summary>
-    /// Sends usage statistics to the platform. The callers run these through the delegates above
-    /// with BeginInvoke, so they do not wait for the server.
+    /// Sends usage statistics to the platform (form POST to ServerAddress + "/FunctionStatistic": the
+    /// record's type, the user's account, the client's AppId and the arguments by name). The callers run these through the delegates
+    /// above with BeginInvoke, so they do not wait for the server.
     /// </summary>
     public static class FunctionStatistic
     {
         public static void Function_Action(string functionCode, string functionName, string functionType)
         {
-            throw new NotImplementedException();
+            Send("function", "functionCode", functionCode, "functionName", functionName, "functionType", functionType);
         }
 
         public static void Resources_Action(string resId, string resName, string resType, string resSize, string resExt,
             string resFrom, string operateType, string functionType, string functionCode)
         {
-            throw new NotImplementedException();
+            Send("resources", "resId", resId, "resName", resName, "resType", resType, "resSize", resSize, "resExt", resExt,
+                "resFrom", resFrom, "operateType", operateType, "functionType", functionType, "functionCode", functionCode);
         }
 
         public static void Video_Action(string resId, string resName, string resType, string resFrom, string operateType,
             string seconds, string functionType, string startTime, string endTime, string functionCode)
         {
-            throw new NotImplementedException();
+            Send("video", "resId", resId, "resName", resName, "resType", resType, "resFrom", resFrom, "operateType", operateType,
+                "seconds", seconds, "functionType", functionType, "startTime", startTime, "endTime", endTime, "functionCode", functionCode);
+        }
+
+        /// <summary>Posts a record of the given type (function, resources, video, login, teachtime) with its fields (name, value ...).</summary>
+        internal static void Send(string type, params string[] fields)
+        {
+            new ServerHelper().PostData_test(ServerConfig.ServerAddress + "/FunctionStatistic", ServerHelper.Form(
+                "type", type, "userAccount", LoginInfo.UserId, "AppId", BBTPublic.APPID, "Source", BBTPublic.APPID_Type,
+                "time", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")) + "&" + ServerHelper.Form(fields));
         }
     }
 }

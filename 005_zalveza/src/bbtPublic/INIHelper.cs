@@ -1,8 +1,6 @@
-using System;
-
 namespace bbtPublic
 {
-    /// <summary>Writes values into an ini file.</summary>
+    /// <summary>Writes values into an ini file (the layout of <see cref="IniFiles"/>).</summary>
     public class INIHelper
     {
         private string path;
@@ -14,7 +12,7 @@ namespace bbtPublic
 
         public void IniWriteValue(string section, string key, string value)
         {
-            throw new NotImplementedException();
+            new IniFiles(path).WriteString(section, key, value);
         }
     }
 }

@@ -1,4 +1,5 @@
-using System;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace bbtPublic
 {
@@ -7,21 +8,25 @@ namespace bbtPublic
     /// </summary>
     public class Json
     {
+        private readonly JObject obj = new JObject();
+
+        /// <summary>Adds a pair; a key added again takes the new value.</summary>
         public void Add(string key, object value)
         {
-            throw new NotImplementedException();
+            Json json = value as Json;
+            obj[key] = json != null ? json.obj : value == null ? JValue.CreateNull() : JToken.FromObject(value);
         }
 
         /// <summary>Sets the value of a key (as Add).</summary>
         public string this[string key]
         {
-            set { throw new NotImplementedException(); }
+            set { Add(key, value); }
         }
 
         /// <summary>The JSON text of the pairs added so far.</summary>
         public string Value
         {
-            get { throw new NotImplementedException(); }
+            get { return obj.ToString(Formatting.None); }
         }
     }
 }

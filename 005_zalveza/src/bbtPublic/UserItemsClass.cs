@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
 
 namespace bbtPublic
 {
@@ -10,15 +13,30 @@ namespace bbtPublic
         /// <summary>Item of the pad interaction (homework to the pads).</summary>
         public const string PadHuDong = "PadHuDong";
 
-        /// <summary>Loads the user's items from the platform.</summary>
+        private static List<string> items = new List<string>();
+
+        /// <summary>Loads the user's items from the platform (ServerAddress + "/GetUserItems", answer result [{itemCode}]); none on failure.</summary>
         public static void GetUserItems(string userId)
         {
-            throw new NotImplementedException();
+            items = new List<string>();
+            string text = new ServerHelper().PostData_test(ServerConfig.ServerAddress + "/GetUserItems", ServerHelper.Form("userAccount", userId));
+            try
+            {
+                JObject jo = JObject.Parse(text);
+                if ((string)jo["code"] == "200")
+                {
+                    items = jo["result"].Select(i => (string)i["itemCode"]).ToList();
+                }
+            }
+            catch (Exception ex)
+            {
+                new LogText(DateTime.Now.ToString("yyyy-MM-dd")).ErrWriter(ex, "GetUserItems: " + text);
+            }
         }
 
         public static bool IsItemsHave(string item)
         {
-            throw new NotImplementedException();
+            return items.Contains(item);
         }
     }
 }

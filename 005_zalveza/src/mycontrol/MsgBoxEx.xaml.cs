@@ -1,8 +1,15 @@
+using System;
 using System.Windows;
+using System.Windows.Input;
+using System.Windows.Media;
+using System.Windows.Threading;
 
 namespace zalveza.mycontrol
 {
-    /// <summary>Message window with an icon (kind 1, 2 or 5, or a MasBoxIcon).</summary>
+    /// <summary>
+    /// Message window with an icon (kind 1 information, 2 warning, 5 error, or a MasBoxIcon); it
+    /// closes by itself after a few seconds or on a click.
+    /// </summary>
     public partial class MsgBoxEx : Window
     {
         public enum MasBoxIcon
@@ -20,6 +27,7 @@ namespace zalveza.mycontrol
             InitializeComponent();
             this.kind = kind;
             this.message = message;
+            Init(kind == 5 ? "×" : kind == 2 ? "!" : "i", kind == 5 ? Colors.Red : kind == 2 ? Colors.Orange : Colors.DodgerBlue);
         }
 
         public MsgBoxEx(MasBoxIcon icon, string message)
@@ -27,6 +35,23 @@ namespace zalveza.mycontrol
             InitializeComponent();
             this.icon = icon;
             this.message = message;
+            Init(icon == MasBoxIcon.Error ? "×" : "✓", icon == MasBoxIcon.Error ? Colors.Red : Colors.SeaGreen);
+        }
+
+        private void Init(string symbol, Color color)
+        {
+            txtIcon.Text = symbol;
+            iconBorder.Background = new SolidColorBrush(color);
+            txtMessage.Text = message;
+            DispatcherTimer timer = new DispatcherTimer { Interval = TimeSpan.FromSeconds(3) };
+            timer.Tick += (s, e) => { timer.Stop(); Close(); };
+            Loaded += (s, e) => timer.Start();
+            Closed += (s, e) => timer.Stop();
+        }
+
+        private void Window_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            Close();
         }
     }
 }
