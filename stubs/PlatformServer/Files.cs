@@ -103,12 +103,12 @@ public static class Files
         return StOk();
     }
 
-    /// <summary>Public resources of the platform (cloud resources, recommendations).</summary>
+    /// <summary>Public resources of the platform (cloud resources, recommendations); resFrom (1 平台, 2 区域, 3 校本) filters on ResourceFrom.</summary>
     static JsonNode CloudRes(Req r)
     {
         var rows = Db.Rows("resources").Where(x => S(x, "IsPublic") == "1" && S(x, "Disk") != "1" &&
             (r["gradeId"] == "" || S(x, "GradeId") == r["gradeId"]) && (r["courseId"] == "" || S(x, "CourseId") == r["courseId"]) &&
-            (r["versionId"] == "" || S(x, "VersionId") == r["versionId"]));
+            (r["versionId"] == "" || S(x, "VersionId") == r["versionId"]) && (r["resFrom"] == "" || S(x, "ResourceFrom") == r["resFrom"]));
         var o = StOk(Views(r, Filter(r, rows)));
         o["Total"] = rows.Count().ToString();
         return o;

@@ -1,5 +1,5 @@
 // Stand-in for the platform server (see Program.cs): course chapter trees, lesson packages and
-// their resources, homework, guided learning (导学) and the exercises of a package.
+// their resources, homework, guided learning (导学) and the exercises of a package and their web editor.
 using System.Text.Json.Nodes;
 using static PlatformServer.H;
 
@@ -116,6 +116,52 @@ public static class Lessons
         return Ok(new JsonObject { ["WORKDETAIL_ID"] = S(g, "WORKDETAIL_ID") });
     }
 
+    /// <summary>ExerciseEdit, the web exercise editor of BeikeMain (beike.Exercise): GET ?packageId&amp;userAccount (new) or
+    /// ?examId (edit); the form POSTs the title and questions {exerId, type, answer, content, options one a line} (an empty
+    /// question is dropped), "more" shows the editor again with a blank question, else the page calls window.external.Finished().</summary>
+    static JsonNode ExerciseEdit(Req r)
+    {
+        var e = r["examId"] == "" ? null : Db.Get("exams", "examId", r["examId"]);
+        if (e == null && (r["examId"] != "" || Db.Get("packages", "packageId", r["packageId"]) == null)) return r.Html("习题", "<p>习题或备课包不存在</p>");
+        string err = "";
+        if (r.Ctx.Request.HttpMethod == "POST")
+        {
+            var exers = new JsonArray();
+            for (int i = 0; r.F.ContainsKey("content" + i); i++)
+            {
+                if (r["content" + i].Trim() == "") continue;
+                string t = r["type" + i];
+                var opts = t == "3" ? new[] { "对", "错" } : r["options" + i].Split('\n').Select(o => o.Trim()).Where(o => o != "").ToArray();
+                exers.Add(new JsonObject
+                {
+                    ["exerId"] = r["exerId" + i] != "" ? r["exerId" + i] : Id(), ["exerType"] = t, ["exerAnswer"] = r["answer" + i].Trim().ToUpperInvariant(),
+                    ["exerContent"] = r["content" + i].Trim().Replace("\r\n", "\n"),
+                    ["optionList"] = new JsonArray(opts.Select((o, k) => (JsonNode)new JsonObject { ["optionName"] = ((char)('A' + k)).ToString(), ["optionValue"] = o }).ToArray()),
+                });
+            }
+            err = r["examTitle"].Trim() == "" ? "请填写标题" : exers.Count == 0 ? "请至少填写一道题" : "";
+            if (err == "")
+            {
+                if (e == null) Db.Add("exams", e = new JsonObject { ["examId"] = Id(), ["packageId"] = r["packageId"], ["userAccount"] = r["userAccount"], ["createTime"] = Now() });
+                (e["examTitle"], e["exers"]) = (r["examTitle"].Trim(), exers);
+                Db.Save("exams");
+                if (r["more"] == "") return r.Html("习题已保存", "<p>习题已保存</p><script>try { window.external.Finished(); } catch (x) { }</script>");
+            }
+        }
+        var rows = (e?["exers"] as JsonArray ?? []).OfType<JsonObject>().Append(new JsonObject()).ToList();
+        return r.Html(e == null ? "新建习题" : "编辑习题", (err == "" ? "" : "<p style=\"color:red\">" + Enc(err) + "</p>") +
+            "<form method=\"post\" action=\"/ExerciseEdit\"><input type=\"hidden\" name=\"examId\" value=\"" + Enc(S(e, "examId")) +
+            "\"><input type=\"hidden\" name=\"packageId\" value=\"" + Enc(r["packageId"]) + "\"><input type=\"hidden\" name=\"userAccount\" value=\"" + Enc(r["userAccount"]) +
+            "\"><p>标题 <input name=\"examTitle\" size=\"50\" value=\"" + Enc(e != null ? S(e, "examTitle") : r["examTitle"]) + "\"></p>" +
+            string.Concat(rows.Select((x, i) => "<fieldset><legend>第 " + (i + 1) + " 题</legend><input type=\"hidden\" name=\"exerId" + i + "\" value=\"" + Enc(S(x, "exerId")) +
+                "\">题型 <select name=\"type" + i + "\">" + string.Concat(new[] { "1 单选", "2 多选", "3 判断" }.Select(o => "<option value=\"" + o[0] + "\"" +
+                (S(x, "exerType") == o[..1] ? " selected" : "") + ">" + o[2..] + "</option>")) + "</select> 答案 <input name=\"answer" + i + "\" size=\"6\" value=\"" +
+                Enc(S(x, "exerAnswer")) + "\"><br>题目<br><textarea name=\"content" + i + "\" rows=\"3\" cols=\"70\">" + Enc(S(x, "exerContent")) +
+                "</textarea><br>选项（每行一个，依次为 A、B、C…；判断题不填，答案 A 为对、B 为错）<br><textarea name=\"options" + i + "\" rows=\"4\" cols=\"70\">" +
+                Enc(string.Join("\n", (x["optionList"] as JsonArray ?? []).Select(o => S(o, "optionValue")))) + "</textarea></fieldset>")) +
+            "<p>清空题目即删除该题。 <input type=\"submit\" value=\"保存\"> <input type=\"submit\" name=\"more\" value=\"保存并添加一题\"></p></form>");
+    }
+
     public static void Add(Dictionary<string, Func<Req, JsonNode>> m)
     {
         m["/SERVER_GETCOURSETREE_URL"] = r => Db.Get("courses", "volumeId", r["volumeId"]) is { } c ? StOk(c["chapters"].DeepClone()) : StFail("教材不存在");
@@ -156,5 +202,6 @@ public static class Lessons
         // exercises of a package {examId, examTitle, packageId, createTime, exers[]}
         m["/SERVER_examList_URL"] = r => Ok(Arr(Db.Rows("exams").Where(e => S(e, "packageId") == r["courseListId"]), "examId", "examTitle", "createTime"));
         m["/SERVER_listExer_URL"] = r => Db.Get("exams", "examId", r["examId"]) is { } e ? Ok(e["exers"].DeepClone()) : Fail("习题不存在");
+        m["/ExerciseEdit"] = ExerciseEdit;
     }
 }

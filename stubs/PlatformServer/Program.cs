@@ -33,7 +33,7 @@ public class Req
     public JsonNode Reply(string type, byte[] data, string fileName = null) { Out = (type, data, fileName); return null; }
 
     public JsonNode Html(string title, string body) =>
-        Reply("text/html; charset=utf-8", Encoding.UTF8.GetBytes("<!DOCTYPE html><html><head><meta charset=\"utf-8\"><title>" +
+        Reply("text/html; charset=utf-8", Encoding.UTF8.GetBytes("<!DOCTYPE html><html><head><meta http-equiv=\"X-UA-Compatible\" content=\"IE=edge\"><meta charset=\"utf-8\"><title>" +
             WebUtility.HtmlEncode(title) + "</title></head><body><h2>" + WebUtility.HtmlEncode(title) + "</h2>" + body + "</body></html>"));
 }
 
