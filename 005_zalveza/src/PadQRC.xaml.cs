@@ -1,10 +1,16 @@
 using System;
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Interop;
+using System.Windows.Media.Imaging;
+using bbtPublic;
+using ThoughtWorks.QRCode.Codec;
 
 namespace zalveza
 {
     /// <summary>
-    /// The QR code a pad scans to connect to the teaching window (pad remote control).
+    /// The QR code a pad scans to connect to the teaching window (pad remote control). It holds
+    /// "&lt;BBTPublic.CurrentIp&gt;:64448", the address of the pad command listener.
     /// </summary>
     public partial class PadQRC : UserControl
     {
@@ -14,7 +20,19 @@ namespace zalveza
         public PadQRC()
         {
             InitializeComponent();
-            throw new NotImplementedException();
+            // Drawn each time the panel shows, as the address is only known once the client started.
+            IsVisibleChanged += (s, e) =>
+            {
+                if (IsVisible)
+                {
+                    QRCodeEncoder encoder = new QRCodeEncoder();
+                    encoder.QRCodeVersion = 0;
+                    using (System.Drawing.Bitmap bitmap = encoder.Encode(BBTPublic.CurrentIp + ":64448"))
+                    {
+                        imgQRC.Source = Imaging.CreateBitmapSourceFromHBitmap(bitmap.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                    }
+                }
+            };
         }
     }
 }

@@ -1,5 +1,7 @@
-using System;
 using System.Windows;
+using bbtPublic;
+using ClassroomQuiz.Command;
+using Newtonsoft.Json.Linq;
 
 namespace zalveza
 {
@@ -16,9 +18,26 @@ namespace zalveza
             txTitle.Text = title;
         }
 
+        /// <summary>Lists LoginInfo.classList (ClassId, ClassName, GradeId, GradeName, ClassCircleId).</summary>
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            throw new NotImplementedException();
+            lstClass.ItemsSource = LoginInfo.classList;
+        }
+
+        private void btnOk_Click(object sender, RoutedEventArgs e)
+        {
+            JObject cls = lstClass.SelectedItem as JObject;
+            if (cls == null)
+            {
+                return;
+            }
+            PersonalityClass.ClassID = cls["ClassId"].ToString();
+            PersonalityClass.ClassName = cls["ClassName"].ToString();
+            PersonalityClass.GradeID = (string)cls["GradeId"];
+            PersonalityClass.GradeName = (string)cls["GradeName"];
+            PersonalityClass.ClassCircleID = (string)cls["ClassCircleId"];
+            PersonalityClass.StudentList = CommonClass.Get_Student(PersonalityClass.ClassID);
+            DialogResult = true;
         }
     }
 }

@@ -55,6 +55,7 @@ namespace zalveza
                     // branch below.
                     if (((tabControl.Items[i] as TabItem) == ti))
                     {
+                        resInfo = ti.Tag as PublicClass.ResourseInfo;
                         // The exact runtime type is matched with GetType(), so a subclass of a
                         // viewer matches none of these branches. A viewer whose document host or
                         // canvas is still null also matches nothing, and it is left as it is.
@@ -81,6 +82,8 @@ namespace zalveza
                             pptview = tmp_ppt;
                             pptview.ViewTool_RefreshClick(null, null);
                             getYM();
+                            // A click on the slide show may turn the page: the hook keeps the counter right.
+                            StartMouse();
                             // this.inkCanv always points at the canvas of the tab now in front.
                             // The stroke handlers below make strokes on it reach this window's
                             // collect and erase logic.
@@ -103,6 +106,21 @@ namespace zalveza
                             InkCanvas inkCanv = tmp_word.inkCanvas;
                             tmp_word.toolLayer.InitCanvas(inkCanv, PublicClass.HandWritingClass.PanColor, PublicClass.HandWritingClass.PenThickness, "drawPen");
                             wordview = tmp_word;
+                            this.inkCanv = inkCanv;
+                            inkCanv.StrokeCollected += new InkCanvasStrokeCollectedEventHandler(inkCanv_StrokeCollected);
+                            inkCanv.StrokeErasing += new InkCanvasStrokeErasingEventHandler(inkCanv_StrokeErasing);
+                            inkCanv.StrokeErased += new RoutedEventHandler(inkCanv_StrokeErased);
+                        }
+                        else if ((objv.GetType() == typeof(excel_viewer)) && ((objv as excel_viewer).inkCanvas != null))
+                        {
+                            s = "5," + (ti.Tag as PublicClass.ResourseInfo).resId;
+                            excel_viewer tmp_excel = (objv as excel_viewer);
+                            tmp_excel.toolLayer.Visibility = Visibility.Visible;
+                            tmp_excel.ViewTool_Left.Visibility = Visibility.Visible;
+                            tmp_excel.ViewTool_Right.Visibility = Visibility.Visible;
+                            InkCanvas inkCanv = tmp_excel.inkCanvas;
+                            tmp_excel.toolLayer.InitCanvas(inkCanv, PublicClass.HandWritingClass.PanColor, PublicClass.HandWritingClass.PenThickness, "drawPen");
+                            excelviewer = tmp_excel;
                             this.inkCanv = inkCanv;
                             inkCanv.StrokeCollected += new InkCanvasStrokeCollectedEventHandler(inkCanv_StrokeCollected);
                             inkCanv.StrokeErasing += new InkCanvasStrokeErasingEventHandler(inkCanv_StrokeErasing);
@@ -258,6 +276,14 @@ namespace zalveza
                             InkCanvas inkCanv = tmp_viewer2.inkCanvas;
                             tmp_viewer2.toolLayer.InitCanvas(inkCanv, PublicClass.HandWritingClass.PanColor, PublicClass.HandWritingClass.PenThickness, "drawPen");
 
+                        }
+                        else if ((objv.GetType() == typeof(excel_viewer)) && ((objv as excel_viewer).inkCanvas != null))
+                        {
+                            excel_viewer tmp_viewer2 = (objv as excel_viewer);
+                            tmp_viewer2.toolLayer.Visibility = Visibility.Hidden;
+                            tmp_viewer2.ViewTool_Left.Visibility = Visibility.Hidden;
+                            tmp_viewer2.ViewTool_Right.Visibility = Visibility.Hidden;
+                            tmp_viewer2.toolLayer.InitCanvas(tmp_viewer2.inkCanvas, PublicClass.HandWritingClass.PanColor, PublicClass.HandWritingClass.PenThickness, "drawPen");
                         }
                         else if ((objv.GetType() == typeof(PictureViewer)) && ((objv as PictureViewer).inkCanvas != null))
                         {
@@ -448,6 +474,7 @@ namespace zalveza
             InitPen_2(listCanvas[0]);
             topPageInfo.lblPageInfo.Text = "1/1";
             border_blackboard.Child = listCanvas[0];
+            inkCanv = listCanvas[0];
             // The window is minimised before it is hidden, so when it is shown again later it does
             // not reappear maximised over the preparation window.
             this.WindowState = WindowState.Minimized;
@@ -510,7 +537,13 @@ namespace zalveza
                     tmp_viewer2.ViewTool_Left.Visibility = Visibility.Hidden;
                     tmp_viewer2.ViewTool_Right.Visibility = Visibility.Hidden;
                 }
-
+                else if (objv.GetType() == (typeof(excel_viewer)))
+                {
+                    excel_viewer tmp_excel = (tabControl.SelectedContent as excel_viewer);
+                    tmp_excel.toolLayer.Visibility = Visibility.Hidden;
+                    tmp_excel.ViewTool_Left.Visibility = Visibility.Hidden;
+                    tmp_excel.ViewTool_Right.Visibility = Visibility.Hidden;
+                }
                 else if (objv.GetType() == (typeof(PictureViewer)))
                 {
                     PictureViewer tmp_viewer3 = (tabControl.SelectedContent as PictureViewer);

@@ -40,7 +40,7 @@ namespace zalveza
                 viewer.ViewTool_Right.Visibility = Visibility.Visible;
                 InkCanvas curCanvas = viewer.listCanvas[viewer.CurrentSlide - 1];//当前页的笔迹层
                 viewer.toolLayer.InitCanvas(curCanvas, HandWritingClass.PanColor, HandWritingClass.PenThickness, "drawPen");
-                if (tabControl.Items.Count > 0||ppt_ym!=null)
+                if (tabControl.Items.Count > 0&&ppt_ym!=null)
                 {
                     ppt_ym.Show();
                 }
@@ -62,6 +62,19 @@ namespace zalveza
                 inkCanv.StrokeErasing += inkCanv_StrokeErasing;//橡皮擦的时候删除它原本擦除的区域
                 inkCanv.StrokeErased += new RoutedEventHandler(inkCanv_StrokeErased);//橡皮擦擦除之后消除已擦除区域
 
+            }
+            else if (obj.GetType() == typeof(excel_viewer))
+            {
+                excel_viewer viewer = this.tabControl.SelectedContent as excel_viewer;
+                viewer.toolLayer.Visibility = Visibility.Visible;
+                viewer.ViewTool_Left.Visibility = Visibility.Visible;
+                viewer.ViewTool_Right.Visibility = Visibility.Visible;
+                InkCanvas curCanvas = viewer.inkCanvas;
+                viewer.toolLayer.InitCanvas(curCanvas, HandWritingClass.PanColor, HandWritingClass.PenThickness, "drawPen");
+                inkCanv = curCanvas;
+                inkCanv.StrokeCollected += inkCanv_StrokeCollected;
+                inkCanv.StrokeErasing += inkCanv_StrokeErasing;
+                inkCanv.StrokeErased += new RoutedEventHandler(inkCanv_StrokeErased);
             }
             else if (obj.GetType() == typeof(PictureViewer))
             {

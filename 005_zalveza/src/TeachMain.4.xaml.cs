@@ -197,8 +197,7 @@ namespace zalveza
                             PanColor = Colors.Black;
                         }
 
-                        // Opens wpf.resList, not the list chosen in the dialog above.
-                        OpenRes(wpf.resList, "");
+                        OpenRes(choosingAnswerMode.resList, "");
                         #endregion
                     }
 
@@ -467,6 +466,15 @@ namespace zalveza
                         wordviewer.ViewTool_Right.Close();
 
                         wordviewer.toolLayer.Close();
+                    }
+                    else if (content.GetType() == typeof(excel_viewer))
+                    {
+                        excel_viewer excelview = content as excel_viewer;
+                        excelview.dsoFramer.Workbooks.Close();
+                        excelview.dsoFramer.Quit();
+                        excelview.ViewTool_Left.Close();
+                        excelview.ViewTool_Right.Close();
+                        excelview.toolLayer.Close();
                     }
                     else if (content.GetType() == typeof(flash_viewer))
                     {
@@ -763,6 +771,13 @@ namespace zalveza
                     InitPen_2(canv);
 
                     wordViewer.toolLayer.InitCanvas(canv, HandWritingClass.PanColor, HandWritingClass.PenThickness, drawMode);
+                }
+                else if (tabItem.GetType() == typeof(excel_viewer))
+                {
+                    excel_viewer excelViewer = tabControl.SelectedContent as excel_viewer;
+                    excelViewer.toolLayer.Visibility = Visibility.Visible;
+                    InitPen_2(excelViewer.inkCanvas);
+                    excelViewer.toolLayer.InitCanvas(excelViewer.inkCanvas, HandWritingClass.PanColor, HandWritingClass.PenThickness, drawMode);
                 }
                 else if (tabItem.GetType() == typeof(PictureViewer))
                 {

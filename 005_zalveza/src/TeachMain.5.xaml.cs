@@ -70,6 +70,16 @@ namespace zalveza
                     pop_erase.IsOpen = false;
                     inkCanvas.Focus();
                 }
+                else if (content.GetType() == typeof(excel_viewer))
+                {
+                    excel_viewer viewer = tabControl.SelectedContent as excel_viewer;
+                    InkCanvas inkCanvas = viewer.inkCanvas;
+                    viewer.toolLayer.Visibility = Visibility.Visible;
+                    inkCanvas.EditingMode = InkCanvasEditingMode.Select;
+                    inkCanvas.SelectionChanged += canvas_SelectionChanged;
+                    pop_erase.IsOpen = false;
+                    inkCanvas.Focus();
+                }
                 else if (content.GetType() == typeof(flash_viewer))
                 {
                     flash_viewer viewer = tabControl.SelectedContent as flash_viewer;
@@ -256,7 +266,6 @@ namespace zalveza
         {
             if (jo != null)
             {
-                PersonalityClass.QuizStudent = new List<StudentModel>();
                 foreach (StudentModel item in PersonalityClass.StudentList)
                 {
                     if (item.userAccount.ToString().Trim() == jo["studentId"].ToString().Trim())
@@ -635,12 +644,12 @@ namespace zalveza
                             btnSwitchKj.Visibility = Visibility.Hidden;
                             btnSwitchLb.Visibility = Visibility.Visible;
 
-                            this.wordview_2 = wordview;
+                            this.wordview = wordview;
 
                         }
                         if (resourseInfo.resExt.ToLower().Equals("xls") || resourseInfo.resExt.ToLower().Equals("xlsx") || resourseInfo.resExt.ToLower().Equals("et"))
                         {
-                            word_viewer excelview = new word_viewer(resourseInfo, this);
+                            excel_viewer excelview = new excel_viewer(resourseInfo, this);
                             excelview.filePath = resourseInfo.LocalPath;
                             excelview.resInfo = resourseInfo;
                             border_res.Visibility = Visibility.Visible;

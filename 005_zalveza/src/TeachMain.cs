@@ -36,6 +36,9 @@ namespace zalveza
                 canvas.DefaultDrawingAttributes = inkDA;
             }
 
+            // In mouse mode the board lets clicks through to the desktop: a wholly transparent
+            // pixel of this layered window takes no input, a nearly transparent one does.
+            border_blackboard.Background = drawMode.Equals("mouse") ? null : new SolidColorBrush(Color.FromArgb(1, 255, 255, 255));
             // Each branch sets all icons so that only the active tool shows its selected image.
             if (drawMode.Equals("drawPen"))
             {

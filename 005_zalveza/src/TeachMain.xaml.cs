@@ -278,14 +278,14 @@ namespace zalveza
                                             this.wordview = s;
                                             wordview.ViewTool_NextClick(null, null);
                                         }
-                                        else if (obj.GetType() == typeof(word_viewer) && (obj as word_viewer).inkCanvas != null)
+                                        else if (obj.GetType() == typeof(excel_viewer) && (obj as excel_viewer).inkCanvas != null)
                                         {
 
-                                            word_viewer s = (obj as word_viewer);
+                                            excel_viewer s = (obj as excel_viewer);
                                             s.Focus();
 
                                             this.excelviewer = s;
-                                            wordview_2.ViewTool_NextClick(null, null);
+                                            excelviewer.ViewTool_NextClick(null, null);
                                         }
                                     }
                                 }), null);
@@ -323,10 +323,10 @@ namespace zalveza
                                             this.wordview = s;
                                             wordview.ViewTool_PreClick(null, null);
                                         }
-                                        else if (obj.GetType() == typeof(word_viewer) && (obj as word_viewer).inkCanvas != null)
+                                        else if (obj.GetType() == typeof(excel_viewer) && (obj as excel_viewer).inkCanvas != null)
                                         {
 
-                                            word_viewer s = (obj as word_viewer);
+                                            excel_viewer s = (obj as excel_viewer);
                                             s.Focus();
 
                                             this.excelviewer = s;

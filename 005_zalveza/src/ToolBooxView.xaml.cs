@@ -33,7 +33,10 @@ namespace zalveza
 
         private void Grid_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            throw new NotImplementedException();
+            if (MouseLeftButtonDown != null)
+            {
+                MouseLeftButtonDown(this, e);
+            }
         }
     }
 }

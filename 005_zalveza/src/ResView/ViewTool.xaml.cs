@@ -1,4 +1,3 @@
-using System;
 using System.Windows;
 
 namespace zalveza.ResView
@@ -46,11 +45,56 @@ namespace zalveza.ResView
         }
 
         /// <summary>
-        /// Shows the buttons that fit the resource type: "ppt", "doc", "swf", "mp4", "task".
+        /// Shows the buttons that fit the resource type: "ppt", "doc", "swf", "mp4", "task". A bar
+        /// on which this is never called (the board's) shows only the page buttons.
         /// </summary>
         public void ButtonVisible(string resType)
         {
-            throw new NotImplementedException();
+            Visibility page = resType == "ppt" || resType == "doc" ? Visibility.Visible : Visibility.Collapsed;
+            Visibility zoom = resType == "ppt" || resType == "swf" || resType == "mp4" ? Visibility.Collapsed : Visibility.Visible;
+            btn_Pre.Visibility = page;
+            btn_Next.Visibility = page;
+            btnRefresh.Visibility = resType == "ppt" ? Visibility.Visible : Visibility.Collapsed;
+            btnZoomIn.Visibility = zoom;
+            btnZoomOut.Visibility = zoom;
+            // A file opened from this computer is not on the platform, so it cannot be sent.
+            btnSend.Visibility = isLocalResource ? Visibility.Collapsed : Visibility.Visible;
+            btnClose.Visibility = Visibility.Visible;
+        }
+
+        private void btn_Pre_Click(object sender, RoutedEventArgs e)
+        {
+            if (PreClick != null) PreClick(sender, e);
+        }
+
+        private void btn_Next_Click(object sender, RoutedEventArgs e)
+        {
+            if (NextClick != null) NextClick(sender, e);
+        }
+
+        private void btnRefresh_Click(object sender, RoutedEventArgs e)
+        {
+            if (RefreshClick != null) RefreshClick(sender, e);
+        }
+
+        private void btnZoomIn_Click(object sender, RoutedEventArgs e)
+        {
+            if (ZoomInClick != null) ZoomInClick(sender, e);
+        }
+
+        private void btnZoomOut_Click(object sender, RoutedEventArgs e)
+        {
+            if (ZoomOutClick != null) ZoomOutClick(sender, e);
+        }
+
+        private void btnSend_Click(object sender, RoutedEventArgs e)
+        {
+            if (SendClick != null) SendClick(sender, e);
+        }
+
+        private void btnClose_Click(object sender, RoutedEventArgs e)
+        {
+            if (CloseClick != null) CloseClick(sender, e);
         }
     }
 }
