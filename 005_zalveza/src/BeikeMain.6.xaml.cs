@@ -36,10 +36,9 @@ namespace zalveza
         {
             try
             {
-                // Creates the COM server by its class id and casts it to the PowerPoint
-                // application; any failure from here to the watcher setup ends in the same error
-                // box.
-                objApp = (PowerPoint.Application)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("91493441-5A91-11CF-8700-00AA0060263B")));
+                // Creates the PowerPoint application through the interop class; any failure from
+                // here to the watcher setup ends in the same error box.
+                objApp = new PowerPoint.Application();
                 // The three msoFalse flags are ReadOnly, Untitled and WithWindow, so the file
                 // opens editable and under its own name, with no window of its own yet.
                 objPresSet = objApp.Presentations.Open(resInfo.localPath, PowerPoint.MsoTriState.msoFalse, PowerPoint.MsoTriState.msoFalse, PowerPoint.MsoTriState.msoFalse);

@@ -1,6 +1,12 @@
 // Stand-in for Interop.PowerPoint (the COM interop of the PowerPoint type library, whose namespace is the bare
 // `PowerPoint`; PowerPoint is a host program that cannot be had): plain classes with the members the client
-// calls. They keep the values they are given and show nothing; a presentation has no slides.
+// calls. They keep the values they are given; a presentation has no slides. Running its slide show shows a blank
+// window titled like PowerPoint's ("PowerPoint Slide Show - [<file>]"), which ppt_viewer finds
+// (OfficeHelper.GetOfficeHwnd) and embeds; closing the presentation or Quit/Close of the application shuts it.
+// HWND (PowerPoint's main window, which ppt_viewer hides) stays 0: there is no main window.
+using System.IO;
+using System.Windows.Forms;
+
 namespace PowerPoint
 {
     public enum MsoTriState
@@ -38,9 +44,15 @@ namespace PowerPoint
 
         public void Activate() { }
 
-        public void Quit() { }
+        public void Quit()
+        {
+            Presentations.Opened?.Close();
+        }
 
-        public void Close() { }
+        public void Close()
+        {
+            Quit();
+        }
 
         public void Dispose() { }
     }
@@ -61,18 +73,20 @@ namespace PowerPoint
 
     public class Presentations
     {
+        internal _Presentation Opened { get; private set; }
+
         public _Presentation Open(string FileName, MsoTriState ReadOnly, MsoTriState Untitled, MsoTriState WithWindow)
         {
-            return new _Presentation();
+            return Opened = new _Presentation(FileName);
         }
     }
 
     public class _Presentation
     {
-        internal _Presentation()
+        internal _Presentation(string fileName)
         {
             Slides = new Slides();
-            SlideShowSettings = new SlideShowSettings();
+            SlideShowSettings = new SlideShowSettings(fileName);
             SlideShowWindow = new SlideShowWindow(this);
         }
 
@@ -83,7 +97,10 @@ namespace PowerPoint
 
         public void NewWindow() { }
 
-        public void Close() { }
+        public void Close()
+        {
+            SlideShowSettings.End();
+        }
     }
 
     public class Slides
@@ -93,9 +110,23 @@ namespace PowerPoint
 
     public class SlideShowSettings
     {
+        private readonly string fileName;
+        private Form window;
+
+        internal SlideShowSettings(string fileName) { this.fileName = fileName; }
+
         public MsoTriState LoopUntilStopped { get; set; }
 
-        public void Run() { }
+        public void Run()
+        {
+            window = new Form { Text = "PowerPoint Slide Show - [" + Path.GetFileName(fileName) + "]" };
+            window.Show();
+        }
+
+        internal void End()
+        {
+            window?.Close();
+        }
     }
 
     public class SlideShowWindow

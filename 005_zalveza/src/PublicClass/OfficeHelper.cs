@@ -63,7 +63,8 @@ namespace zalveza.PublicClass
                 int processId;
                 GetWindowThreadProcessId(hWnd, out processId);
                 if (IsWindowVisible(hWnd) && title.ToString().Contains(name)
-                    && programs.Contains(Process.GetProcessById(processId).ProcessName.ToLower()))
+                    && (processId == Process.GetCurrentProcess().Id // the Office stand-ins' windows (stubs/)
+                        || programs.Contains(Process.GetProcessById(processId).ProcessName.ToLower())))
                 {
                     found = hWnd;
                     return false;

@@ -121,9 +121,9 @@ namespace zalveza.ResView
         {
             try
             {
-                // The running PowerPoint application is created by its COM class id. If this fails
+                // The PowerPoint application is created through the interop class. If this fails
                 // the catch below runs, and objPres1 and objSlides stay null.
-                dsoFramer = (PowerPoint.Application)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("91493441-5A91-11CF-8700-00AA0060263B")));
+                dsoFramer = new PowerPoint.Application();
                 dsoFramer.Visible = MsoTriState.msoTrue;
                 dsoFramer.SlideShowNextSlide += ObjApp_SlideShowNextSlide;
                 dsoFramer.SlideShowNextClick += ObjApp_SlideShowNextClick;
