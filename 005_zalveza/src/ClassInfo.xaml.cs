@@ -1,15 +1,16 @@
 using System.Windows;
+using System.Windows.Input;
 using bbtPublic;
 
 namespace zalveza
 {
     /// <summary>
     /// The class of an online quiz: class size, online and offline students, answered and not
-    /// answered. TeachMain fills the counts from the quiz WebSocket.
+    /// answered. TeachMain fills the counts from the quiz WebSocket; a click on a count lists its
+    /// students (StudentList).
     /// </summary>
     public partial class ClassInfo : Window
     {
-        private TeachMain teachMain;
         private string infoShow;
 
         /// <summary>"exam" while a quiz runs (the answered and not-answered counts show), "" otherwise.</summary>
@@ -30,11 +31,18 @@ namespace zalveza
         public ClassInfo(TeachMain teachMain)
         {
             InitializeComponent();
-            this.teachMain = teachMain;
             string count = PersonalityClass.StudentList == null ? "0" : PersonalityClass.StudentList.Count.ToString();
             lblStudentCount.Text = count;
             lblOffLineCount.Text = count;
             lblNOExanCount.Text = count;
+        }
+
+        /// <summary>The count's Tag is the StudentList show type: "" class, 在线, 离线, yd answered, wd not answered.</summary>
+        private void Count_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            StudentList list = new StudentList((string)((FrameworkElement)sender).Tag);
+            list.Owner = this;
+            list.ShowDialog();
         }
     }
 }

@@ -454,6 +454,8 @@ namespace zalveza
         {
             PreOperateFrom = "PC";
             CursorModel = "show";
+            // The button is always on the banner: with no quiz running there is no socket or class window.
+            if (!this.IsStart) return;
             new Delegate_Function_Action(FunctionStatistic.Function_Action).BeginInvoke("SK_0039", "结束答题", "1", null, null);
             this.IsStart = false;
             ServerHelper helper = new ServerHelper();

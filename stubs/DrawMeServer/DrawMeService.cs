@@ -1,5 +1,6 @@
 // Stand-in for DrawMeServer (the DrawMe ink-sharing WCF service, not served), hosted by zalveza's
-// App.StartServer: keeps the joined users and relays each user's strokes to the others.
+// App.StartServer: keeps the joined users and relays each user's strokes to the others. It is opened
+// on the UI thread, whose client calls Join there: its calls must not wait for that thread.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,7 +10,7 @@ using DrawMeObjects;
 
 namespace DrawMeServer
 {
-    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession, ConcurrencyMode = ConcurrencyMode.Multiple)]
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession, ConcurrencyMode = ConcurrencyMode.Multiple, UseSynchronizationContext = false)]
     public class DrawMeService : IDrawMeService
     {
         /// <summary>The joined users and their callback channels, by session id.</summary>

@@ -62,10 +62,10 @@ namespace zalveza.ResView
             teachMain.tabControl_SelectionChanged(this, null);
         }
 
+        /// <summary>A page bar (ButtonVisible is not called: it shows only the page buttons).</summary>
         private ViewTool NewViewTool(string position, double left)
         {
             ViewTool tool = new ViewTool();
-            tool.ButtonVisible("ppt");
             tool.PositionTag = position;
             tool.OwnerName = "AnswerViewer";
             tool.Left = left;
