@@ -9,7 +9,6 @@ namespace ClassroomQuiz
     /// </summary>
     public partial class FormHistoryQuiz : Window
     {
-        private QuizWindow quizWindow;
         private List<ExamMainModel> historyList;
 
         /// <summary>Id of the chosen exam.</summary>
@@ -18,7 +17,6 @@ namespace ClassroomQuiz
         public FormHistoryQuiz(QuizWindow quizWindow, List<ExamMainModel> historyList)
         {
             InitializeComponent();
-            this.quizWindow = quizWindow;
             this.historyList = historyList;
         }
 

@@ -18,7 +18,7 @@ using zalveza.PublicClass;
 namespace zalveza
 {
     /// <summary>
-    /// BeikeMain's constructor, fields, start-up and chapter tree, and the Win32 declarations its
+    /// BeikeMain's constructor, fields, start-up and chapter tree, and the Win32 imports its
     /// window hook (WndProc, WmGetMinMaxInfo) uses.
     /// </summary>
     public partial class BeikeMain : Window
@@ -213,9 +213,12 @@ namespace zalveza
                 package_name.SelectedIndex = 0;
                 return;
             }
-            // No package: empty lists with their tips, and no exercise/导学 part.
+            // No package: empty lists (hidden, so they do not cover their tips) with their tips, and no exercise/导学 part.
             foreach (ItemsControl list in new ItemsControl[] { list_ja, list_kj, list_sc, list_xt, list_dx })
+            {
                 list.ItemsSource = null;
+                list.Visibility = Visibility.Hidden;
+            }
             tips_ja.Visibility = tips_kj.Visibility = tips_sc.Visibility = Visibility.Visible;
             loadPackgeResWorker_RunWorkerCompleted(null, new RunWorkerCompletedEventArgs(new ResourseInfo(), null, false));
             TJ_View.Cance_XuanYong("", "");
@@ -299,13 +302,14 @@ namespace zalveza
         }
 
         /// <summary>
-        /// 选用 from ResViewWindow or ResourceWindow: a package is created first when there is none.
+        /// 选用 from TJ_View, ResViewWindow or ResourceWindow (sender the resource): a package is
+        /// created first when there is none.
         /// </summary>
-        public void XuanYong(ResourseInfo res)
+        public void XuanYong(object sender, EventArgs e)
         {
             if (BBTPublic.PackID == "" && !AddPackage())
                 return;
-            XuanYong_Click(res, null);
+            XuanYong_Click(sender, e);
         }
 
         /// <summary>
@@ -325,46 +329,12 @@ namespace zalveza
         }
 
         #region Win32
+        // The structs are TeachMain's (BeikeMain.xaml.cs imports them).
         [DllImport("user32")]
-        internal static extern bool GetMonitorInfo(IntPtr hMonitor, MONITORINFO lpmi);
+        internal static extern bool GetMonitorInfo(IntPtr hMonitor, TeachMain.MONITORINFO lpmi);
 
         [DllImport("User32")]
         internal static extern IntPtr MonitorFromWindow(IntPtr handle, int flags);
-
-        [StructLayout(LayoutKind.Sequential)]
-        public struct POINT
-        {
-            public int x;
-            public int y;
-        }
-
-        [StructLayout(LayoutKind.Sequential)]
-        public struct MINMAXINFO
-        {
-            public POINT ptReserved;
-            public POINT ptMaxSize;
-            public POINT ptMaxPosition;
-            public POINT ptMinTrackSize;
-            public POINT ptMaxTrackSize;
-        }
-
-        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
-        public class MONITORINFO
-        {
-            public int cbSize = Marshal.SizeOf(typeof(MONITORINFO));
-            public RECT rcMonitor = new RECT();
-            public RECT rcWork = new RECT();
-            public int dwFlags = 0;
-        }
-
-        [StructLayout(LayoutKind.Sequential)]
-        public struct RECT
-        {
-            public int left;
-            public int top;
-            public int right;
-            public int bottom;
-        }
         #endregion
     }
 }

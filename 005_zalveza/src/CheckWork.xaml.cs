@@ -10,12 +10,9 @@ namespace zalveza
     /// </summary>
     public partial class CheckWork : Window
     {
-        private string workId;
-
         public CheckWork(string workId)
         {
             InitializeComponent();
-            this.workId = workId;
             // Each class the homework went to, then its students with their hand-in.
             string json = new ServerHelper().PostData_test(ServerConfig.ServerAddress + "/GetHomeworkCheck", "workId=" + workId);
             JObject jo = json == "01" ? null : JObject.Parse(json);

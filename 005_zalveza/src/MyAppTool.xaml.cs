@@ -11,8 +11,6 @@ namespace zalveza
     /// </summary>
     public partial class MyAppTool : Window
     {
-        private string from;
-
         /// <summary>
         /// True when the quiz (互动答题) was chosen.
         /// </summary>
@@ -21,7 +19,6 @@ namespace zalveza
         public MyAppTool(string from)
         {
             InitializeComponent();
-            this.from = from;
             foreach (string name in new[] { "互动答题", "教学录屏" })
             {
                 MyApp app = new MyApp();

@@ -72,7 +72,7 @@ namespace zalveza
         }
 
         /// <summary>
-        /// Downloads each item into folder (emptied first) and zips the folder into savePath.
+        /// Downloads each item that has a file into folder (emptied first) and zips the folder into savePath.
         /// </summary>
         private void DownPackage(BackgroundWorker worker, DoWorkEventArgs e, string folder, string savePath, List<ResourseInfo> items)
         {
@@ -91,6 +91,9 @@ namespace zalveza
                         return;
                     }
                     ResourseInfo item = items[i];
+                    // Homework tiles of the package have no file.
+                    if (string.IsNullOrEmpty(item.FileUrl))
+                        continue;
                     worker.ReportProgress(i * 100 / items.Count, "正在下载 " + item.resName + " (" + (i + 1) + "/" + items.Count + ")");
                     string fileName = Path.GetFileName(item.resName + "." + item.resExt.ToLower());
                     client.DownloadFile(item.FileUrl + "&op=download&userAcount=" + LoginInfo.UserId, Path.Combine(folder, fileName));

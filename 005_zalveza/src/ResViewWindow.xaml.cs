@@ -16,7 +16,6 @@ namespace zalveza
         private ResourseInfo resInfo;
         private ObservableCollection<ResourseInfo> resList;
         private BeikeMain beikeMain;
-        private string resListType;
         private global::ResView.MainWindow resView;
 
         public ResViewWindow(ResourseInfo res, ObservableCollection<ResourseInfo> resList, BeikeMain beikeMain, string resListType)
@@ -25,7 +24,6 @@ namespace zalveza
             this.resInfo = res;
             this.resList = resList;
             this.beikeMain = beikeMain;
-            this.resListType = resListType;
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
@@ -71,7 +69,7 @@ namespace zalveza
 
         private void btnSelect_Click(object sender, RoutedEventArgs e)
         {
-            beikeMain.XuanYong(resInfo);
+            beikeMain.XuanYong(resInfo, e);
         }
 
         // Releases the browser of the shown previewer.

@@ -35,7 +35,7 @@ namespace zalveza
 
         private void Select_Click(object sender, RoutedEventArgs e)
         {
-            beikeMain.XuanYong((ResourseInfo)((FrameworkElement)sender).DataContext);
+            beikeMain.XuanYong(((FrameworkElement)sender).DataContext, e);
         }
 
         private void Preview_Click(object sender, RoutedEventArgs e)

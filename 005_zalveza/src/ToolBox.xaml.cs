@@ -16,12 +16,9 @@ namespace zalveza
     /// </summary>
     public partial class ToolBox : Window
     {
-        private string from;
-
         public ToolBox(string from)
         {
             InitializeComponent();
-            this.from = from;
             string json = new ServerHelper().GetData(ServerConfig.SERVER_getToolmainList);
             JObject jo = json == "01" ? null : JObject.Parse(json);
             if (jo == null || !"200".Equals(jo["code"].ToString().Trim()))
@@ -31,6 +28,9 @@ namespace zalveza
             }
             foreach (JObject item in (JArray)jo["result"])
             {
+                // The "Local" entries are TeachMain's built-in tools, not programs.
+                if (item["plugExename"] == null)
+                    continue;
                 ToolControl tool = new ToolControl(item);
                 tool.OpenClick += Tool_OpenClick;
                 wpTools.Children.Add(tool);

@@ -5,8 +5,6 @@ namespace zalveza
     /// <summary>"Please wait" window with a text, shown while work runs; hidden (not closed) when it is done.</summary>
     public partial class WinLoading : Window
     {
-        private string text;
-
         public WinLoading()
             : this("正在加载，请稍候")
         {
@@ -15,7 +13,6 @@ namespace zalveza
         public WinLoading(string text)
         {
             InitializeComponent();
-            this.text = text;
             txtText.Text = text;
         }
     }

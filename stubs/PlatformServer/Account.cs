@@ -144,7 +144,7 @@ public static class Account
         m["/SERVER_verifyLogin"] = VerifyLogin;
         m["/Get_LoginInfo"] = LoginInfo;
         m["/GetUserItems"] = r => Caller(r) is { } u ? Ok(new JsonArray(Items(u, "items").Select(i => (JsonNode)new JsonObject { ["itemCode"] = i }).ToArray())) : Fail("用户不存在");
-        m["/GetClassList"] = r => Caller(r) is { } u ? Ok(Classes(u)) : Fail("用户不存在");
+        m["/Del_LoginCode"] = r => Db.Remove("logincodes", c => S(c, "loginCode") == r["loginCode"]) > 0 ? Ok() : Fail("登录码不存在");
         m["/bbtclient/loginregx.html"] = r => new JsonObject { ["regx"] = S(App, "loginRegx") };
         m["/personal/repassword.action"] = RePassword;
         m["/SERVER_ForgetPass"] = r => r.Html("找回密码", "<p>请联系学校管理员重置密码。</p>");

@@ -167,7 +167,7 @@ public static class Program
             string raw = ctx.Request.RawUrl ?? "/";
             int q = raw.IndexOf('?');
             var r = new Req { Ctx = ctx, Path = Uri.UnescapeDataString(q < 0 ? raw : raw[..q]) };
-            if (r.Path.StartsWith("/ws/") || r.Path.StartsWith("/WEBSOCKET_SERVER/"))
+            if (r.Path.StartsWith("/ws/"))
             {
                 await Quiz.Relay(ctx, r.Path.Split('/', StringSplitOptions.RemoveEmptyEntries).Skip(1).ToArray());
                 return;

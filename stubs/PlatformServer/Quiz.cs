@@ -54,12 +54,10 @@ public static class Quiz
 
     public static void Add(Dictionary<string, Func<Req, JsonNode>> m)
     {
-        // type=student: the students of class parentCode; type=class: the classes of grade or school parentCode
-        m["/SERVER_SCHOOL_GRADE_CLASS"] = r => r["type"] is "student" or "class" ? new JsonObject
-        {
-            ["status"] = "0", ["msg"] = "成功",
-            ["extraInfo"] = r["type"] == "student" ? Students(r["parentCode"]) : Arr(Db.Rows("classes").Where(c => S(c, "GradeId") == r["parentCode"] || S(c, "custId") == r["parentCode"])),
-        } : new JsonObject { ["status"] = "1", ["msg"] = "type 错误" };
+        // type=student: the students of class parentCode
+        m["/SERVER_SCHOOL_GRADE_CLASS"] = r => r["type"] == "student"
+            ? new JsonObject { ["status"] = "0", ["msg"] = "成功", ["extraInfo"] = Students(r["parentCode"]) }
+            : new JsonObject { ["status"] = "1", ["msg"] = "type 错误" };
         m["/Get_Student"] = r => Db.Get("classes", "ClassId", r["classId"]) == null ? Fail("班级不存在") : Ok(Students(r["classId"]));
         m["/SERVER_GET_STUDENT_INFO_BY_CARD"] = ByCard;
         m["/Submit_Quiz"] = r => Submit(r, "quizzes");

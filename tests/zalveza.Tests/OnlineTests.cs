@@ -13,7 +13,7 @@ namespace zalveza.Tests
     /// OnMessage, btnStartExam_Click, btnEndExam_Click): the teacher's PC and one pad of class C0701.
     /// </summary>
     [Collection("PlatformServer")]
-    public class OnlineTests : IClassFixture<PlatformServerFixture>
+    public class OnlineTests
     {
         private readonly PlatformServerFixture fx;
 

@@ -93,7 +93,7 @@ namespace zalveza.Tests
     /// uploaded, and the history read back from it.
     /// </summary>
     [Collection("PlatformServer")]
-    public class QuizServerTests : IClassFixture<PlatformServerFixture>
+    public class QuizServerTests
     {
         private readonly PlatformServerFixture fx;
 

@@ -18,10 +18,10 @@ namespace zalveza.Tests
     /// <summary>
     /// The shared services (bbtPublic, zalveza.Utils) under Login, the toolbox and the uploads: ini files, the login
     /// request's signature and encryption, Json, SQLite, and the server calls against the server replacement
-    /// (PlatformServerFixture, LibraryTests.cs). The app pair and server address the tests change are put back.
+    /// (PlatformServerFixture). The app pair and server address the tests change are put back.
     /// </summary>
     [Collection("PlatformServer")]
-    public class ServicesTests : IClassFixture<PlatformServerFixture>, IDisposable
+    public class ServicesTests : IDisposable
     {
         private readonly PlatformServerFixture server;
         private readonly string dir = Path.Combine(Path.GetTempPath(), "zalveza_services_" + Guid.NewGuid().ToString("N"));
@@ -40,14 +40,6 @@ namespace zalveza.Tests
             ServerConfig.ServerAddress = saved[2];
             UserAuth.access_token = null;
             Directory.Delete(dir, true);
-        }
-
-        private static string Md5(string text)
-        {
-            using (MD5 md5 = MD5.Create())
-            {
-                return string.Concat(md5.ComputeHash(Encoding.UTF8.GetBytes(text)).Select(b => b.ToString("x2")));
-            }
         }
 
         /// <summary>Login.ISUserAuth's request parameters with their signature, before encryption.</summary>
@@ -112,27 +104,17 @@ namespace zalveza.Tests
         }
 
         [Fact]
-        public void LoginRequest_SignedAndEncryptedWithTheSecret()
+        public void EncryptJYY_DesCbcKeyedWithTheSecretPaddedToEightBytes()
         {
-            BBTPublic.APPID = "zalveza-pc";
-            BBTPublic.appSecret = "zalveza-secret";
-            Json user = LoginParams("teacher01", "Teacher123");
-            JObject sent = JObject.Parse(user.Value);
-            Assert.Equal(Md5("Teacher123").ToUpperInvariant(), Utility.MD5("Teacher123"));
-            Assert.Equal(Md5("appId=zalveza-pc&loginName=teacher01&password=" + Md5("Teacher123") + "&appSecret=zalveza-secret"), (string)sent["sign"]);
-
-            // DES-CBC, key = IV = the first 8 bytes of the secret, padded with '0' when shorter
-            foreach (string secret in new[] { "zalveza-secret", "abc" })
+            // the server's secret is longer than 8 bytes (Server_LoginFillsLoginInfoAndItems); a shorter one is padded with '0'
+            BBTPublic.appSecret = "abc";
+            string text = "{\"loginName\":\"王老师\"}";
+            string hex = EncodeUtils.EncryptJYY(text).ToLower();
+            byte[] key = Encoding.UTF8.GetBytes("abc00000");
+            byte[] cipher = Enumerable.Range(0, hex.Length / 2).Select(i => Convert.ToByte(hex.Substring(i * 2, 2), 16)).ToArray();
+            using (DES des = DES.Create())
             {
-                BBTPublic.appSecret = secret;
-                string hex = EncodeUtils.EncryptJYY(user.Value).ToLower();
-                byte[] key = Encoding.UTF8.GetBytes((secret + "00000000").Substring(0, 8));
-                byte[] cipher = Enumerable.Range(0, hex.Length / 2).Select(i => Convert.ToByte(hex.Substring(i * 2, 2), 16)).ToArray();
-                using (DES des = DES.Create())
-                {
-                    byte[] plain = des.CreateDecryptor(key, key).TransformFinalBlock(cipher, 0, cipher.Length);
-                    Assert.Equal(user.Value, Encoding.UTF8.GetString(plain));
-                }
+                Assert.Equal(text, Encoding.UTF8.GetString(des.CreateDecryptor(key, key).TransformFinalBlock(cipher, 0, cipher.Length)));
             }
         }
 

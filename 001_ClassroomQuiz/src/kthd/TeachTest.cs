@@ -36,18 +36,23 @@ namespace ClassroomQuiz.kthd
         /// <summary>examId of the running session, null when none runs.</summary>
         private static string running;
 
+        /// <summary>Number of the latest session: a poll thread ends when a later one starts, even under the same examId.</summary>
+        private static int session;
+
         /// <summary>Starts a session: type 1 single choice, 2 multiple choice, 3 true/false (the
         /// receiver's poll is the same for all: the cards report what was pressed); sets
         /// KthdPublic.startTime.</summary>
         public static void StartTest(string examId, int type)
         {
+            int mine;
             lock (sync)
             {
                 running = examId;
+                mine = ++session;
                 KthdPublic.startTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
                 CardInfoDAL.ClearTmp();
             }
-            new Thread(() => Receive(examId)) { IsBackground = true }.Start();
+            new Thread(() => Receive(examId, mine)) { IsBackground = true }.Start();
         }
 
         /// <summary>Ends the session: sets KthdPublic.endTime and stores the per-question results
@@ -75,15 +80,15 @@ namespace ClassroomQuiz.kthd
         }
 
         /// <summary>Twice a second: polls the receiver and stores each card's latest answers, until
-        /// the session examId ends.</summary>
-        private static void Receive(string examId)
+        /// the session examId (number mine) ends.</summary>
+        private static void Receive(string examId, int mine)
         {
             while (true)
             {
                 string js;
                 lock (sync)
                 {
-                    if (running != examId)
+                    if (running != examId || session != mine)
                         return;
                     GarrerioAPI.HID_Send(StuLsData.CMD);
                     Thread.Sleep(100);

@@ -27,7 +27,7 @@ namespace zalveza.ResView
         /// <summary>"Left" or "Right": the edge of the resource this bar sits at.</summary>
         public string PositionTag { get; set; }
 
-        /// <summary>The viewer that owns this bar, e.g. "ppt_viewer_2", "TaskViewer".</summary>
+        /// <summary>The viewer that owns this bar, e.g. "ppt_viewer", "TaskViewer".</summary>
         public string OwnerName { get; set; }
 
         /// <summary>True when the resource was opened from a local file.</summary>

@@ -14,7 +14,6 @@ namespace zalveza.Utils
         }
 
         private int length;
-        private CodeType codeType;
 
         /// <summary>Letters and digits of the code; upper case, look-alikes (0/O, 1/I) left out.</summary>
         private const string Chars = "23456789ABCDEFGHJKLMNPQRSTUVWXYZ";
@@ -23,7 +22,6 @@ namespace zalveza.Utils
         public ValidCode(int length, CodeType codeType)
         {
             this.length = length;
-            this.codeType = codeType;
             char[] code = new char[length];
             lock (random)
             {

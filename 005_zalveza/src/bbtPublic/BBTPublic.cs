@@ -90,7 +90,7 @@ namespace bbtPublic
         /// <summary>An appSettings value of the program's config file, or defaultValue when it is absent.</summary>
         public static string Setting(string key, string defaultValue)
         {
-            string value = System.Configuration.ConfigurationSettings.AppSettings[key];
+            string value = System.Configuration.ConfigurationManager.AppSettings[key];
             return string.IsNullOrEmpty(value) ? defaultValue : value;
         }
 

@@ -110,7 +110,8 @@ namespace zalveza.beike
                 if (!FileUploader.upload(file.LocalPath, file.resName + "." + file.resExt, "12", "1", out answer))
                     return false;
                 JObject up = JObject.Parse(Encoding.UTF8.GetString(answer));
-                string form = "packageId=" + detailId + "&jyyResId=" + up["resourceId"] + "&resName=" + up["resName"] + "&resSize=" + up["size"]
+                // The name with its extension, as the resources opened in TeachMain carry it (TaskViewer.OpenAttachment).
+                string form = "packageId=" + detailId + "&jyyResId=" + up["resourceId"] + "&resName=" + up["resName"] + "." + up["extensionName"] + "&resSize=" + up["size"]
                     + "&resType=12&downloadUrl=" + up["url"] + "&extName=" + up["extensionName"] + "&icoUrl=" + up["iconUrl"]
                     + "&userAccount=" + LoginInfo.UserId + "&resourceFrom=1";
                 string result = new ServerHelper().PostData_test(ServerConfig.AddPackRes_URL, form);

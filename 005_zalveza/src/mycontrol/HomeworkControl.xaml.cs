@@ -17,8 +17,6 @@ namespace zalveza.mycontrol
         public delegate void OpenClickEventHandler(object sender, MouseButtonEventArgs e);
         public event OpenClickEventHandler OpenClick;
 
-        private string no;
-
         /// <summary>
         /// The question: resId its WORKDETAIL_ID ("" while new), resName its type, toopTip its content.
         /// </summary>
@@ -52,7 +50,6 @@ namespace zalveza.mycontrol
         public HomeworkControl(string no, ResourseInfo resInfo)
         {
             InitializeComponent();
-            this.no = no;
             this.resInfo = resInfo;
             txNo.Text = "第" + no + "题";
             tbContent.Text = resInfo.toopTip;

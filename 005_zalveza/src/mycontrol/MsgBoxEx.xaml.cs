@@ -18,27 +18,19 @@ namespace zalveza.mycontrol
             Error
         }
 
-        private int kind;
-        private MasBoxIcon icon;
-        private string message;
-
         public MsgBoxEx(int kind, string message)
         {
             InitializeComponent();
-            this.kind = kind;
-            this.message = message;
-            Init(kind == 5 ? "×" : kind == 2 ? "!" : "i", kind == 5 ? Colors.Red : kind == 2 ? Colors.Orange : Colors.DodgerBlue);
+            Init(kind == 5 ? "×" : kind == 2 ? "!" : "i", kind == 5 ? Colors.Red : kind == 2 ? Colors.Orange : Colors.DodgerBlue, message);
         }
 
         public MsgBoxEx(MasBoxIcon icon, string message)
         {
             InitializeComponent();
-            this.icon = icon;
-            this.message = message;
-            Init(icon == MasBoxIcon.Error ? "×" : "✓", icon == MasBoxIcon.Error ? Colors.Red : Colors.SeaGreen);
+            Init(icon == MasBoxIcon.Error ? "×" : "✓", icon == MasBoxIcon.Error ? Colors.Red : Colors.SeaGreen, message);
         }
 
-        private void Init(string symbol, Color color)
+        private void Init(string symbol, Color color, string message)
         {
             txtIcon.Text = symbol;
             iconBorder.Background = new SolidColorBrush(color);

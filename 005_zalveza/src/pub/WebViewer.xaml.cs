@@ -11,14 +11,9 @@ namespace zalveza.pub
     /// </summary>
     public partial class WebViewer : UserControl
     {
-        private string url;
-        private Window owner;
-
         public WebViewer(string url, Window owner)
         {
             InitializeComponent();
-            this.url = url;
-            this.owner = owner;
             webBrowser.ObjectForScripting = new ScriptBridge(owner);
             webBrowser.Source = new Uri(url);
         }
