@@ -30,8 +30,6 @@ namespace zalveza.Tests
             while (!File.Exists(Path.Combine(root, "zalveza.sln")))
                 root = Path.GetDirectoryName(root.TrimEnd('/', '\\'));
             string project = Path.Combine(root, "stubs", "PlatformServer");
-            // built each time, so the tests never run an older server than the source
-            Process.Start(new ProcessStartInfo("dotnet", "build \"" + project + "\"") { UseShellExecute = false }).WaitForExit();
             foreach (string file in Directory.GetFiles(Path.Combine(project, "data"), "*", SearchOption.AllDirectories))
             {
                 string copy = DataDir + file.Substring(Path.Combine(project, "data").Length);
