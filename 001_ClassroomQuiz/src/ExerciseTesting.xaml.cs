@@ -413,8 +413,8 @@ namespace ClassroomQuiz
 
             txTotalNum.Text = ClassroomQuiz.Command.CommonClass.StudentList.Count.ToString();
             txAnsweredNum.Text = num.ToString();
-            // Unanswered is class size minus answers stored so far, e.g. 40 students with 27
-            // answers shows 13. Every stored answer counts, so the figure can drop below zero.
+            // Unanswered is class size minus the class's answers stored so far, e.g. 40 students
+            // with 27 answers shows 13.
             txRestNum.Text = (ClassroomQuiz.Command.CommonClass.StudentList.Count - num).ToString();
 
             if (IsStart)

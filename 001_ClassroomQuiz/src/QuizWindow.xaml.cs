@@ -569,7 +569,7 @@ namespace ClassroomQuiz
                 SubmitWorker.DoWork += SubmitWorker_DoWork;
                 SubmitWorker.RunWorkerCompleted += SubmitWorker_RunWorkerCompleted;
                 SubmitWorker.RunWorkerAsync();
-                // This blocks until SubmitWorker_RunWorkerCompleted closes the loading box, so the
+                // This blocks until SubmitWorker_RunWorkerCompleted hides the loading box, so the
                 // worker has to be started before it.
                 this.loading.ShowDialog();
             }
@@ -691,7 +691,7 @@ namespace ClassroomQuiz
         /// </summary>
         private void SubmitWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            this.loading.Close();
+            this.loading.Hide();
             if (e.Result != null)
             {
                 bool ss = (bool)e.Result;
@@ -851,7 +851,7 @@ namespace ClassroomQuiz
         }
         /// <summary>
         /// Collects students whose card has an answer and copies that answer into examValue. On
-        /// multi-question devices the ten answers are joined with commas, in the order q1 to q10.
+        /// multi-question devices it takes the form the right answer has (CardInfo.Answer).
         /// </summary>
         private void loadYdrs()
         {
@@ -871,7 +871,7 @@ namespace ClassroomQuiz
                     {
                         yd++;
                         if (KthdPublic.isSupportMulti)
-                            sm.examValue = cm.q1 + "," + cm.q2 + "," + cm.q3 + "," + cm.q4 + "," + cm.q5 + "," + cm.q6 + "," + cm.q7 + "," + cm.q8 + "," + cm.q9 + "," + cm.q10;
+                            sm.examValue = cm.Answer(TotalNum);
                         else
                             sm.examValue = cm.q1;
                         CommonClass.QuizStudent.Add(sm);

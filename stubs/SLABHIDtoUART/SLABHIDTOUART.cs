@@ -1,12 +1,13 @@
 // Stand-in for the native HID-to-UART driver SLABHIDtoUART.dll and its SLABHIDTOUART wrapper, with the 7 calls
 // GarrerioAPI makes. It simulates one answer-card receiver (VID 10C4, PID EA80, serial SIM-RECEIVER-01).
 // On the poll command (0A FF 02 9A + check byte) it answers with the cards of a text file beside the program,
-// named by the environment variable SLABHIDTOUART_CARDS (default cards.txt), one card a line:
+// named by the environment variable SLABHIDTOUART_CARDS (default cards.txt; none: no cards), one card a line:
 //   <card code, 8 hex digits> <topic type, 2 hex digits> <answer 1> ... <answer 10>
 // an answer being letters of "ABCDEF×√" ("AC", "√") or "-" for none. Frames: head 0A, address FF, 2-byte length of
 // what follows, status 61, card count, then per card: code 4 bytes, topic type 1, ten answer bit masks; 4 cards a frame.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 
@@ -82,13 +83,19 @@ namespace Seldalio.Common.Tool
             string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
                 Environment.GetEnvironmentVariable("SLABHIDTOUART_CARDS") ?? "cards.txt");
             List<byte[]> cards = new List<byte[]>();
+            // no file: a receiver with no cards yet
+            if (!File.Exists(file)) return;
             foreach (string line in File.ReadAllLines(file))
             {
                 string[] f = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-                if (f.Length == 0) continue;
+                uint code;
+                byte type;
+                // a line that is not a card is passed over
+                if (f.Length < 2 || f[0].Length != 8 || !uint.TryParse(f[0], NumberStyles.HexNumber, null, out code)
+                    || f[1].Length != 2 || !byte.TryParse(f[1], NumberStyles.HexNumber, null, out type)) continue;
                 byte[] card = new byte[15];
                 for (int i = 0; i < 4; i++) card[i] = Convert.ToByte(f[0].Substring(i * 2, 2), 16);
-                card[4] = Convert.ToByte(f[1], 16);
+                card[4] = type;
                 for (int q = 0; q < 10 && q + 2 < f.Length; q++)
                     foreach (char c in f[q + 2])
                         if (c != '-') card[5 + q] |= (byte)(1 << Marks.IndexOf(char.ToUpper(c)));

@@ -21,28 +21,39 @@ namespace zalveza.Tests
     /// </summary>
     public class QuizTests
     {
-        private static void WaitForCards(int n)
+        internal static void WaitForCards(string examId, int n)
         {
-            for (int i = 0; i < 50 && CardInfoDAL.getQTotal() < n; i++)
+            for (int i = 0; i < 50 && CardInfoDAL.getTmpValueList(examId).Count < n; i++)
                 Thread.Sleep(100);
         }
 
-        [Fact]
-        public void Session_StoresEachCardsAnswersAndCountsThemPerQuestion()
+        internal static void OpenReceiver(string cards)
         {
-            Environment.SetEnvironmentVariable("SLABHIDTOUART_CARDS", "QuizCards.txt");
+            Environment.SetEnvironmentVariable("SLABHIDTOUART_CARDS", cards);
             CardInfoDAL.dbPath = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "zalveza_quiz_" + Guid.NewGuid().ToString("N"))).FullName;
             CardInfoDAL.InitTable();
             CardInfoDAL.InitResultTable();
             CardInfoDAL.InitExamInfoTable();
             KthdPublic.InitCardDevice();
+        }
+
+        internal static void CloseReceiver()
+        {
+            KthdPublic.ReleaseDevices();
+            Directory.Delete(CardInfoDAL.dbPath, true);
+        }
+
+        [Fact]
+        public void Session_StoresEachCardsAnswersAndCountsThemPerQuestion()
+        {
+            OpenReceiver("QuizCards.txt");
             Assert.Equal("tb_pay", KthdPublic.deviceType);
             Assert.True(KthdPublic.isSupportMulti);
             try
             {
                 TeachTest.Qcount = 2;
                 TeachTest.StartTest("E1", 1);
-                WaitForCards(3);
+                WaitForCards("E1", 3);
                 // while it runs: the answers so far, none finished yet
                 Assert.Equal(new[] { "A", "A", "BD" }, CardInfoDAL.getTmpValueList("E1").OrderBy(c => c.cardId).Select(c => c.q1));
                 Assert.Empty(CardInfoDAL.getValueList("E1"));
@@ -57,7 +68,7 @@ namespace zalveza.Tests
 
                 // a session stopped without results leaves nothing behind
                 TeachTest.StartTest("E2", 1);
-                WaitForCards(3);
+                WaitForCards("E2", 3);
                 TeachTest.stop();
                 Assert.Empty(CardInfoDAL.getTmpValueList("E2"));
                 Assert.Empty(CardInfoDAL.getValueList("E2"));
@@ -70,8 +81,30 @@ namespace zalveza.Tests
             }
             finally
             {
-                KthdPublic.ReleaseDevices();
-                Directory.Delete(CardInfoDAL.dbPath, true);
+                CloseReceiver();
+            }
+        }
+
+        [Fact]
+        public void Session_ReadsMoreCardsThanOneReadHolds()
+        {
+            // 70 cards make 18 frames, 1158 bytes; a line that is not a card is passed over
+            string file = Path.GetTempFileName();
+            File.WriteAllLines(file, new[] { "XYZ 01 A" }.Concat(Enumerable.Range(1, 70).Select(i => i.ToString("X8") + " 01 C")));
+            OpenReceiver(file);
+            try
+            {
+                TeachTest.StartTest("E4", 1);
+                WaitForCards("E4", 70);
+                Thread.Sleep(1000);
+                TeachTest.StopTest("");
+                Assert.Equal(Enumerable.Range(1, 70).Select(i => i.ToString("X8") + ":C"),
+                    CardInfoDAL.getValueList("E4").OrderBy(c => c.cardId).Select(c => c.cardId + ":" + c.q1));
+            }
+            finally
+            {
+                CloseReceiver();
+                File.Delete(file);
             }
         }
 
@@ -101,6 +134,39 @@ namespace zalveza.Tests
         {
             this.fx = fx;
             ServerConfig.ServerAddress = fx.Address;
+        }
+
+        /// <summary>A one-question quiz: the students' answers take the form of the right answer
+        /// (CorrectAnswer: "A"), so the result page ticks them; 未答 counts the roster only.</summary>
+        [Fact]
+        public void OneQuestionQuiz_ResultPageTicksTheRightAnswer()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllLines(file, new[] { "0A1B2C3D 01 A", "0A1B2C3E 01 B", "12345678 01 A" });
+            QuizTests.OpenReceiver(file);
+            try
+            {
+                CommonClass.StudentList = CommonClass.Get_Student("C0701");
+                TeachTest.Qcount = 1;
+                TeachTest.StartTest("Q2", 1);
+                QuizTests.WaitForCards("Q2", 3);
+                Assert.Equal(2, CardInfoDAL.getQTotal());
+                TeachTest.StopTest("");
+                var cards = CardInfoDAL.getValueList("Q2");
+                foreach (StudentModel sm in CommonClass.StudentList)
+                    sm.examValue = cards.Where(c => c.cardId == sm.cardId).Select(c => c.Answer(1)).FirstOrDefault();
+                ShowExamModel.QuizStudent = CommonClass.StudentList.FindAll(sm => sm.examValue != null);
+                ShowExamModel.NoStudentList = CommonClass.StudentList.FindAll(sm => sm.examValue == null);
+                Assert.True(CommonClass.Submit_Quiz(new ExamMainModel { examId = "Q2", examName = "课堂测验", examFrom = "2", examValue = "A", classId = "C0701" }));
+                string page = new ServerHelper().GetData(ServerConfig.SERVER_examResultPage_URL + "?examId=Q2");
+                Assert.Contains("<td>A ✓</td><td>1</td><td>李明</td>", page);
+                Assert.Contains("<td>B</td><td>1</td><td>张华</td>", page);
+            }
+            finally
+            {
+                QuizTests.CloseReceiver();
+                File.Delete(file);
+            }
         }
 
         [Fact]

@@ -29,5 +29,14 @@ namespace AnswerCard.DAL
         public string q10 { get; set; }
 
         public string upTime { get; set; }
+
+        /// <summary>The answer in the form the right answer of a session of qCount questions is
+        /// stored: q1 for one question, else the ten answers joined by commas ("A,BD,,,,,,,,").</summary>
+        public string Answer(int qCount)
+        {
+            if (qCount > 1)
+                return q1 + "," + q2 + "," + q3 + "," + q4 + "," + q5 + "," + q6 + "," + q7 + "," + q8 + "," + q9 + "," + q10;
+            return q1;
+        }
     }
 }

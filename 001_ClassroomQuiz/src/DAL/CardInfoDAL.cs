@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
 using banbantong.DAL;
+using ClassroomQuiz.Command;
 
 namespace AnswerCard.DAL
 {
@@ -79,10 +80,12 @@ namespace AnswerCard.DAL
             Exec("INSERT OR REPLACE INTO exam_info VALUES(@p0, @p1, @p2, @p3)", examId, startTime, endTime, qCount);
         }
 
-        /// <summary>Number of cards that have answered in the running (or last) session.</summary>
+        /// <summary>Number of the class roster's (CommonClass.StudentList) cards that have answered
+        /// in the running (or last) session.</summary>
         public static int getQTotal()
         {
-            return Run(r => Convert.ToInt32(r.GetValue(0)), "SELECT COUNT(*) FROM card_tmp")[0];
+            List<string> cards = Run(r => r.GetString(0), "SELECT cardId FROM card_tmp");
+            return CommonClass.StudentList.FindAll(s => cards.Contains(s.cardId)).Count;
         }
 
         /// <summary>Per question and answer value, the number of cards.</summary>

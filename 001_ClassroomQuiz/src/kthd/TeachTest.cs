@@ -92,7 +92,11 @@ namespace ClassroomQuiz.kthd
                         return;
                     GarrerioAPI.HID_Send(StuLsData.CMD);
                     Thread.Sleep(100);
-                    js = GarrerioAPI.HID_GetTransString(GarrerioAPI.HID_GetResultString());
+                    // one read holds at most 1000 bytes: read until the receiver has nothing more
+                    string hex = "", part;
+                    while ((part = GarrerioAPI.HID_GetResultString()) != "")
+                        hex += part;
+                    js = GarrerioAPI.HID_GetTransString(hex);
                     if (js != "")
                         foreach (JObject card in JArray.Parse(js))
                             CardInfoDAL.SaveTmp(examId, card.ToObject<CardInfo>());
