@@ -770,10 +770,9 @@ namespace zalveza
                     }
                 }
                 #region 备课包每点击 跳转该备课包第一张图片
-                // Any current pick is cleared and the view goes back to the first image before the
-                // new package's resources load.
+                // Any current pick is cleared before the new package's resources load; the marks
+                // follow when they have loaded (loadPackgeResWorker_RunWorkerCompleted).
                 TJ_View.Cance_XuanYong("", "");
-                AfterItemsSource("", null);
                 #endregion
 
                 #region 加载备课包资源
@@ -847,6 +846,7 @@ namespace zalveza
                 list_xt.Visibility = Visibility.Collapsed;
             }
             TJ_View.O_courseId = bbtPublic.BBTPublic.parentId;
+            AfterItemsSource("", null);
         }
         #endregion
     }
