@@ -36,8 +36,8 @@ namespace zalveza
             // so read its fields before that loop.
             ToolBooxView tbv = sender as ToolBooxView;
             string toolName = tbv.txt_ToolName.Text.ToString();
-            string pluExePath = tbv.PlugExePath.ToString();
-            string pluExeName = tbv.PlugExeName.ToString();
+            string pluExePath = tbv.PlugExePath;
+            string pluExeName = tbv.PlugExeName;
             //仿真实验
             if (toolName == "仿真实验")
             {
