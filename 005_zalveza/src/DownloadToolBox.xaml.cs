@@ -11,8 +11,8 @@ namespace zalveza
 {
     /// <summary>
     /// Downloads and installs a toolbox program (app.downloadFile, the URL of a zip of the
-    /// program's folder) into MyAppDAL.AppInstalPath\app.plugExePath; closes with true when it is
-    /// installed.
+    /// program's folder, absolute or relative to ServerAddress) into
+    /// MyAppDAL.AppInstalPath\app.plugExePath; closes with true when it is installed.
     /// </summary>
     public partial class DownloadToolBox : Window
     {
@@ -33,7 +33,7 @@ namespace zalveza
             client.DownloadFileCompleted += Client_DownloadFileCompleted;
             try
             {
-                client.DownloadFileAsync(new Uri(app.downloadFile), zipPath);
+                client.DownloadFileAsync(new Uri(new Uri(ServerConfig.ServerAddress + "/"), app.downloadFile), zipPath);
             }
             catch (UriFormatException ex)
             {

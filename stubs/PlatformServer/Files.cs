@@ -1,6 +1,7 @@
 // Stand-in for the platform server (see Program.cs): uploaded files and the resource library
 // (uploads, downloads, details, "my resources", cloud disk, cloud resources, praise, download
-// limit, preview page), the school cloud host, shares, usage statistics and the tool list.
+// limit, preview page), the school cloud host, shares, usage statistics, the tool list and the tool downloads.
+using System.IO.Compression;
 using System.Text.Json.Nodes;
 using static PlatformServer.H;
 
@@ -166,6 +167,18 @@ public static class Files
         var ids = r["classId"].Split(',', StringSplitOptions.RemoveEmptyEntries);
         if (ids.Length == 0 || ids.Any(i => !Db.Rows("classes").Any(c => S(c, "ClassId") == i || S(c, "ClassCircleId") == i))) return Fail("班级不存在");
         return type != "package" && r["resourceId"] == "" ? Fail("缺少 resourceId") : Log(r, "shares", type);
+    }
+
+    /// <summary>A tool's downloadFile (tools/&lt;plugExename&gt;.zip): the simulation-lab stand-in beside the server
+    /// (NobookApp.exe), zipped as &lt;plugExename&gt;.exe.</summary>
+    public static JsonNode ToolZip(Req r)
+    {
+        var tool = Db.Get("tools", "downloadFile", r.Path.TrimStart('/'));
+        string exe = Path.Combine(AppContext.BaseDirectory, "NobookApp.exe");
+        if (tool == null || !File.Exists(exe)) return Fail("应用不存在", "404");
+        using var ms = new MemoryStream();
+        using (var zip = new ZipArchive(ms, ZipArchiveMode.Create, true)) zip.CreateEntryFromFile(exe, S(tool, "plugExename") + ".exe");
+        return r.Reply("application/zip", ms.ToArray(), Path.GetFileName(r.Path));
     }
 
     /// <summary>Keeps the form fields sent as a record of the named table.</summary>

@@ -186,7 +186,8 @@ public static class Program
             }
             Func<Req, JsonNode> handler = Routes.TryGetValue(r.Path, out var h) ? h
                 : r.Path.StartsWith("/SERVER_RES_VIEW2") ? Files.View
-                : r.Path.StartsWith("/shangk/update/") ? Account.Update : null;
+                : r.Path.StartsWith("/shangk/update/") ? Account.Update
+                : r.Path.StartsWith("/tools/") ? Files.ToolZip : null;
             JsonNode result = H.Fail("没有这个接口: " + r.Path, "404");
             if (handler != null) lock (Db.Gate) result = handler(r);
             if (r.Out is var (t, d, n)) Write(ctx, 200, t, d, n);
