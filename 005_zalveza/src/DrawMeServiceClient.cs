@@ -33,5 +33,11 @@ namespace zalveza
         {
             Channel.Leave(chatUser);
         }
+
+        /// <summary>Sends the drawing (a saved StrokeCollection) to the other joined users.</summary>
+        public void SendInkStrokes(byte[] bytesStroke)
+        {
+            Channel.SendInkStrokes(bytesStroke);
+        }
     }
 }

@@ -102,8 +102,26 @@ namespace zalveza
             }
 
         }
+        /// <summary>
+        /// Sends the whole drawing (the canvas's strokes, saved as bytes) through the DrawMe service
+        /// to the other joined users, whose OnInkStrokesUpdate replaces their canvas with it.
+        /// </summary>
         private void SaveGesture()
         {
+            if (DrawMeServiceClient.Instance != null)
+            {
+                try
+                {
+                    MemoryStream ms = new MemoryStream();
+                    this.inkCanv.Strokes.Save(ms);
+                    DrawMeServiceClient.Instance.SendInkStrokes(ms.ToArray());
+                }
+                catch (Exception ex)
+                {
+                    LogText log = new LogText(DateTime.Now.ToString("yyyy-MM-dd"));
+                    log.ErrWriter(ex, false);
+                }
+            }
         }
         public void inkCanv_StrokeCollected(object sender, InkCanvasStrokeCollectedEventArgs e)
         {
