@@ -62,7 +62,7 @@ namespace zalveza
 
         /// <summary>
         /// Folders, local IP, update check (UpdateProcess installs and ends the program), splash, then
-        /// the main window: BeikeMain when it was the last one closed (it needs a login), else TeachMain.
+        /// the main window: BeikeMain when the program was last exited from it (it needs a login), else TeachMain.
         /// </summary>
         protected override void OnStartup(StartupEventArgs e)
         {

@@ -110,9 +110,10 @@ namespace zalveza
         }
 
         /// <summary>
-        /// Closing always cancels the downloads, saves the open file, and records both "Beike" as
-        /// the window to show and a logged-out state in config.ini. Any exception is logged and
-        /// does not cancel the close.
+        /// Closing always cancels the downloads, saves the open file, and records a logged-out state
+        /// in config.ini; "Beike" as the window to show only when the program is exited from this
+        /// window (shown, not the teaching window's dialog). Any exception is logged and does not
+        /// cancel the close.
         /// </summary>
         private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
@@ -128,8 +129,11 @@ namespace zalveza
 
                 SaveOpenFile("1");
 
-                IniFiles ini = new IniFiles(AppDomain.CurrentDomain.BaseDirectory + @"\config.ini");
-                ini.WriteString("ShowWindowTag", "CurrentWindow", @"Beike");
+                if (Owner == null && IsVisible)
+                {
+                    IniFiles ini = new IniFiles(AppDomain.CurrentDomain.BaseDirectory + @"\config.ini");
+                    ini.WriteString("ShowWindowTag", "CurrentWindow", @"Beike");
+                }
 
                 IniFiles iniLogin1 = new IniFiles(AppDomain.CurrentDomain.BaseDirectory + @"\config.ini");
                 iniLogin1.WriteString("LoginFlag", "State", "False");

@@ -327,6 +327,19 @@ namespace zalveza
             recvHomework.Top = ActualHeight - recvHomework.ActualHeight - 20;
         }
 
+        /// <summary>
+        /// Closed while shown, not hidden behind lesson preparation: the program is exited from the
+        /// teaching window, which config.ini records as the window to show at the next start.
+        /// </summary>
+        private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            if (IsVisible)
+            {
+                IniFiles ini = new IniFiles(AppDomain.CurrentDomain.BaseDirectory + @"\config.ini");
+                ini.WriteString("ShowWindowTag", "CurrentWindow", @"Teach");
+            }
+        }
+
         private void Window_Closed(object sender, EventArgs e)
         {
             ExitChat();
