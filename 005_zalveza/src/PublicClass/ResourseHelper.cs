@@ -428,7 +428,7 @@ namespace zalveza.PublicClass
             jsonObj2.Add("limit", 1000);///////最大资源数
            
 
-            jsonObj2.Add("AppId", "YOUR_APP_ID");
+            jsonObj2.Add("AppId", BBTPublic.APPID_2);
             jsonObj2.Add("Source", "LuKe-PC");
           jsonObj.Add("Params", jsonObj2);
 

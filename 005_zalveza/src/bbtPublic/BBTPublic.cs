@@ -12,10 +12,10 @@ namespace bbtPublic
     {
         /// <summary>Application id sent to the platform (login, uploads); appSettings key "APPID".</summary>
         public static string APPID = Setting("APPID", "YOUR_APP_ID");
-        /// <summary>Application id sent in the JSON resource requests.</summary>
-        public static string APPID_2 = "YOUR_APP_ID";
-        /// <summary>Client type sent as "Source".</summary>
-        public static string APPID_Type = "YOUR_APP_TYPE";
+        /// <summary>Application id sent in the JSON resource requests; appSettings key "APPID_2".</summary>
+        public static string APPID_2 = Setting("APPID_2", "YOUR_APP_ID");
+        /// <summary>Client type sent as "Source"; appSettings key "APPID_Type".</summary>
+        public static string APPID_Type = Setting("APPID_Type", "YOUR_APP_TYPE");
         /// <summary>Secret used to sign and encrypt requests (open189_sign, EncodeUtils); appSettings key "appSecret".</summary>
         public static string appSecret = Setting("appSecret", "YOUR_APP_SECRET");
 
