@@ -215,6 +215,19 @@ namespace zalveza.Tests
         }
 
         [Fact]
+        public void Server_RefusedUploadFails()
+        {
+            // the server answers HTTP 200 with code "500" for an unknown user
+            UseServer();
+            LoginInfo.UserId = "nobody";
+            string file = Path.Combine(dir, "录屏.mp4");
+            File.WriteAllBytes(file, new byte[16]);
+            byte[] answer;
+            Assert.False(FileUploader.upload(file, "录屏.mp4", "4", "1", out answer));
+            Assert.Equal("500", (string)JObject.Parse(Encoding.UTF8.GetString(answer))["code"]);
+        }
+
+        [Fact]
         public void UpdateThread_checkVersion_AgainstTheServersInstallers()
         {
             UseServer();

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
+using Newtonsoft.Json.Linq;
 
 namespace bbtPublic
 {
@@ -39,7 +40,11 @@ namespace bbtPublic
             return ms.ToArray();
         }
 
-        /// <summary>Posts the body; responseBytes is the server's answer (empty when there is none). False on an error status or no connection.</summary>
+        /// <summary>
+        /// Posts the body; responseBytes is the server's answer (empty when there is none). False on an error status, no
+        /// connection, or a JSON answer whose code is not "200" (a refusal); the plain-text answer to a file uploaded
+        /// before carries no code and is matched by the caller (BeikeMain's uploadWorker).
+        /// </summary>
         public bool UploadData(string uploadUrl, byte[] bytes, out byte[] responseBytes)
         {
             WebClient client = new WebClient();
@@ -51,7 +56,8 @@ namespace bbtPublic
             try
             {
                 responseBytes = client.UploadData(uploadUrl, "POST", bytes);
-                return true;
+                string answer = Encoding.UTF8.GetString(responseBytes).Trim();
+                return !answer.StartsWith("{") || "200".Equals((string)JObject.Parse(answer)["code"]);
             }
             catch (WebException ex)
             {
