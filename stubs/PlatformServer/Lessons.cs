@@ -177,7 +177,9 @@ public static class Lessons
         // callers test "code" (BeikeMain) or "status" (PackageResPage): both are answered
         m["/SERVER_DelPackage"] = r => r["packageId"] == "" ? new JsonObject { ["code"] = "500", ["status"] = "1", ["msg"] = "缺少 packageId" }
             : new JsonObject { ["code"] = "200", ["status"] = "0", ["msg"] = "删除了 " + (Db.Remove("packages", p => S(p, "packageId") == r["packageId"]) + Db.Remove("packres", p => S(p, "packageId") == r["packageId"])) + " 条记录" };
-        m["/PackResList_URL"] = r => Ok(Arr(Db.Rows("packres").Where(p => S(p, "packageId") == r["packageId"] && (r["resType"] == "" || S(p, "resType") == r["resType"]))));
+        // a shipped downloadUrl is relative ("/download?id=R0002"): answered with this server's address
+        m["/PackResList_URL"] = r => Ok(new JsonArray(Db.Rows("packres").Where(p => S(p, "packageId") == r["packageId"] && (r["resType"] == "" || S(p, "resType") == r["resType"]))
+            .Select(p => { var o = Pick(p); if (S(o, "downloadUrl").StartsWith("/")) o["downloadUrl"] = r.Base + S(o, "downloadUrl"); return (JsonNode)o; }).ToArray()));
         m["/AddPackRes_URL"] = r => r["packageId"] == "" || r["resName"] == "" ? Fail("缺少 packageId 或 resName")
             : Ok(new JsonObject { ["packageResId"] = S(New(r, "packres", "packageResId", PackResKeys), "packageResId") });
         m["/DelPackRes_URL"] = r => Db.Remove("packres", p => S(p, "packageResId") == r["packageResId"]) > 0 ? Ok() : Fail("资源不存在");
