@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Word = Microsoft.Office.Interop.Word;
 using zalveza.PublicClass;
+using zalveza.kthd;
 using zalveza.mycontrol;
 using bbtPublic;
 
@@ -84,15 +85,7 @@ namespace zalveza.ResView
             inkCanvas = new InkCanvas();
             inkCanvas.Background = new SolidColorBrush(Colors.Transparent);
             inkCanvas.Margin = new Thickness(10);
-            teachMain.border_res.Visibility = Visibility.Visible;
-            teachMain.DrawBg = 1;
-            toolLayer = new ToolLayer();
-            toolLayer.Width = teachMain.border_res.RenderSize.Width - 10;
-            toolLayer.Height = teachMain.border_res.RenderSize.Height - 25;
-            toolLayer.Left = 10;
-            toolLayer.Top = 10;
-            toolLayer.Owner = teachMain;
-            toolLayer.Show();
+            toolLayer = ObjectiveResult.NewToolLayer(teachMain);
             ViewTool_Left = AddViewTool("Left");
             ViewTool_Right = AddViewTool("Right");
             teachMain.drawMode = "drawPen";
