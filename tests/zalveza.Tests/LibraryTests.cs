@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Threading.Tasks;
 using bbtPublic;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -65,6 +66,29 @@ namespace zalveza.Tests
 
             Assert.False((bool)Call("AddMyRes", "R0001", "0", "3"));
             Assert.False((bool)Call("ResExist", "R0001"));
+        }
+
+        [Fact]
+        public void GetCloudsRes_AnswersNullWhenTheServerRepliesEmpty()
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            ServerConfig.ServerAddress = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            HttpListener empty = new HttpListener();
+            empty.Prefixes.Add(ServerConfig.ServerAddress + "/");
+            empty.Start();
+            try
+            {
+                // the reply: status 200 with no body
+                Task.Run(() => empty.GetContext().Response.Close());
+
+                Assert.Null(Call("GetCloudsRes", "CL0111"));
+            }
+            finally
+            {
+                empty.Close();
+            }
         }
     }
 }

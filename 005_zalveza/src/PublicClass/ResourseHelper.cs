@@ -363,9 +363,7 @@ namespace zalveza.PublicClass
             sb.Append("&resType=" + resType);
             sb.Append("&userAccount=" + LoginInfo.UserId);
             string json = httpget.PostData_test(ServerConfig.PackResList_URL, sb.ToString());
-            // Only "01" is handled before parsing. An empty response reaches JObject.Parse, which
-            // throws for empty input.
-            if (json == "01")
+            if (string.IsNullOrEmpty(json) || json == "01")
             {
                 return resInfoList;
             }
@@ -436,7 +434,7 @@ namespace zalveza.PublicClass
 
             // Failures here return null rather than an empty array, so callers must check for
             // null.
-            if (json == "01")
+            if (string.IsNullOrEmpty(json) || json == "01")
                 return null;
 
             object obj1 = JsonConvert.DeserializeObject(json);
