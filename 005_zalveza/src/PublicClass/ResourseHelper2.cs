@@ -39,8 +39,8 @@ namespace zalveza.PublicClass
 
             string sendData = "userAccount=" + LoginInfo.userInfo["userAccount"].ToString();
             sendData += "&userId=" + LoginInfo.userInfo["userId"].ToString();
-            // Free-text fields are URL-encoded as UTF-8. Ids, codes, extension, size and url are
-            // appended unencoded, so they must not contain '&' or '='.
+            // Free-text fields and urls are URL-encoded as UTF-8. Ids, codes, extension and size
+            // are appended unencoded, so they must not contain '&' or '='.
             sendData += "&userName=" + System.Web.HttpUtility.UrlEncode(LoginInfo.userInfo["userName"].ToString(), System.Text.Encoding.UTF8);
             sendData += "&custId=" + LoginInfo.userInfo["custId"].ToString();
             sendData += "&custName=" + System.Web.HttpUtility.UrlEncode(LoginInfo.userInfo["custName"].ToString(), System.Text.Encoding.UTF8);
@@ -61,9 +61,9 @@ namespace zalveza.PublicClass
             sendData += "&resourceName=" + System.Web.HttpUtility.UrlEncode(System.IO.Path.GetFileNameWithoutExtension(resInfo.resName), System.Text.Encoding.UTF8);
             sendData += "&extensionName=" + resInfo.resExt;
             sendData += "&resourceSize=" + resInfo.resSize;
-            sendData += "&url=" + resInfo.FileUrl;
+            sendData += "&url=" + System.Web.HttpUtility.UrlEncode(resInfo.FileUrl, System.Text.Encoding.UTF8);
             sendData += "&type=" + resInfo.resType;
-            sendData += "&pic_url=" + resInfo.ImageUrl;
+            sendData += "&pic_url=" + System.Web.HttpUtility.UrlEncode(resInfo.ImageUrl, System.Text.Encoding.UTF8);
             sendData += "&dataSource=" + resInfo.DataSources;
             sendData += "&resourceFrom=" + resInfo.resourceFrom;
             // The "provice" spelling matches the key names stored in userInfo.
@@ -104,9 +104,9 @@ namespace zalveza.PublicClass
             string json = serverHelper.PostData_test(ServerConfig.SERVER_SHARE_RES_2, sendData);
 
 
-            // Only "01" is treated as a network failure. On a non-"200" code, the server's msg
-            // becomes the message.
-            if (json == "01")
+            // An empty reply or "01" is treated as a network failure. On a non-"200" code, the
+            // server's msg becomes the message.
+            if (string.IsNullOrEmpty(json) || json == "01")
             {
                 strRmess = "网络不畅，请稍后重试";
                 return false;
@@ -136,7 +136,7 @@ namespace zalveza.PublicClass
             sb.Append("&resType=" + resType);
             sb.Append("&userAccount=" + LoginInfo.UserId);
             string json = httpget.PostData_test(ServerConfig.PackResList_URL, sb.ToString());
-            if (json == "01")
+            if (string.IsNullOrEmpty(json) || json == "01")
             {
                 return resInfoList;
             }
