@@ -357,11 +357,8 @@ namespace zalveza.CloudDisk
             Dictionary<string, object> delPapageWorker_args = (Dictionary<string, object>)e.Argument;
             ResourseInfo resInfo = delPapageWorker_args["ResourseInfo"] as ResourseInfo;
 
-            // The whole body runs on the UI thread through Dispatcher.Invoke, so the worker thread
-            // only waits. Because of this, the Alert.Show calls inside DelPackageRes and the
-            // nested Invoke below run directly on the UI thread.
-            this.Dispatcher.Invoke(new Action(() =>
-            {
+            // The requests run on the worker thread; only the removal from the bound list goes
+            // through the dispatcher.
                 try
                 {
                     DelPackageRes(resInfo.resId);
@@ -380,8 +377,7 @@ namespace zalveza.CloudDisk
                         object json = JsonConvert.DeserializeObject(content);
                         JObject o = JObject.Parse(content);
                         string code = o["status"].ToString();
-                        // Here success is judged by "status" equal to "0". DelPackageRes checks
-                        // "code" equal to "200".
+                        // Here success is judged by "status" equal to "0".
                         if ("0".Equals(code.Trim()))// 删除备课包成功
                         {
                             this.Dispatcher.Invoke(new Action(() =>
@@ -407,7 +403,6 @@ namespace zalveza.CloudDisk
                 // RunWorkerCompleted always receives the ResourseInfo. An empty or null errorMsg
                 // on it means the delete succeeded.
                 e.Result = resInfo;
-            }));
         }
 
         private void DelPackageRes(string packageId)
@@ -477,26 +472,7 @@ namespace zalveza.CloudDisk
                 jsonPKhx.Add("Source", BBTPublic.APPID_Type);
                 string responseResult = dshelper.PostData(ServerConfig.SERVER_DEL_MYRES_URL, jsonPKhx);
             }
-            // After the resources, the package itself is deleted. Failure here is shown as an
-            // alert and not passed back to the worker.
-            string parm = "";
-            parm += "packageId=" + packageId;
-            string content = dshelper.PostData_test(ServerConfig.SERVER_DelPackage, parm);
-            //判断请求服务超时
-            if (content == "01" || string.IsNullOrEmpty(content))
-            {
-                Alert.Show("删除备课包超时，请重试！", diskMain);
-            }
-            else
-            {
-                object json = JsonConvert.DeserializeObject(content);
-                JObject o = JObject.Parse(content);
-                string code = o["code"].ToString();
-                if (!"200".Equals(code.Trim()))// 删除备课包失败
-                {
-                    Alert.Show("删除备课包失败，请重试！", diskMain);
-                }
-            }
+            // The package itself is deleted afterwards by delPackageWorker_DoWork.
         }
 
         private void delPackageWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)
