@@ -151,6 +151,13 @@ namespace ClassroomQuiz
         {
             //1 加载试题
             O_array = queryExerList(exerciseID);
+            if (O_array == null || O_array.Count <= 0)
+            {
+                MsgBoxEx msg = new MsgBoxEx(2, "未获取到习题！");
+                msg.Show();
+                this.Close();
+                return;
+            }
             selectIndex = 0;
 
             txExerciseInfo.Text = "第 " + (selectIndex + 1).ToString() + " 题  共 " + O_array.Count.ToString() + " 题";
@@ -223,7 +230,7 @@ namespace ClassroomQuiz
             Json bbtJosnHelper = new Json();
             string responStr = helper.PostDataForKthd(ServerConfig.SERVER_listExer_URL + "?examId=" + exerID);
             // An empty reply, the reply "01", or any code other than "200" all give null;
-            // Window_Loaded then reads O_array.Count without checking for null.
+            // Window_Loaded then tells the teacher and closes the window.
             if (string.IsNullOrEmpty(responStr))
             {
                 return null;

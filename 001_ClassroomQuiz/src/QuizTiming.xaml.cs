@@ -26,13 +26,15 @@ namespace ClassroomQuiz
         {
             try
             {
-                // The window closes first. Any exception from either call is swallowed.
-                this.Close();
+                // The window closes only once the quiz has ended, so a cancelled or failed stop
+                // can be tried again. Any exception from the stop is swallowed.
                 quizWindow.choosingRightAnswer();
 
                 
             }
             catch { }
+            if (!quizWindow.IsStart)
+                this.Close();
         }
     }
 }

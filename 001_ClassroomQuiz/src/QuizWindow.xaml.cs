@@ -131,10 +131,11 @@ namespace ClassroomQuiz
         private const int WM_NEXTDLGCTL = 0xF028;//Tab
         private const int WM_MDIACTIVATE = 0xF222;//MDI子窗体激活
         private const int WM_QUERYOPEN = 0xF013;//界面最小化之后恢复界面
+        private const int WM_DEVICECHANGE = 0x0219;//设备变化
 
         /// <summary>
         /// Device-change event codes as defined for Windows WM_DEVICECHANGE notifications. WndProc
-        /// compares the incoming message number against DBT_DEVNODES_CHANGED.
+        /// compares the wParam of a WM_DEVICECHANGE message against DBT_DEVNODES_CHANGED.
         /// </summary>
         public enum DeviceEvent
         {
@@ -480,7 +481,10 @@ namespace ClassroomQuiz
                 if (processCount.TotalSecond <= 0)
                 {
                     choosingRightAnswer();
-                    quizTiming.Close();
+                    // A cancelled dialog leaves the quiz running, so the timing window stays for
+                    // ending it.
+                    if (!IsStart)
+                        quizTiming.Close();
                 }
                 this.lblTime.Content = processCount.GetTotalMinute() + "分" + processCount.GetSecond() + "秒";
                 quizTiming.txTime.Text = processCount.GetTotalMinute() + "分" + processCount.GetSecond() + "秒";
@@ -687,11 +691,19 @@ namespace ClassroomQuiz
 
         /// <summary>
         /// After a successful upload the result page is shown. Confirming it returns to this
-        /// window; any other outcome releases the devices and closes the window.
+        /// window; any other outcome releases the devices and closes the window. A failed upload
+        /// shows this window again on the result panel and says so.
         /// </summary>
         private void SubmitWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             this.loading.Hide();
+            if (e.Error != null || e.Result == null)
+            {
+                Show();
+                MsgBoxEx msg = new MsgBoxEx(2, "测验结果上传失败！");
+                msg.Show();
+                return;
+            }
             if (e.Result != null)
             {
                 bool ss = (bool)e.Result;
@@ -993,11 +1005,14 @@ namespace ClassroomQuiz
         {
             switch (msg)
             {
-                case (int)DeviceEvent.DBT_DEVNODES_CHANGED://设备配置发生变化，需要重新枚举设备
-                    LogText log = new LogText(DateTime.Now.ToString("yyyy-MM-dd"));
-                    log.LogWriter("插拔USB设备事件", false);
-                    log.LogWriter("开始检测答题设备。。。", false);
-                    KthdPublic.InitCardDevice();
+                case WM_DEVICECHANGE:
+                    if (wParam.ToInt32() == (int)DeviceEvent.DBT_DEVNODES_CHANGED)//设备配置发生变化，需要重新枚举设备
+                    {
+                        LogText log = new LogText(DateTime.Now.ToString("yyyy-MM-dd"));
+                        log.LogWriter("插拔USB设备事件", false);
+                        log.LogWriter("开始检测答题设备。。。", false);
+                        KthdPublic.InitCardDevice();
+                    }
                     break;
             }
 
