@@ -101,7 +101,7 @@ namespace zalveza.ResView
             {
                 // The alert and screen restore happen only when Office is reported as not
                 // installed. Any other failure drops the resource from the open list and is
-                // logged.
+                // logged; task_Completed then finds no workbook window, and its catch quits Excel.
                 if (SystemVersion.OfficeVersion() == "未安装Office")
                 {
                     Alert.Show("检测到本机未安装Office软件,请先安装Office软件后再使用此功能");
@@ -113,7 +113,7 @@ namespace zalveza.ResView
                         teachMain.ViewTool_Left.Visibility = Visibility.Visible;
                         teachMain.ViewTool_Right.Visibility = Visibility.Visible;
                         // The pen goes back to the main screen's canvas before Excel is shut down.
-                        teachMain.InitPen_2(inkCanvas);
+                        teachMain.InitPen_2(teachMain.listCanvas[teachMain.canvasIndex]);
                         //关闭Excel 
                         dsoFramer.Workbooks.Close();
                         dsoFramer.Quit();
@@ -141,15 +141,22 @@ namespace zalveza.ResView
             if (resInfo != null)
             {
                 // The workbook window is activated before each action, because zoom and scroll
-                // only work on an active, shown window.
-                dsoFramer.ActiveWindow.ActivatePrevious();
+                // only work on an active, shown window. When Open failed there is no workbook
+                // window (or no Excel at all), and the catch below restores the board.
                 try
                 {
+                    dsoFramer.ActiveWindow.ActivatePrevious();
                     officeHHwnd = IntPtr.Zero;
                     // Polls every 100 ms until the spreadsheet window appears, and blocks the UI
-                    // thread while it waits.
+                    // thread while it waits; after 10 s without it the open is given up, and the
+                    // catch below quits Excel and restores the board.
+                    int waited = 0;
                     while (officeHHwnd == IntPtr.Zero)
                     {
+                        if (++waited > 100)
+                        {
+                            throw new TimeoutException("excel window of " + resInfo.LocalPath + " not found");
+                        }
                         System.Threading.Thread.Sleep(100);
                         // The window is found by the resource's file name, resId plus the
                         // lower-cased extension. For example, resId 42 with resExt "XLSX" gives
@@ -210,7 +217,7 @@ namespace zalveza.ResView
                         dsoFramer.Workbooks.Close();
                         dsoFramer.Quit();
                         toolLayer.Close();
-                        teachMain.InitPen_2(inkCanvas);
+                        teachMain.InitPen_2(teachMain.listCanvas[teachMain.canvasIndex]);
                     }
                     catch
                     {
@@ -323,10 +330,12 @@ namespace zalveza.ResView
                 teachMain.ViewTool_Left.Visibility = Visibility.Visible;
                 teachMain.ViewTool_Right.Visibility = Visibility.Visible;
                 // The pen goes back to the main canvas, and resInfo is cleared so the main screen
-                // treats no resource as open.
-                teachMain.InitPen_2(inkCanvas);
+                // treats no resource as open; the workbook is closed and Excel quit.
+                teachMain.InitPen_2(teachMain.listCanvas[teachMain.canvasIndex]);
                 teachMain.DrawBg = 0;
                 teachMain.resInfo = null;
+                dsoFramer.Workbooks.Close();
+                dsoFramer.Quit();
                 toolLayer.Close();
             }
             catch
@@ -362,8 +371,9 @@ namespace zalveza.ResView
         private void ViewTool_ZoomInClick(object sender, RoutedEventArgs e)
         {
             dsoFramer.ActiveWindow.ActivatePrevious();
-            // Zoom is a percentage, so each click adds 10 points, for example 100 to 110.
-            dsoFramer.ActiveWindow.Zoom += 10;
+            // Zoom is a percentage, so each click adds 10 points, for example 100 to 110, up to
+            // the 400 Excel accepts.
+            dsoFramer.ActiveWindow.Zoom = Math.Min(dsoFramer.ActiveWindow.Zoom + 10, 400);
         }
 
         /// <summary>
@@ -372,8 +382,9 @@ namespace zalveza.ResView
         private void ViewTool_ZoomOutClick(object sender, RoutedEventArgs e)
         {
             dsoFramer.ActiveWindow.ActivatePrevious();
-            // Each click takes 10 points off the zoom, for example 100 to 90.
-            dsoFramer.ActiveWindow.Zoom -= 10;
+            // Each click takes 10 points off the zoom, for example 100 to 90, down to the 10
+            // Excel accepts.
+            dsoFramer.ActiveWindow.Zoom = Math.Max(dsoFramer.ActiveWindow.Zoom - 10, 10);
         }
         /// <summary>
         /// 发送资源
