@@ -172,7 +172,8 @@ namespace zalveza.ResView
                     }
                     catch
                     {
-                        return;
+                        // PowerPoint and the tool layer were never created, so closing them fails;
+                        // the resource still leaves the open list below.
                     }
                 }
 
@@ -200,11 +201,11 @@ namespace zalveza.ResView
         }
         public void setPowerpoint()
         {
-            dsoFramer.Quit();
             // Marking the deck saved before Close means the read-only presentation closes without
-            // a save prompt.
+            // a save prompt; PowerPoint is quit only after it, while the presentation still exists.
             objPres1.Saved = MsoTriState.msoTrue;
             objPres1.Close();
+            dsoFramer.Quit();
         }
 
         /// <param name="sender"></param>
@@ -217,11 +218,18 @@ namespace zalveza.ResView
                 {
 
                     officeHHwnd = IntPtr.Zero;
-                    // This polls with no delay or limit until the slideshow window is found by its
-                    // file name. If the window never appears, the UI thread spins here
-                    // indefinitely.
+                    // This polls every 100 ms until the slideshow window is found by its file name,
+                    // blocking the UI thread while it waits. When OpenPPT started no show, or after
+                    // 10 s without the window, the open is given up and the catch below quits
+                    // PowerPoint and restores the board.
+                    int waited = 0;
                     while (officeHHwnd == IntPtr.Zero)
                     {
+                        if (objSSWs == null || ++waited > 100)
+                        {
+                            throw new InvalidOperationException("slide show window of " + resInfo.LocalPath + " not found");
+                        }
+                        System.Threading.Thread.Sleep(100);
                         // The window is looked up by resId plus the lowercased extension, so the
                         // local file must be named that way for the lookup to match.
                         officeHHwnd = PublicClass.OfficeHelper.GetOfficeHwnd(resInfo.resExt, resInfo.resId + "." + resInfo.resExt.ToLower());
@@ -286,8 +294,9 @@ namespace zalveza.ResView
                         teachMain.btnSwitchLb.Visibility = Visibility.Collapsed;
                         teachMain.ViewTool_Left.Visibility = Visibility.Visible;
                         teachMain.ViewTool_Right.Visibility = Visibility.Visible;
+                        dsoFramer.Quit();
                         toolLayer.Close();
-                        teachMain.InitPen_2(listCanvas[teachMain.canvasIndex]);
+                        teachMain.InitPen_2(teachMain.listCanvas[teachMain.canvasIndex]);
                     }
                     catch
                     {
@@ -406,9 +415,12 @@ namespace zalveza.ResView
                             toolLayer.border_blackboard.Child = ccC;
                             toolLayer.InitCanvas(ccC, PublicClass.HandWritingClass.PanColor, HandWritingClass.PenThickness, teachMain.drawMode);
                             teachMain.inkCanv = ccC;
-                            // Handlers are added every time a canvas becomes current and are never
-                            // removed, so revisiting a slide attaches the same handler again and
-                            // each stroke event fires it once per visit.
+                            // The handlers are removed before they are added, so a slide visited
+                            // again (or reached by a button press, which raises this event too)
+                            // keeps one handler of each and each stroke event runs once.
+                            teachMain.inkCanv.StrokeCollected -= teachMain.inkCanv_StrokeCollected;
+                            teachMain.inkCanv.StrokeErasing -= teachMain.inkCanv_StrokeErasing;
+                            teachMain.inkCanv.StrokeErased -= teachMain.inkCanv_StrokeErased;
                             teachMain.inkCanv.StrokeCollected += teachMain.inkCanv_StrokeCollected;
                             teachMain.inkCanv.StrokeErasing += teachMain.inkCanv_StrokeErasing;
                             teachMain.inkCanv.StrokeErased += teachMain.inkCanv_StrokeErased;
@@ -571,14 +583,15 @@ namespace zalveza.ResView
                 teachMain.btnSwitchLb.Visibility = Visibility.Collapsed;
                 teachMain.ViewTool_Left.Visibility = Visibility.Visible;
                 teachMain.ViewTool_Right.Visibility = Visibility.Visible;
-                teachMain.InitPen_2(listCanvas[teachMain.canvasIndex]);
+                teachMain.InitPen_2(teachMain.listCanvas[teachMain.canvasIndex]);
 
                 teachMain.DrawBg = 0;
                 teachMain.resInfo = null;
-                // Quit is called before Close. Any exception is swallowed, so a failed step skips
-                // the rest, including closing the tool layer.
-                dsoFramer.Quit();
+                // The presentation is closed before PowerPoint quits, as it is gone after Quit. Any
+                // exception is swallowed, so a failed step skips the rest, including closing the
+                // tool layer.
                 objPres1.Close();
+                dsoFramer.Quit();
                 toolLayer.Close();
             }
             catch
@@ -607,6 +620,10 @@ namespace zalveza.ResView
                 toolLayer.border_blackboard.Child = ccC;
                 toolLayer.InitCanvas(ccC, HandWritingClass.PanColor, HandWritingClass.PenThickness, teachMain.drawMode);
                 teachMain.inkCanv = ccC;
+                // Removed first, so a canvas visited again keeps one handler of each.
+                teachMain.inkCanv.StrokeCollected -= teachMain.inkCanv_StrokeCollected;
+                teachMain.inkCanv.StrokeErasing -= teachMain.inkCanv_StrokeErasing;
+                teachMain.inkCanv.StrokeErased -= teachMain.inkCanv_StrokeErased;
                 teachMain.inkCanv.StrokeCollected += teachMain.inkCanv_StrokeCollected;
                 teachMain.inkCanv.StrokeErasing += teachMain.inkCanv_StrokeErasing;
                 teachMain.inkCanv.StrokeErased += teachMain.inkCanv_StrokeErased;
@@ -635,6 +652,10 @@ namespace zalveza.ResView
                 toolLayer.border_blackboard.Child = ccC;
                 toolLayer.InitCanvas(ccC, HandWritingClass.PanColor, HandWritingClass.PenThickness, teachMain.drawMode);
                 teachMain.inkCanv = ccC;
+                // Removed first, so a canvas visited again keeps one handler of each.
+                teachMain.inkCanv.StrokeCollected -= teachMain.inkCanv_StrokeCollected;
+                teachMain.inkCanv.StrokeErasing -= teachMain.inkCanv_StrokeErasing;
+                teachMain.inkCanv.StrokeErased -= teachMain.inkCanv_StrokeErased;
                 teachMain.inkCanv.StrokeCollected += teachMain.inkCanv_StrokeCollected;
                 teachMain.inkCanv.StrokeErasing += teachMain.inkCanv_StrokeErasing;
                 teachMain.inkCanv.StrokeErased += teachMain.inkCanv_StrokeErased;
