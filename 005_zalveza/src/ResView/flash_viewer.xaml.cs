@@ -70,7 +70,7 @@ namespace zalveza.ResView
                         // Only the viewer for the resource in the selected tab keeps its toolbars
                         // visible; a viewer loaded behind another tab hides its tool layer and
                         // both button bars. A null selected item or tag throws here and is
-                        // swallowed by the catch.
+                        // reported by the catch, as a failed movie load is.
                         if (((teachMain.tabControl.SelectedItem as TabItem).Tag as ResourseInfo).resId == resInfo.resId)
                         {
                         }
@@ -82,11 +82,16 @@ namespace zalveza.ResView
                         }
             
                     }
-                    catch { }
+                    catch (Exception ex)
+                    {
+                        mycontrol.Alert.Show("Flash资源打开失败：" + ex.Message, teachMain);
+                    }
                 }
             }
             catch (Exception ee)
             {
+                // The Flash player could not be created, e.g. its ActiveX component is missing.
+                mycontrol.Alert.Show("Flash资源打开失败：" + ee.Message, teachMain);
             }
             // This runs even when loading throws, so the loading indicator is always hidden after
             // Loaded.
@@ -184,7 +189,7 @@ namespace zalveza.ResView
                 teachMain.ViewTool_Left.Visibility = Visibility.Visible;
                 teachMain.ViewTool_Right.Visibility = Visibility.Visible;
 
-                teachMain.InitPen_2(inkCanvas);
+                teachMain.InitPen_2(teachMain.listCanvas[teachMain.canvasIndex]);
                 teachMain.DrawBg = 0;
                 teachMain.resInfo = null;
 
