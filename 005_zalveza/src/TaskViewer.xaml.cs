@@ -527,6 +527,13 @@ namespace zalveza
                                 }
                                 else
                                 {
+                                    // There is one shared downWorker, so only one download can run
+                                    // at a time.
+                                    if (downWorker.IsBusy)
+                                    {
+                                        Alert.Show("正在下载文件，请等待文件打开后再选择其他文件！", teachMain);
+                                        return;
+                                    }
                                     res.LocalPath = filePath;
 
                                     // The progress bar for this item is found by its resId Tag and
@@ -544,9 +551,6 @@ namespace zalveza
                                         }
                                     }
                                     resList.Add(res);
-                                    // There is one shared downWorker, so only one download can run
-                                    // at a time. RunWorkerAsync throws if the worker is still
-                                    // busy.
                                     downWorker.RunWorkerAsync(res);
                                 }
                             }
@@ -627,7 +631,11 @@ namespace zalveza
             }
             else
             {
-
+                if (downWorker.IsBusy)
+                {
+                    Alert.Show("正在下载文件，请等待文件打开后再选择其他文件！", teachMain);
+                    return;
+                }
                 downWorker.RunWorkerAsync(res);
                 // This modal window blocks until RunWorkerCompleted hides it.
                 loadingAtt.ShowDialog();
@@ -643,6 +651,7 @@ namespace zalveza
         void downWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             ResourseInfo res = e.Argument as ResourseInfo;
+            FileStream fs = null;
             try
             {
                 string FileMessage = "";
@@ -661,7 +670,7 @@ namespace zalveza
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
 
                 Stream stream = response.GetResponseStream();
-                FileStream fs = new FileStream(res.LocalPath, FileMode.Create, FileAccess.Write);
+                fs = new FileStream(res.LocalPath, FileMode.Create, FileAccess.Write);
                 // When the server sends no length, ContentLength is -1, so the total and the
                 // percentage below are not meaningful.
                 long totalBytes = response.ContentLength;
@@ -732,6 +741,19 @@ namespace zalveza
             }
             catch (Exception ex)
             {
+                // A download broken off after the file was created removes the partial file, as
+                // a cancelled one does, so a later open does not treat it as cached.
+                try
+                {
+                    if (fs != null)
+                    {
+                        fs.Close();
+                        File.Delete(res.LocalPath);
+                    }
+                }
+                catch
+                {
+                }
                 this.Dispatcher.Invoke(new Action(() =>
                 {
                     Alert.Show(ex.ToString(), teachMain);
@@ -905,10 +927,11 @@ namespace zalveza
                                         
                                         // This copy is named after resName, not resId as in the
                                         // other handlers, so the same file can have two .pps
-                                        // copies.
+                                        // copies. A file not downloaded yet is copied by the
+                                        // download's completion instead.
                                         FilePath = AppDomain.CurrentDomain.BaseDirectory + "temp\\" + res.resName.Substring(0,res.resName.IndexOf(".")) + ".pps";
 
-                                        if (!File.Exists(FilePath))
+                                        if (!File.Exists(FilePath) && File.Exists(filePath))
                                         {
                                             File.Copy(filePath, FilePath, true);
                                         }
@@ -950,6 +973,11 @@ namespace zalveza
                                             }
                                             else
                                             {
+                                                if (downWorker.IsBusy)
+                                                {
+                                                    Alert.Show("正在下载文件，请等待文件打开后再选择其他文件！", teachMain);
+                                                    return;
+                                                }
                                                 res.LocalPath = filePath;
 
                                                 List<ProgressBar> childAry = this.GetChildObjects<ProgressBar>(this.lvFileList, "");
