@@ -48,8 +48,15 @@ namespace zalveza.ResView
                 dsoFramer.Documents.Open(resInfo.LocalPath, Type.Missing, true);
                 dsoFramer.Visible = true;
                 IntPtr officeHHwnd = IntPtr.Zero;
+                // After 10 s without Word's window the open is given up, and the catch below
+                // closes the viewer.
+                int waited = 0;
                 while (officeHHwnd == IntPtr.Zero)
                 {
+                    if (++waited > 100)
+                    {
+                        throw new TimeoutException("word window of " + resInfo.LocalPath + " not found");
+                    }
                     System.Threading.Thread.Sleep(100);
                     officeHHwnd = OfficeHelper.GetOfficeHwnd(resInfo.resExt, resInfo.resId + "." + resInfo.resExt.ToLower());
                 }
@@ -158,12 +165,12 @@ namespace zalveza.ResView
 
         private void ViewTool_ZoomInClick(object sender, RoutedEventArgs e)
         {
-            dsoFramer.ActiveWindow.View.Zoom.Percentage += 10;
+            dsoFramer.ActiveWindow.View.Zoom.Percentage = Math.Min(dsoFramer.ActiveWindow.View.Zoom.Percentage + 10, 500);
         }
 
         private void ViewTool_ZoomOutClick(object sender, RoutedEventArgs e)
         {
-            dsoFramer.ActiveWindow.View.Zoom.Percentage -= 10;
+            dsoFramer.ActiveWindow.View.Zoom.Percentage = Math.Max(dsoFramer.ActiveWindow.View.Zoom.Percentage - 10, 10);
         }
 
         private void ViewTool_SendClick(object sender, RoutedEventArgs e)
