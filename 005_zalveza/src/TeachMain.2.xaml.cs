@@ -88,6 +88,9 @@ namespace zalveza
                             // The stroke handlers below make strokes on it reach this window's
                             // collect and erase logic.
                             this.inkCanv = canvas;
+                            inkCanv.StrokeCollected -= new InkCanvasStrokeCollectedEventHandler(inkCanv_StrokeCollected);
+                            inkCanv.StrokeErasing -= new InkCanvasStrokeErasingEventHandler(inkCanv_StrokeErasing);
+                            inkCanv.StrokeErased -= new RoutedEventHandler(inkCanv_StrokeErased);
                             inkCanv.StrokeCollected += new InkCanvasStrokeCollectedEventHandler(inkCanv_StrokeCollected);
                             inkCanv.StrokeErasing += new InkCanvasStrokeErasingEventHandler(inkCanv_StrokeErasing);
                             inkCanv.StrokeErased += new RoutedEventHandler(inkCanv_StrokeErased);
@@ -107,6 +110,9 @@ namespace zalveza
                             tmp_word.toolLayer.InitCanvas(inkCanv, PublicClass.HandWritingClass.PanColor, PublicClass.HandWritingClass.PenThickness, "drawPen");
                             wordview = tmp_word;
                             this.inkCanv = inkCanv;
+                            inkCanv.StrokeCollected -= new InkCanvasStrokeCollectedEventHandler(inkCanv_StrokeCollected);
+                            inkCanv.StrokeErasing -= new InkCanvasStrokeErasingEventHandler(inkCanv_StrokeErasing);
+                            inkCanv.StrokeErased -= new RoutedEventHandler(inkCanv_StrokeErased);
                             inkCanv.StrokeCollected += new InkCanvasStrokeCollectedEventHandler(inkCanv_StrokeCollected);
                             inkCanv.StrokeErasing += new InkCanvasStrokeErasingEventHandler(inkCanv_StrokeErasing);
                             inkCanv.StrokeErased += new RoutedEventHandler(inkCanv_StrokeErased);
@@ -122,6 +128,9 @@ namespace zalveza
                             tmp_excel.toolLayer.InitCanvas(inkCanv, PublicClass.HandWritingClass.PanColor, PublicClass.HandWritingClass.PenThickness, "drawPen");
                             excelviewer = tmp_excel;
                             this.inkCanv = inkCanv;
+                            inkCanv.StrokeCollected -= new InkCanvasStrokeCollectedEventHandler(inkCanv_StrokeCollected);
+                            inkCanv.StrokeErasing -= new InkCanvasStrokeErasingEventHandler(inkCanv_StrokeErasing);
+                            inkCanv.StrokeErased -= new RoutedEventHandler(inkCanv_StrokeErased);
                             inkCanv.StrokeCollected += new InkCanvasStrokeCollectedEventHandler(inkCanv_StrokeCollected);
                             inkCanv.StrokeErasing += new InkCanvasStrokeErasingEventHandler(inkCanv_StrokeErasing);
                             inkCanv.StrokeErased += new RoutedEventHandler(inkCanv_StrokeErased);
@@ -138,6 +147,9 @@ namespace zalveza
                             tmp_PictureViewer.toolLayer.InitCanvas(inkCanv, PublicClass.HandWritingClass.PanColor, PublicClass.HandWritingClass.PenThickness, "drawPen");
                             PicViewer = tmp_PictureViewer;
                             this.inkCanv = inkCanv;
+                            inkCanv.StrokeCollected -= new InkCanvasStrokeCollectedEventHandler(inkCanv_StrokeCollected);
+                            inkCanv.StrokeErasing -= new InkCanvasStrokeErasingEventHandler(inkCanv_StrokeErasing);
+                            inkCanv.StrokeErased -= new RoutedEventHandler(inkCanv_StrokeErased);
                             inkCanv.StrokeCollected += new InkCanvasStrokeCollectedEventHandler(inkCanv_StrokeCollected);
                             inkCanv.StrokeErasing += new InkCanvasStrokeErasingEventHandler(inkCanv_StrokeErasing);
                             inkCanv.StrokeErased += new RoutedEventHandler(inkCanv_StrokeErased);
@@ -159,6 +171,9 @@ namespace zalveza
                             tmp_TaskViewer.toolLayer.InitCanvas(inkCanv, PublicClass.HandWritingClass.PanColor, PublicClass.HandWritingClass.PenThickness, "drawPen");
                             taskViewer = tmp_TaskViewer;
                             this.inkCanv = inkCanv;
+                            inkCanv.StrokeCollected -= new InkCanvasStrokeCollectedEventHandler(inkCanv_StrokeCollected);
+                            inkCanv.StrokeErasing -= new InkCanvasStrokeErasingEventHandler(inkCanv_StrokeErasing);
+                            inkCanv.StrokeErased -= new RoutedEventHandler(inkCanv_StrokeErased);
                             inkCanv.StrokeCollected += new InkCanvasStrokeCollectedEventHandler(inkCanv_StrokeCollected);
                             inkCanv.StrokeErasing += new InkCanvasStrokeErasingEventHandler(inkCanv_StrokeErasing);
                             inkCanv.StrokeErased += new RoutedEventHandler(inkCanv_StrokeErased);
@@ -179,6 +194,9 @@ namespace zalveza
                             tmp_AnswerViewer.toolLayer.InitCanvas(inkCanv, PublicClass.HandWritingClass.PanColor, PublicClass.HandWritingClass.PenThickness, "drawPen");
                             answerViewer = tmp_AnswerViewer;
                             this.inkCanv = inkCanv;
+                            inkCanv.StrokeCollected -= new InkCanvasStrokeCollectedEventHandler(inkCanv_StrokeCollected);
+                            inkCanv.StrokeErasing -= new InkCanvasStrokeErasingEventHandler(inkCanv_StrokeErasing);
+                            inkCanv.StrokeErased -= new RoutedEventHandler(inkCanv_StrokeErased);
                             inkCanv.StrokeCollected += new InkCanvasStrokeCollectedEventHandler(inkCanv_StrokeCollected);
                             inkCanv.StrokeErasing += new InkCanvasStrokeErasingEventHandler(inkCanv_StrokeErasing);
                             inkCanv.StrokeErased += new RoutedEventHandler(inkCanv_StrokeErased);
@@ -194,6 +212,9 @@ namespace zalveza
                             tmp_flash.toolLayer.InitCanvas(inkCanv, PublicClass.HandWritingClass.PanColor, PublicClass.HandWritingClass.PenThickness, "drawPen");
                             flashview = tmp_flash;
                             this.inkCanv = inkCanv;
+                            inkCanv.StrokeCollected -= new InkCanvasStrokeCollectedEventHandler(inkCanv_StrokeCollected);
+                            inkCanv.StrokeErasing -= new InkCanvasStrokeErasingEventHandler(inkCanv_StrokeErasing);
+                            inkCanv.StrokeErased -= new RoutedEventHandler(inkCanv_StrokeErased);
                             inkCanv.StrokeCollected += new InkCanvasStrokeCollectedEventHandler(inkCanv_StrokeCollected);
                             inkCanv.StrokeErasing += new InkCanvasStrokeErasingEventHandler(inkCanv_StrokeErasing);
                             inkCanv.StrokeErased += new RoutedEventHandler(inkCanv_StrokeErased);
@@ -208,6 +229,9 @@ namespace zalveza
                             tmp_videoPlay.toolLayer.InitCanvas(inkCanv, PublicClass.HandWritingClass.PanColor, PublicClass.HandWritingClass.PenThickness, "drawPen");
                             VideoPlay = tmp_videoPlay;
                             this.inkCanv = inkCanv;
+                            inkCanv.StrokeCollected -= new InkCanvasStrokeCollectedEventHandler(inkCanv_StrokeCollected);
+                            inkCanv.StrokeErasing -= new InkCanvasStrokeErasingEventHandler(inkCanv_StrokeErasing);
+                            inkCanv.StrokeErased -= new RoutedEventHandler(inkCanv_StrokeErased);
                             inkCanv.StrokeCollected += new InkCanvasStrokeCollectedEventHandler(inkCanv_StrokeCollected);
                             inkCanv.StrokeErasing += new InkCanvasStrokeErasingEventHandler(inkCanv_StrokeErasing);
                             inkCanv.StrokeErased += new RoutedEventHandler(inkCanv_StrokeErased);
@@ -224,6 +248,9 @@ namespace zalveza
                             InitPen_2(inkCanv);
                             objectiveResult = tmp_videoPlay;
                             this.inkCanv = inkCanv;
+                            inkCanv.StrokeCollected -= new InkCanvasStrokeCollectedEventHandler(inkCanv_StrokeCollected);
+                            inkCanv.StrokeErasing -= new InkCanvasStrokeErasingEventHandler(inkCanv_StrokeErasing);
+                            inkCanv.StrokeErased -= new RoutedEventHandler(inkCanv_StrokeErased);
                             inkCanv.StrokeCollected += new InkCanvasStrokeCollectedEventHandler(inkCanv_StrokeCollected);
                             inkCanv.StrokeErasing += new InkCanvasStrokeErasingEventHandler(inkCanv_StrokeErasing);
                             inkCanv.StrokeErased += new RoutedEventHandler(inkCanv_StrokeErased);
@@ -595,6 +622,9 @@ namespace zalveza
             // The board's current canvas becomes the active one again, so stroke events are
             // handled for the board rather than for the hidden viewer.
             inkCanv = listCanvas[canvasIndex];
+            inkCanv.StrokeCollected -= new InkCanvasStrokeCollectedEventHandler(inkCanv_StrokeCollected);
+            inkCanv.StrokeErasing -= new InkCanvasStrokeErasingEventHandler(inkCanv_StrokeErasing);
+            inkCanv.StrokeErased -= new RoutedEventHandler(inkCanv_StrokeErased);
             inkCanv.StrokeCollected += new InkCanvasStrokeCollectedEventHandler(inkCanv_StrokeCollected);
             inkCanv.StrokeErasing += new InkCanvasStrokeErasingEventHandler(inkCanv_StrokeErasing);
             inkCanv.StrokeErased += new RoutedEventHandler(inkCanv_StrokeErased);

@@ -45,6 +45,9 @@ namespace zalveza
                     ppt_ym.Show();
                 }
                 inkCanv = curCanvas;//当前页的笔迹层
+                inkCanv.StrokeCollected -= inkCanv_StrokeCollected;
+                inkCanv.StrokeErasing -= inkCanv_StrokeErasing;
+                inkCanv.StrokeErased -= new RoutedEventHandler(inkCanv_StrokeErased);
                 inkCanv.StrokeCollected += inkCanv_StrokeCollected;//添加stroke
                 inkCanv.StrokeErasing += inkCanv_StrokeErasing;//橡皮擦的时候删除它原本擦除的区域
                 inkCanv.StrokeErased += new RoutedEventHandler(inkCanv_StrokeErased);//橡皮擦擦除之后消除已擦除区域
@@ -58,6 +61,9 @@ namespace zalveza
                 viewer.toolLayer.InitCanvas(curCanvas, HandWritingClass.PanColor, HandWritingClass.PenThickness, "drawPen");
                 viewer.ViewTool_Right.Visibility = Visibility.Visible;
                 inkCanv = curCanvas;//当前文档的笔迹层定义全局变量
+                inkCanv.StrokeCollected -= inkCanv_StrokeCollected;
+                inkCanv.StrokeErasing -= inkCanv_StrokeErasing;
+                inkCanv.StrokeErased -= new RoutedEventHandler(inkCanv_StrokeErased);
                 inkCanv.StrokeCollected += inkCanv_StrokeCollected;//添加stroke
                 inkCanv.StrokeErasing += inkCanv_StrokeErasing;//橡皮擦的时候删除它原本擦除的区域
                 inkCanv.StrokeErased += new RoutedEventHandler(inkCanv_StrokeErased);//橡皮擦擦除之后消除已擦除区域
@@ -72,6 +78,9 @@ namespace zalveza
                 InkCanvas curCanvas = viewer.inkCanvas;
                 viewer.toolLayer.InitCanvas(curCanvas, HandWritingClass.PanColor, HandWritingClass.PenThickness, "drawPen");
                 inkCanv = curCanvas;
+                inkCanv.StrokeCollected -= inkCanv_StrokeCollected;
+                inkCanv.StrokeErasing -= inkCanv_StrokeErasing;
+                inkCanv.StrokeErased -= new RoutedEventHandler(inkCanv_StrokeErased);
                 inkCanv.StrokeCollected += inkCanv_StrokeCollected;
                 inkCanv.StrokeErasing += inkCanv_StrokeErasing;
                 inkCanv.StrokeErased += new RoutedEventHandler(inkCanv_StrokeErased);
@@ -85,6 +94,9 @@ namespace zalveza
                 InkCanvas curCanvas =  viewer.inkCanvas;//所有笔迹层
                 viewer.toolLayer.InitCanvas(curCanvas, HandWritingClass.PanColor, HandWritingClass.PenThickness, "drawPen");
                 inkCanv = curCanvas;//当前文档的笔迹层定义全局变量
+                inkCanv.StrokeCollected -= inkCanv_StrokeCollected;
+                inkCanv.StrokeErasing -= inkCanv_StrokeErasing;
+                inkCanv.StrokeErased -= new RoutedEventHandler(inkCanv_StrokeErased);
                 inkCanv.StrokeCollected += inkCanv_StrokeCollected;//添加stroke
                 inkCanv.StrokeErasing += inkCanv_StrokeErasing;//橡皮擦的时候删除它原本擦除的区域
                 inkCanv.StrokeErased += new RoutedEventHandler(inkCanv_StrokeErased);//橡皮擦擦除之后消除已擦除区域
@@ -99,6 +111,9 @@ namespace zalveza
                 InkCanvas curCanvas = viewer.inkCanvas;//所有笔迹层
                 viewer.toolLayer.InitCanvas(curCanvas, HandWritingClass.PanColor, HandWritingClass.PenThickness, "drawPen");
                 inkCanv = curCanvas;//当前文档的笔迹层定义全局变量
+                inkCanv.StrokeCollected -= inkCanv_StrokeCollected;
+                inkCanv.StrokeErasing -= inkCanv_StrokeErasing;
+                inkCanv.StrokeErased -= new RoutedEventHandler(inkCanv_StrokeErased);
                 inkCanv.StrokeCollected += inkCanv_StrokeCollected;//添加stroke
                 inkCanv.StrokeErasing += inkCanv_StrokeErasing;//橡皮擦的时候删除它原本擦除的区域
                 inkCanv.StrokeErased += new RoutedEventHandler(inkCanv_StrokeErased);//橡皮擦擦除之后消除已擦除区域
@@ -112,6 +127,9 @@ namespace zalveza
                 InkCanvas curCanvas =  viewer.listCanvas[viewer.selectIndex];
                 viewer.toolLayer.InitCanvas(curCanvas, HandWritingClass.PanColor, HandWritingClass.PenThickness, "drawPen");
                 inkCanv = curCanvas;//当前文档的笔迹层定义全局变量
+                inkCanv.StrokeCollected -= inkCanv_StrokeCollected;
+                inkCanv.StrokeErasing -= inkCanv_StrokeErasing;
+                inkCanv.StrokeErased -= new RoutedEventHandler(inkCanv_StrokeErased);
                 inkCanv.StrokeCollected += inkCanv_StrokeCollected;//添加stroke
                 inkCanv.StrokeErasing += inkCanv_StrokeErasing;//橡皮擦的时候删除它原本擦除的区域
                 inkCanv.StrokeErased += new RoutedEventHandler(inkCanv_StrokeErased);//橡皮擦擦除之后消除已擦除区域
@@ -125,6 +143,9 @@ namespace zalveza
                 InkCanvas curCanvas = viewer.inkCanvas;//所有笔迹层
                 viewer.toolLayer.InitCanvas(curCanvas, HandWritingClass.PanColor, HandWritingClass.PenThickness, "drawPen");
                 inkCanv = curCanvas;//当前文档的笔迹层定义全局变量
+                inkCanv.StrokeCollected -= inkCanv_StrokeCollected;
+                inkCanv.StrokeErasing -= inkCanv_StrokeErasing;
+                inkCanv.StrokeErased -= new RoutedEventHandler(inkCanv_StrokeErased);
                 inkCanv.StrokeCollected += inkCanv_StrokeCollected;//添加stroke
                 inkCanv.StrokeErasing += inkCanv_StrokeErasing;//橡皮擦的时候删除它原本擦除的区域
                 inkCanv.StrokeErased += new RoutedEventHandler(inkCanv_StrokeErased);//橡皮擦擦除之后消除已擦除区域
@@ -138,6 +159,9 @@ namespace zalveza
                 InkCanvas curCanvas = viewer.inkCanvas;//所有笔迹层
                 viewer.toolLayer.InitCanvas(curCanvas, HandWritingClass.PanColor, HandWritingClass.PenThickness, "drawPen");
                 inkCanv = curCanvas;//当前文档的笔迹层定义全局变量
+                inkCanv.StrokeCollected -= inkCanv_StrokeCollected;
+                inkCanv.StrokeErasing -= inkCanv_StrokeErasing;
+                inkCanv.StrokeErased -= new RoutedEventHandler(inkCanv_StrokeErased);
                 inkCanv.StrokeCollected += inkCanv_StrokeCollected;//添加stroke
                 inkCanv.StrokeErasing += inkCanv_StrokeErasing;//橡皮擦的时候删除它原本擦除的区域
                 inkCanv.StrokeErased += new RoutedEventHandler(inkCanv_StrokeErased);//橡皮擦擦除之后消除已擦除区域
@@ -149,6 +173,9 @@ namespace zalveza
                 InkCanvas curCanvas = viewer.inkCanvas;//所有笔迹层
                 viewer.toolLayer.InitCanvas(curCanvas, HandWritingClass.PanColor, HandWritingClass.PenThickness, "drawPen");
                 inkCanv = curCanvas;//当前文档的笔迹层定义全局变量
+                inkCanv.StrokeCollected -= inkCanv_StrokeCollected;
+                inkCanv.StrokeErasing -= inkCanv_StrokeErasing;
+                inkCanv.StrokeErased -= new RoutedEventHandler(inkCanv_StrokeErased);
                 inkCanv.StrokeCollected += inkCanv_StrokeCollected;//添加stroke
                 inkCanv.StrokeErasing += inkCanv_StrokeErasing;//橡皮擦的时候删除它原本擦除的区域
                 inkCanv.StrokeErased += new RoutedEventHandler(inkCanv_StrokeErased);//橡皮擦擦除之后消除已擦除区域

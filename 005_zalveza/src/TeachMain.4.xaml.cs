@@ -657,6 +657,9 @@ namespace zalveza
                         InitPen_2(listCanvas[canvasIndex]);
                         listCanvas[canvasIndex].EditingMode = InkCanvasEditingMode.Ink;
                         inkCanv = listCanvas[canvasIndex];
+                        inkCanv.StrokeCollected -= inkCanv_StrokeCollected;
+                        inkCanv.StrokeErasing -= inkCanv_StrokeErasing;
+                        inkCanv.StrokeErased -= inkCanv_StrokeErased;
                         inkCanv.StrokeCollected += inkCanv_StrokeCollected;
                         inkCanv.StrokeErasing += inkCanv_StrokeErasing;
                         inkCanv.StrokeErased += inkCanv_StrokeErased;

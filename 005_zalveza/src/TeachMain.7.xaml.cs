@@ -281,6 +281,9 @@ namespace zalveza
                             InitPen_2(this.listCanvas[canvasIndex]);
                             this.listCanvas[canvasIndex].EditingMode = InkCanvasEditingMode.Ink;
                             inkCanv = this.listCanvas[canvasIndex];
+                            inkCanv.StrokeCollected -= new InkCanvasStrokeCollectedEventHandler(inkCanv_StrokeCollected);
+                            inkCanv.StrokeErasing -= new InkCanvasStrokeErasingEventHandler(inkCanv_StrokeErasing);
+                            inkCanv.StrokeErased -= new RoutedEventHandler(inkCanv_StrokeErased);
                             inkCanv.StrokeCollected += new InkCanvasStrokeCollectedEventHandler(inkCanv_StrokeCollected);
                             inkCanv.StrokeErasing += new InkCanvasStrokeErasingEventHandler(inkCanv_StrokeErasing);
                             inkCanv.StrokeErased += new RoutedEventHandler(inkCanv_StrokeErased);
@@ -350,6 +353,9 @@ namespace zalveza
             // Stroke handlers are attached to the new page because the old pages and their
             // handlers were discarded.
             inkCanv = this.listCanvas[canvasIndex];
+            inkCanv.StrokeCollected -= new InkCanvasStrokeCollectedEventHandler(inkCanv_StrokeCollected);
+            inkCanv.StrokeErasing -= new InkCanvasStrokeErasingEventHandler(inkCanv_StrokeErasing);
+            inkCanv.StrokeErased -= new RoutedEventHandler(inkCanv_StrokeErased);
             inkCanv.StrokeCollected += new InkCanvasStrokeCollectedEventHandler(inkCanv_StrokeCollected);
             inkCanv.StrokeErasing += new InkCanvasStrokeErasingEventHandler(inkCanv_StrokeErasing);
             inkCanv.StrokeErased += new RoutedEventHandler(inkCanv_StrokeErased);

@@ -421,6 +421,9 @@ namespace zalveza
                                                 this.InitPen_2(this.listCanvas[canvasIndex]);
                                                 this.listCanvas[canvasIndex].EditingMode = System.Windows.Controls.InkCanvasEditingMode.Ink;
                                                 this.inkCanv = listCanvas[canvasIndex];
+                                                this.inkCanv.StrokeCollected -= new System.Windows.Controls.InkCanvasStrokeCollectedEventHandler(this.inkCanv_StrokeCollected);
+                                                this.inkCanv.StrokeErasing -= new InkCanvasStrokeErasingEventHandler(this.inkCanv_StrokeErasing);
+                                                this.inkCanv.StrokeErased -= new System.Windows.RoutedEventHandler(this.inkCanv_StrokeErased);
                                                 this.inkCanv.StrokeCollected += new System.Windows.Controls.InkCanvasStrokeCollectedEventHandler(this.inkCanv_StrokeCollected);
                                                 this.inkCanv.StrokeErasing += new InkCanvasStrokeErasingEventHandler(this.inkCanv_StrokeErasing);
                                                 this.inkCanv.StrokeErased += new System.Windows.RoutedEventHandler(this.inkCanv_StrokeErased);
@@ -618,6 +621,9 @@ namespace zalveza
 
                                 this.border_blackboard.Child = this.listCanvas[0];
                                 inkCanv = listCanvas[canvasIndex];
+                                this.inkCanv.StrokeCollected -= new System.Windows.Controls.InkCanvasStrokeCollectedEventHandler(this.inkCanv_StrokeCollected);
+                                this.inkCanv.StrokeErasing -= new InkCanvasStrokeErasingEventHandler(this.inkCanv_StrokeErasing);
+                                this.inkCanv.StrokeErased -= new System.Windows.RoutedEventHandler(this.inkCanv_StrokeErased);
                                 this.inkCanv.StrokeCollected += new System.Windows.Controls.InkCanvasStrokeCollectedEventHandler(this.inkCanv_StrokeCollected);
                                 this.inkCanv.StrokeErasing += new InkCanvasStrokeErasingEventHandler(this.inkCanv_StrokeErasing);
                                 this.inkCanv.StrokeErased += new System.Windows.RoutedEventHandler(this.inkCanv_StrokeErased);
