@@ -252,9 +252,9 @@ namespace zalveza
                             PreOperateFrom = "pad";
                             CursorModel = "hide";
                             string[] socketInfoList1 = BBTPublic.SocketInfo.Split(',');
-                            foreach (TabItem t in tabControl.Items)
+                            this.Dispatcher.Invoke(new Action(() =>
                             {
-                                this.Dispatcher.Invoke(new Action(() =>
+                                foreach (TabItem t in tabControl.Items)
                                 {
                                     if ((t.Tag as ResourseInfo).resId == socketInfoList1[1].ToString())
                                     {
@@ -288,8 +288,8 @@ namespace zalveza
                                             excelviewer.ViewTool_NextClick(null, null);
                                         }
                                     }
-                                }), null);
-                            }
+                                }
+                            }), null);
                         }
                         else if (socketInfoList[0].ToString() == "3")
                         {
@@ -297,9 +297,9 @@ namespace zalveza
                             PreOperateFrom = "pad";
                             CursorModel = "hide";
                             string[] socketInfoList1 = BBTPublic.SocketInfo.Split(',');
-                            foreach (TabItem t in tabControl.Items)
+                            this.Dispatcher.Invoke(new Action(() =>
                             {
-                                this.Dispatcher.Invoke(new Action(() =>
+                                foreach (TabItem t in tabControl.Items)
                                 {
                                     if ((t.Tag as ResourseInfo).resId == socketInfoList1[1].ToString())
                                     {
@@ -333,8 +333,8 @@ namespace zalveza
                                             excelviewer.ViewTool_PreClick(null, null);
                                         }
                                     }
-                                }), null);
-                            }
+                                }
+                            }), null);
 
                         }
                         else if (socketInfoList[0].ToString() == "4")
@@ -343,9 +343,9 @@ namespace zalveza
                             PreOperateFrom = "pad";
                             CursorModel = "hide";
                             string[] socketInfoList1 = BBTPublic.SocketInfo.Split(',');
-                            foreach (TabItem t in tabControl.Items)
+                            this.Dispatcher.Invoke(new Action(() =>
                             {
-                                this.Dispatcher.Invoke(new Action(() =>
+                                foreach (TabItem t in tabControl.Items)
                                 {
                                     if ((t.Tag as ResourseInfo).resId == socketInfoList1[1].ToString())
                                     {
@@ -360,8 +360,8 @@ namespace zalveza
                                             pptview.ViewTool_RefreshClick(null, null);
                                         }
                                     }
-                                }), null);
-                            }
+                                }
+                            }), null);
 
                         }
                         else if (socketInfoList[0].ToString() == "5")
@@ -370,16 +370,16 @@ namespace zalveza
                             PreOperateFrom = "pad";
                             CursorModel = "hide";
                             string[] socketInfoList1 = BBTPublic.SocketInfo.Split(',');
-                            foreach (TabItem t in tabControl.Items)
+                            this.Dispatcher.Invoke(new Action(() =>
                             {
-                                this.Dispatcher.Invoke(new Action(() =>
+                                foreach (TabItem t in tabControl.Items)
                                 {
                                     if ((t.Tag as ResourseInfo).resId == socketInfoList1[1].ToString())
                                     {
                                         tabControl.SelectedItem = t;
                                     }
-                                }), null);
-                            }
+                                }
+                            }), null);
                         }
                         else if (socketInfoList[0].ToString() == "6")
                         {
@@ -445,9 +445,9 @@ namespace zalveza
                             PreOperateFrom = "pad";
                             CursorModel = "hide";
                             string[] socketInfoList1 = BBTPublic.SocketInfo.Split(',');
-                            foreach (TabItem t in tabControl.Items)
+                            this.Dispatcher.Invoke(new Action(() =>
                             {
-                                this.Dispatcher.Invoke(new Action(() =>
+                                foreach (TabItem t in tabControl.Items)
                                 {
                                     if ((t.Tag as ResourseInfo).resId == socketInfoList1[1].ToString())
                                     {
@@ -470,8 +470,8 @@ namespace zalveza
                                         }
 
                                     }
-                                }), null);
-                            }
+                                }
+                            }), null);
 
                         }
                         else if (socketInfoList[0].ToString() == "8")
@@ -480,9 +480,9 @@ namespace zalveza
                             PreOperateFrom = "pad";
                             CursorModel = "hide";
                             string[] socketInfoList1 = BBTPublic.SocketInfo.Split(',');
-                            foreach (TabItem t in tabControl.Items)
+                            this.Dispatcher.Invoke(new Action(() =>
                             {
-                                this.Dispatcher.Invoke(new Action(() =>
+                                foreach (TabItem t in tabControl.Items)
                                 {
                                     if ((t.Tag as ResourseInfo).resId == socketInfoList1[1].ToString())
                                     {
@@ -504,8 +504,8 @@ namespace zalveza
                                             this.taskViewer.ViewTool_ZoomOutClick(null, null);
                                         }
                                     }
-                                }), null);
-                            }
+                                }
+                            }), null);
 
                         }
                         else if (socketInfoList[0].ToString() == "9")
