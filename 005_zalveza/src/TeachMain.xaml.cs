@@ -748,7 +748,14 @@ namespace zalveza
                     catch (Exception e)
                     {
                         Console.WriteLine(e.Message);
-                        myClientSocket.Shutdown(SocketShutdown.Both);
+                        // Shutdown throws too when the pad reset the connection.
+                        try
+                        {
+                            myClientSocket.Shutdown(SocketShutdown.Both);
+                        }
+                        catch (Exception)
+                        {
+                        }
                         myClientSocket.Close();
                         PreOperateFrom = "PC";
                         CursorModel = "show";
