@@ -105,9 +105,12 @@ namespace zalveza
                                         }
                                         catch (Exception ex)
                                         {
-                                            // A lookup failure ends the whole load, not only this
-                                            // item.
-                                            return;
+                                            // A lookup failure skips only this item; the rest
+                                            // of the load still opens.
+                                            this.Dispatcher.Invoke(new Action(() =>
+                                            {
+                                                Alert.Show("资源加载失败！", this);
+                                            }));
                                         }
 
                                     }
@@ -186,7 +189,10 @@ namespace zalveza
                                         }
                                         catch (Exception ex)
                                         {
-                                            return;
+                                            this.Dispatcher.Invoke(new Action(() =>
+                                            {
+                                                Alert.Show("作业加载失败！", this);
+                                            }));
                                         }
                                     }
                                 }
@@ -197,7 +203,10 @@ namespace zalveza
                 }
                 catch (Exception ef)
                 {
-
+                    this.Dispatcher.Invoke(new Action(() =>
+                    {
+                        Alert.Show("资源加载失败！", this);
+                    }));
                 }
             }
             ViewTool_Left.Visibility = Visibility.Hidden;

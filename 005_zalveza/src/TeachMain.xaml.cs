@@ -127,7 +127,10 @@ namespace zalveza
                                                             }
                                                             catch (Exception e)
                                                             {
-                                                                return;
+                                                                this.Dispatcher.Invoke(new Action(() =>
+                                                                {
+                                                                    Alert.Show("资源加载失败！", this);
+                                                                }), null);
                                                             }
                                                         }
 
@@ -204,7 +207,10 @@ namespace zalveza
                                                             }
                                                             catch (Exception e)
                                                             {
-                                                                return;
+                                                                this.Dispatcher.Invoke(new Action(() =>
+                                                                {
+                                                                    Alert.Show("作业加载失败！", this);
+                                                                }), null);
                                                             }
                                                         }
                                                     }
@@ -216,7 +222,10 @@ namespace zalveza
                                     }
                                     catch (Exception e)
                                     {
-
+                                        this.Dispatcher.Invoke(new Action(() =>
+                                        {
+                                            Alert.Show("资源加载失败！", this);
+                                        }), null);
                                     }
                                 }
 
