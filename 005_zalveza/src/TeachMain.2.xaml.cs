@@ -455,7 +455,7 @@ namespace zalveza
                         BBTPublic.IsOpenWord = false;
                     }
                 }
-                if ((tab.Tag as PublicClass.ResourseInfo).resExt.ToLower().ToString() == "xls" || (tab.Tag as PublicClass.ResourseInfo).resExt.ToLower().ToString() == "xlsx" || (tab.Tag as PublicClass.ResourseInfo).resExt.ToLower().ToString() == "xlsx")
+                if ((tab.Tag as PublicClass.ResourseInfo).resExt.ToLower().ToString() == "xls" || (tab.Tag as PublicClass.ResourseInfo).resExt.ToLower().ToString() == "xlsx" || (tab.Tag as PublicClass.ResourseInfo).resExt.ToLower().ToString() == "et")
                 {
                     if (BBTPublic.IsOpenExcel)
                     {

@@ -626,7 +626,7 @@ namespace zalveza
                             BBTPublic.IsOpenWord = false;
                         }
                     }
-                    if ((item.Tag as ResourseInfo).resExt.ToLower().ToString() == "xls" || (item.Tag as ResourseInfo).resExt.ToLower().ToString() == "xlsx" || (item.Tag as ResourseInfo).resExt.ToLower().ToString() == "xlsx")
+                    if ((item.Tag as ResourseInfo).resExt.ToLower().ToString() == "xls" || (item.Tag as ResourseInfo).resExt.ToLower().ToString() == "xlsx" || (item.Tag as ResourseInfo).resExt.ToLower().ToString() == "et")
                     {
                         if (BBTPublic.IsOpenExcel)
                         {
