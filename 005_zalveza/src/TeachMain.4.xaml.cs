@@ -407,9 +407,6 @@ namespace zalveza
             InkCanvas canv = listCanvas[canvasIndex];
             if (ofd.ShowDialog(this).Value == true)
             {
-                // The current page's strokes are cleared before the extension check, so rejecting
-                // a file still leaves the page empty.
-                canv.Strokes.Clear();
                 try
                 {
                     using (FileStream fs = new FileStream(ofd.FileName, FileMode.Open, FileAccess.Read))
@@ -421,8 +418,11 @@ namespace zalveza
                         else
                         {
                             // Replaces the canvas's stroke collection with the strokes read from
-                            // the file.
-                            canv.Strokes = new StrokeCollection(fs);
+                            // the file. The page is cleared only once the file has been read, so a
+                            // rejected or unreadable file leaves its strokes as they were.
+                            StrokeCollection strokes = new StrokeCollection(fs);
+                            canv.Strokes.Clear();
+                            canv.Strokes = strokes;
                             fs.Close();
                         }
                     }
