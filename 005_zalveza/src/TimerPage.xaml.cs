@@ -29,6 +29,7 @@ namespace zalveza
             timer = new DispatcherTimer();
             timer.Interval = new TimeSpan(0, 0, 1);//每隔一秒执行一次
             timer.Tick += new EventHandler(timer_Tick);
+            this.Closed += new EventHandler(Window_Closed);
 
         }
 
@@ -81,6 +82,13 @@ namespace zalveza
             ts = new TimeSpan(0, 0, seconds);
             HourArea.Text = string.Format("{0}", seconds);
             timer.Start();
+        }
+
+        private void Window_Closed(object sender, EventArgs e)
+        {
+            // A window closed before zero stops its countdown, so no tick reaches it afterwards.
+            timer.Stop();
+            sw.Stop();
         }
         #endregion
 
