@@ -347,7 +347,11 @@ namespace zalveza
             // login state begin.
             sr.ShowDialog();
             // This polls every 500 ms and stops only once IsLogin is true. Each click creates a
-            // new timer.
+            // new timer and stops the one it replaces.
+            if (timerLoginState != null)
+            {
+                timerLoginState.Stop();
+            }
             timerLoginState = new DispatcherTimer();
             timerLoginState.Interval = TimeSpan.FromMilliseconds(500);
             timerLoginState.Tick += new EventHandler(timer_Tick_LoginState);
