@@ -105,9 +105,12 @@ namespace zalveza
                                         }
                                         catch (Exception ex)
                                         {
-                                            // A lookup failure ends the whole load, not only this
-                                            // item.
-                                            return;
+                                            // A lookup failure skips only this item; the rest
+                                            // of the load still opens.
+                                            this.Dispatcher.Invoke(new Action(() =>
+                                            {
+                                                Alert.Show("资源加载失败！", this);
+                                            }));
                                         }
 
                                     }
@@ -186,7 +189,10 @@ namespace zalveza
                                         }
                                         catch (Exception ex)
                                         {
-                                            return;
+                                            this.Dispatcher.Invoke(new Action(() =>
+                                            {
+                                                Alert.Show("作业加载失败！", this);
+                                            }));
                                         }
                                     }
                                 }
@@ -197,7 +203,10 @@ namespace zalveza
                 }
                 catch (Exception ef)
                 {
-
+                    this.Dispatcher.Invoke(new Action(() =>
+                    {
+                        Alert.Show("资源加载失败！", this);
+                    }));
                 }
             }
             ViewTool_Left.Visibility = Visibility.Hidden;
@@ -281,6 +290,9 @@ namespace zalveza
                             InitPen_2(this.listCanvas[canvasIndex]);
                             this.listCanvas[canvasIndex].EditingMode = InkCanvasEditingMode.Ink;
                             inkCanv = this.listCanvas[canvasIndex];
+                            inkCanv.StrokeCollected -= new InkCanvasStrokeCollectedEventHandler(inkCanv_StrokeCollected);
+                            inkCanv.StrokeErasing -= new InkCanvasStrokeErasingEventHandler(inkCanv_StrokeErasing);
+                            inkCanv.StrokeErased -= new RoutedEventHandler(inkCanv_StrokeErased);
                             inkCanv.StrokeCollected += new InkCanvasStrokeCollectedEventHandler(inkCanv_StrokeCollected);
                             inkCanv.StrokeErasing += new InkCanvasStrokeErasingEventHandler(inkCanv_StrokeErasing);
                             inkCanv.StrokeErased += new RoutedEventHandler(inkCanv_StrokeErased);
@@ -350,6 +362,9 @@ namespace zalveza
             // Stroke handlers are attached to the new page because the old pages and their
             // handlers were discarded.
             inkCanv = this.listCanvas[canvasIndex];
+            inkCanv.StrokeCollected -= new InkCanvasStrokeCollectedEventHandler(inkCanv_StrokeCollected);
+            inkCanv.StrokeErasing -= new InkCanvasStrokeErasingEventHandler(inkCanv_StrokeErasing);
+            inkCanv.StrokeErased -= new RoutedEventHandler(inkCanv_StrokeErased);
             inkCanv.StrokeCollected += new InkCanvasStrokeCollectedEventHandler(inkCanv_StrokeCollected);
             inkCanv.StrokeErasing += new InkCanvasStrokeErasingEventHandler(inkCanv_StrokeErasing);
             inkCanv.StrokeErased += new RoutedEventHandler(inkCanv_StrokeErased);

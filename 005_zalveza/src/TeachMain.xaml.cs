@@ -127,7 +127,10 @@ namespace zalveza
                                                             }
                                                             catch (Exception e)
                                                             {
-                                                                return;
+                                                                this.Dispatcher.Invoke(new Action(() =>
+                                                                {
+                                                                    Alert.Show("资源加载失败！", this);
+                                                                }), null);
                                                             }
                                                         }
 
@@ -204,7 +207,10 @@ namespace zalveza
                                                             }
                                                             catch (Exception e)
                                                             {
-                                                                return;
+                                                                this.Dispatcher.Invoke(new Action(() =>
+                                                                {
+                                                                    Alert.Show("作业加载失败！", this);
+                                                                }), null);
                                                             }
                                                         }
                                                     }
@@ -216,7 +222,10 @@ namespace zalveza
                                     }
                                     catch (Exception e)
                                     {
-
+                                        this.Dispatcher.Invoke(new Action(() =>
+                                        {
+                                            Alert.Show("资源加载失败！", this);
+                                        }), null);
                                     }
                                 }
 
@@ -252,9 +261,9 @@ namespace zalveza
                             PreOperateFrom = "pad";
                             CursorModel = "hide";
                             string[] socketInfoList1 = BBTPublic.SocketInfo.Split(',');
-                            foreach (TabItem t in tabControl.Items)
+                            this.Dispatcher.Invoke(new Action(() =>
                             {
-                                this.Dispatcher.Invoke(new Action(() =>
+                                foreach (TabItem t in tabControl.Items)
                                 {
                                     if ((t.Tag as ResourseInfo).resId == socketInfoList1[1].ToString())
                                     {
@@ -288,8 +297,8 @@ namespace zalveza
                                             excelviewer.ViewTool_NextClick(null, null);
                                         }
                                     }
-                                }), null);
-                            }
+                                }
+                            }), null);
                         }
                         else if (socketInfoList[0].ToString() == "3")
                         {
@@ -297,9 +306,9 @@ namespace zalveza
                             PreOperateFrom = "pad";
                             CursorModel = "hide";
                             string[] socketInfoList1 = BBTPublic.SocketInfo.Split(',');
-                            foreach (TabItem t in tabControl.Items)
+                            this.Dispatcher.Invoke(new Action(() =>
                             {
-                                this.Dispatcher.Invoke(new Action(() =>
+                                foreach (TabItem t in tabControl.Items)
                                 {
                                     if ((t.Tag as ResourseInfo).resId == socketInfoList1[1].ToString())
                                     {
@@ -333,8 +342,8 @@ namespace zalveza
                                             excelviewer.ViewTool_PreClick(null, null);
                                         }
                                     }
-                                }), null);
-                            }
+                                }
+                            }), null);
 
                         }
                         else if (socketInfoList[0].ToString() == "4")
@@ -343,9 +352,9 @@ namespace zalveza
                             PreOperateFrom = "pad";
                             CursorModel = "hide";
                             string[] socketInfoList1 = BBTPublic.SocketInfo.Split(',');
-                            foreach (TabItem t in tabControl.Items)
+                            this.Dispatcher.Invoke(new Action(() =>
                             {
-                                this.Dispatcher.Invoke(new Action(() =>
+                                foreach (TabItem t in tabControl.Items)
                                 {
                                     if ((t.Tag as ResourseInfo).resId == socketInfoList1[1].ToString())
                                     {
@@ -360,8 +369,8 @@ namespace zalveza
                                             pptview.ViewTool_RefreshClick(null, null);
                                         }
                                     }
-                                }), null);
-                            }
+                                }
+                            }), null);
 
                         }
                         else if (socketInfoList[0].ToString() == "5")
@@ -370,16 +379,16 @@ namespace zalveza
                             PreOperateFrom = "pad";
                             CursorModel = "hide";
                             string[] socketInfoList1 = BBTPublic.SocketInfo.Split(',');
-                            foreach (TabItem t in tabControl.Items)
+                            this.Dispatcher.Invoke(new Action(() =>
                             {
-                                this.Dispatcher.Invoke(new Action(() =>
+                                foreach (TabItem t in tabControl.Items)
                                 {
                                     if ((t.Tag as ResourseInfo).resId == socketInfoList1[1].ToString())
                                     {
                                         tabControl.SelectedItem = t;
                                     }
-                                }), null);
-                            }
+                                }
+                            }), null);
                         }
                         else if (socketInfoList[0].ToString() == "6")
                         {
@@ -421,6 +430,9 @@ namespace zalveza
                                                 this.InitPen_2(this.listCanvas[canvasIndex]);
                                                 this.listCanvas[canvasIndex].EditingMode = System.Windows.Controls.InkCanvasEditingMode.Ink;
                                                 this.inkCanv = listCanvas[canvasIndex];
+                                                this.inkCanv.StrokeCollected -= new System.Windows.Controls.InkCanvasStrokeCollectedEventHandler(this.inkCanv_StrokeCollected);
+                                                this.inkCanv.StrokeErasing -= new InkCanvasStrokeErasingEventHandler(this.inkCanv_StrokeErasing);
+                                                this.inkCanv.StrokeErased -= new System.Windows.RoutedEventHandler(this.inkCanv_StrokeErased);
                                                 this.inkCanv.StrokeCollected += new System.Windows.Controls.InkCanvasStrokeCollectedEventHandler(this.inkCanv_StrokeCollected);
                                                 this.inkCanv.StrokeErasing += new InkCanvasStrokeErasingEventHandler(this.inkCanv_StrokeErasing);
                                                 this.inkCanv.StrokeErased += new System.Windows.RoutedEventHandler(this.inkCanv_StrokeErased);
@@ -442,9 +454,9 @@ namespace zalveza
                             PreOperateFrom = "pad";
                             CursorModel = "hide";
                             string[] socketInfoList1 = BBTPublic.SocketInfo.Split(',');
-                            foreach (TabItem t in tabControl.Items)
+                            this.Dispatcher.Invoke(new Action(() =>
                             {
-                                this.Dispatcher.Invoke(new Action(() =>
+                                foreach (TabItem t in tabControl.Items)
                                 {
                                     if ((t.Tag as ResourseInfo).resId == socketInfoList1[1].ToString())
                                     {
@@ -467,8 +479,8 @@ namespace zalveza
                                         }
 
                                     }
-                                }), null);
-                            }
+                                }
+                            }), null);
 
                         }
                         else if (socketInfoList[0].ToString() == "8")
@@ -477,9 +489,9 @@ namespace zalveza
                             PreOperateFrom = "pad";
                             CursorModel = "hide";
                             string[] socketInfoList1 = BBTPublic.SocketInfo.Split(',');
-                            foreach (TabItem t in tabControl.Items)
+                            this.Dispatcher.Invoke(new Action(() =>
                             {
-                                this.Dispatcher.Invoke(new Action(() =>
+                                foreach (TabItem t in tabControl.Items)
                                 {
                                     if ((t.Tag as ResourseInfo).resId == socketInfoList1[1].ToString())
                                     {
@@ -501,8 +513,8 @@ namespace zalveza
                                             this.taskViewer.ViewTool_ZoomOutClick(null, null);
                                         }
                                     }
-                                }), null);
-                            }
+                                }
+                            }), null);
 
                         }
                         else if (socketInfoList[0].ToString() == "9")
@@ -618,6 +630,9 @@ namespace zalveza
 
                                 this.border_blackboard.Child = this.listCanvas[0];
                                 inkCanv = listCanvas[canvasIndex];
+                                this.inkCanv.StrokeCollected -= new System.Windows.Controls.InkCanvasStrokeCollectedEventHandler(this.inkCanv_StrokeCollected);
+                                this.inkCanv.StrokeErasing -= new InkCanvasStrokeErasingEventHandler(this.inkCanv_StrokeErasing);
+                                this.inkCanv.StrokeErased -= new System.Windows.RoutedEventHandler(this.inkCanv_StrokeErased);
                                 this.inkCanv.StrokeCollected += new System.Windows.Controls.InkCanvasStrokeCollectedEventHandler(this.inkCanv_StrokeCollected);
                                 this.inkCanv.StrokeErasing += new InkCanvasStrokeErasingEventHandler(this.inkCanv_StrokeErasing);
                                 this.inkCanv.StrokeErased += new System.Windows.RoutedEventHandler(this.inkCanv_StrokeErased);
@@ -742,7 +757,14 @@ namespace zalveza
                     catch (Exception e)
                     {
                         Console.WriteLine(e.Message);
-                        myClientSocket.Shutdown(SocketShutdown.Both);
+                        // Shutdown throws too when the pad reset the connection.
+                        try
+                        {
+                            myClientSocket.Shutdown(SocketShutdown.Both);
+                        }
+                        catch (Exception)
+                        {
+                        }
                         myClientSocket.Close();
                         PreOperateFrom = "PC";
                         CursorModel = "show";
