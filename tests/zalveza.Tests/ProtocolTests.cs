@@ -164,6 +164,9 @@ namespace zalveza.Tests
             Assert.Equal(0, r.ResultCode);
             Assert.Equal("2 saved", r.ResultMsg);
             Assert.Contains(r.TransactionID + "\tD1\tC2\t20240131080100\t0", File.ReadAllText("AccessRecordSyncV2.txt"));
+            // a result whose texts are unset comes back as it is
+            r = sync.ConsResult(Activator.CreateInstance(System.Reflection.Assembly.LoadFrom("AccessRecordSyncV2.dll").GetType("Seldalio.CardRecordSyncResult")));
+            Assert.Null(r.ResultMsg ?? r.TransactionID ?? r.TimeStamp);
         }
     }
 }

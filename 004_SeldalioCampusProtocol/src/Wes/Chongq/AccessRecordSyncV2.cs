@@ -33,13 +33,13 @@ namespace Seldalio.Campus.Protocol.Wes.Chongq {
                         cr.ResultCode = int.Parse(p.GetValue(result, null).ToString());
                         break;
                     case "ResultMsg":
-                        cr.ResultMsg = p.GetValue(result, null).ToString();
+                        cr.ResultMsg = (string)p.GetValue(result, null);
                         break;
                     case "TransactionID":
-                        cr.TransactionID = p.GetValue(result, null).ToString();
+                        cr.TransactionID = (string)p.GetValue(result, null);
                         break;
                     case "TimeStamp":
-                        cr.TimeStamp = p.GetValue(result, null).ToString();
+                        cr.TimeStamp = (string)p.GetValue(result, null);
                         break;
                     default: break;
                 }
