@@ -34,6 +34,7 @@ namespace zalveza.Tests
             string s = down.LsString();
             Assert.Equal("0146F1" + down.Head.Seq_no.Value + "02" + "C1".PadRight(18) + "S1".PadRight(18) + "K1".PadRight(31)
                 + "C2".PadRight(18) + "S2".PadRight(18) + "K2".PadRight(31), s);
+            Assert.Equal(s, down.LsString());
             // a String field keeps its byte width with multi-byte characters; the length counts bytes
             string del = new Package { Body = new BClassDel { DownNum = "1", ClassName = "三年级2班" } }.LsString();
             Assert.Equal(43, Encoding.Default.GetByteCount(del));

@@ -16,8 +16,8 @@ namespace Seldalio.Campus.Protocol.UDP.Dalmezo
         public Seldalio.Campus.Protocol.UDP.Dalmezo.Body.IBase Body;
 
         /// <summary>
-        /// Flat list of body fields in the order they are written; ConsLs appends to it, so calling
-        /// LsString twice writes the fields twice.
+        /// Flat list of body fields in the order they are written; ConsLs appends to it, and LsString
+        /// empties it first.
         /// </summary>
         protected List<Property> ls;
 
@@ -38,6 +38,7 @@ namespace Seldalio.Campus.Protocol.UDP.Dalmezo
         /// <returns>所有有效数据串连成的字符串</returns>
         public string LsString()
         {
+            ls.Clear();
             if (this.Body != null)
             {
                 // A function number set by hand is kept; the lookup by body type runs only when it
