@@ -59,6 +59,11 @@ namespace zalveza.Tests
             Assert.Equal("1", ((RResult)p.Body).ResultCode);
             Assert.Equal("", left);
             Assert.False(new Package().ConBody(attend.Substring(0, 40), out left));
+            // the length and the field widths count bytes of the default code page
+            string stu = "学生".PadRight(20 - Encoding.Default.GetByteCount("学生"));
+            p = new Package();
+            Assert.True(p.ConBody(attend.Replace("STU1".PadRight(18), stu) + "0011F100091", out left));
+            Assert.Equal(new[] { "学生", "0011F100091" }, new[] { ((BStudentAttend)p.Body).StuID.Trim(), left });
         }
 
         [Fact]

@@ -279,14 +279,17 @@ namespace Seldalio.Campus.Protocol.UDP.Dalmezo
             iStart = iStart + Head.Length.Len;
             
             int iDataSize = int.Parse(Head.Length.Value);
-            int iMsgSize = receivemsg.Length;
+            // The length and the field widths count bytes of the default code page, not characters.
+            byte[] msgBytes = System.Text.Encoding.Default.GetBytes(receivemsg);
+            int iMsgSize = msgBytes.Length;
             // A packet that is still incomplete returns false and leaves leftmsg empty, so the
             // caller has to keep the whole buffer.
             if (iDataSize > iMsgSize)
                 return false;
             // Bytes after this packet are handed back so the next packet can be parsed.
-            leftmsg = receivemsg.Substring(iDataSize);
-            receivemsg = receivemsg.Substring(0, iDataSize);
+            leftmsg = System.Text.Encoding.Default.GetString(msgBytes, iDataSize, iMsgSize - iDataSize);
+            receivemsg = System.Text.Encoding.Default.GetString(msgBytes, 0, iDataSize);
+            Array.Resize(ref msgBytes, iDataSize);
 
 
             //2、将功能号放入Head.Func_no.Value
@@ -313,9 +316,8 @@ namespace Seldalio.Campus.Protocol.UDP.Dalmezo
             for (int i = 0; i < fieldInfo.Length; i++)
             {
                 Property p = (Property)fieldInfo[i].GetValue(obj);
-                // Assumes the byte width equals the character count; a body shorter than the
-                // declared widths throws.
-                p.Value = receivemsg.Substring(iStart, p.Len);
+                // A body shorter than the declared widths throws.
+                p.Value = System.Text.Encoding.Default.GetString(msgBytes, iStart, p.Len);
                 iStart = iStart + p.Len;
                 fieldInfo[i].SetValue(obj, p);
             }
