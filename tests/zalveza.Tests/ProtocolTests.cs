@@ -91,9 +91,10 @@ namespace zalveza.Tests
         [Fact]
         public void Cdma_FramesParametersAndReadsLocations()
         {
-            // length, label, value hex; 7E escaped as 7E02; check byte = two's complement of the byte sum
+            // length, label, value hex, check byte = two's complement of the byte sum; then each 7E byte is escaped as 7D02, 7D as 7D01
             Assert.Equal("7E00110103616263C57E", new RSetParameters { Content = "0103-abc" }.GetMessageString());
-            Assert.Equal("7E001001037E02610B7E", new RSetParameters { Content = "0103-~a" }.GetMessageString());
+            Assert.Equal("7E001001037D02610D7E", new RSetParameters { Content = "0103-~a" }.GetMessageString());
+            Assert.Equal("7E000f07E07D018D7E", new RSetParameters { Content = "07E0-}" }.GetMessageString());
             UpLocation loc = new UpLocation();
             loc.SetProperties("11xxxx13800138000xxxxx05xxxx1234562234567811345678100931000180250700000000000000");
             Assert.Equal(new[] { "13800138000", "22345678", "11345678", "31", "07" }, new[] { loc.PhoneNumber, loc.Lat, loc.Lng, loc.LDate, loc.GPSNumber });

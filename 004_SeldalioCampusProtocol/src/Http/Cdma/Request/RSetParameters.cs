@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using Seldalio.Common.Tool;
 
 namespace Seldalio.Campus.Protocol.Http.Cdma.Request
@@ -39,13 +40,13 @@ namespace Seldalio.Campus.Protocol.Http.Cdma.Request
             int ToaLen = WritePro.Length + 14;
             var strLen = ("0000" + ToaLen.ToString("x")).Substring(("0000" + ToaLen.ToString("x")).Length - 4, 4);
             PropertyMSG = strLen + PropertyMSG;
-            // Escapes 7E after the length is prefixed, and the checksum covers the escaped text.
-            PropertyMSG = PropertyMSG.Replace("7E", "7E02");
+            // The checksum covers the bytes before escaping; then each 7D byte of the body and checksum
+            // is escaped as 7D01 and each 7E byte as 7D02, so 7E marks only the frame's ends.
             CheckCode = Str.CheckSum(Str.hexStrToByte(PropertyMSG));
+            PropertyMSG = Regex.Replace(PropertyMSG + CheckCode, "..", m => m.Value.ToUpper() == "7D" ? "7D01" : m.Value.ToUpper() == "7E" ? "7D02" : m.Value);
 
             // Frame: 7E, body, checksum, 7E.
             LabelMSG = "7E" + PropertyMSG;
-            LabelEncode = CheckCode + LabelEncode;
 
             return LabelMSG + LabelEncode;
         }
