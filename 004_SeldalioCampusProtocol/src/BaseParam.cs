@@ -8,10 +8,10 @@ namespace Seldalio.Campus.Protocol
         private static Dictionary<string, string> List;
         private static Dictionary<string, string> List_re;
 
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         public static void Cons()
         {
-            // Built lazily with no locking; two threads calling at once can both add the same keys
-            // and throw.
+            // Built lazily, one thread at a time, so no caller sees a table still being filled.
             if (List == null)
             {
                 List = new Dictionary<string, string>();

@@ -87,8 +87,8 @@ namespace Seldalio.Campus.Protocol.Hid
         {
             int m_retResult = -1;
             m_retResult = SLABHIDTOUART.HidUart_Close(HidDevice);
-            // Only -1 counts as failure, and any other result code returns true.
-            if (m_retResult == -1)
+            // Any result code other than success counts as failure.
+            if (m_retResult != HID_UART_SUCCESS)
             {
                 return false;
             }

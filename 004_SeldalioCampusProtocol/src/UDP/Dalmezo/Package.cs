@@ -69,13 +69,12 @@ namespace Seldalio.Campus.Protocol.UDP.Dalmezo
                     // mscorlib; any other type gives null and the catch below swallows it.
                     Type currType = Type.GetType(f.FieldType.FullName.ToString());
                     System.Reflection.FieldInfo[] f1 = currType.GetFields();
-                    object obj = new object();
+                    object obj = f.GetValue(this);
 
                     //二级循环 body类的所有属性
                     for (int i = 0; i < f1.Length; i++)
                     {
-                        // Reads each field from a plain object, which works only for static
-                        // fields; instance fields throw and the list comes back partly filled.
+                        // Reads each field from the package's own head or body.
                         Property p = (Property)f1[i].GetValue(obj);
                         Plist.Add(p);
                     }
