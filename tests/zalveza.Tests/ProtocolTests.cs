@@ -34,6 +34,7 @@ namespace zalveza.Tests
             string s = down.LsString();
             Assert.Equal("0146F1" + down.Head.Seq_no.Value + "02" + "C1".PadRight(18) + "S1".PadRight(18) + "K1".PadRight(31)
                 + "C2".PadRight(18) + "S2".PadRight(18) + "K2".PadRight(31), s);
+            Assert.Equal(s, down.LsString());
             // a String field keeps its byte width with multi-byte characters; the length counts bytes
             string del = new Package { Body = new BClassDel { DownNum = "1", ClassName = "三年级2班" } }.LsString();
             Assert.Equal(43, Encoding.Default.GetByteCount(del));
@@ -58,6 +59,11 @@ namespace zalveza.Tests
             Assert.Equal("1", ((RResult)p.Body).ResultCode);
             Assert.Equal("", left);
             Assert.False(new Package().ConBody(attend.Substring(0, 40), out left));
+            // the length and the field widths count bytes of the default code page
+            string stu = "学生".PadRight(20 - Encoding.Default.GetByteCount("学生"));
+            p = new Package();
+            Assert.True(p.ConBody(attend.Replace("STU1".PadRight(18), stu) + "0011F100091", out left));
+            Assert.Equal(new[] { "学生", "0011F100091" }, new[] { ((BStudentAttend)p.Body).StuID.Trim(), left });
         }
 
         [Fact]
@@ -85,9 +91,10 @@ namespace zalveza.Tests
         [Fact]
         public void Cdma_FramesParametersAndReadsLocations()
         {
-            // length, label, value hex; 7E escaped as 7E02; check byte = two's complement of the byte sum
+            // length, label, value hex, check byte = two's complement of the byte sum; then each 7E byte is escaped as 7D02, 7D as 7D01
             Assert.Equal("7E00110103616263C57E", new RSetParameters { Content = "0103-abc" }.GetMessageString());
-            Assert.Equal("7E001001037E02610B7E", new RSetParameters { Content = "0103-~a" }.GetMessageString());
+            Assert.Equal("7E001001037D02610D7E", new RSetParameters { Content = "0103-~a" }.GetMessageString());
+            Assert.Equal("7E000f07E07D018D7E", new RSetParameters { Content = "07E0-}" }.GetMessageString());
             UpLocation loc = new UpLocation();
             loc.SetProperties("11xxxx13800138000xxxxx05xxxx1234562234567811345678100931000180250700000000000000");
             Assert.Equal(new[] { "13800138000", "22345678", "11345678", "31", "07" }, new[] { loc.PhoneNumber, loc.Lat, loc.Lng, loc.LDate, loc.GPSNumber });
@@ -164,6 +171,9 @@ namespace zalveza.Tests
             Assert.Equal(0, r.ResultCode);
             Assert.Equal("2 saved", r.ResultMsg);
             Assert.Contains(r.TransactionID + "\tD1\tC2\t20240131080100\t0", File.ReadAllText("AccessRecordSyncV2.txt"));
+            // a result whose texts are unset comes back as it is
+            r = sync.ConsResult(Activator.CreateInstance(System.Reflection.Assembly.LoadFrom("AccessRecordSyncV2.dll").GetType("Seldalio.CardRecordSyncResult")));
+            Assert.Null(r.ResultMsg ?? r.TransactionID ?? r.TimeStamp);
         }
     }
 }

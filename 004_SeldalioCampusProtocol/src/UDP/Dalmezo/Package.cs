@@ -16,8 +16,8 @@ namespace Seldalio.Campus.Protocol.UDP.Dalmezo
         public Seldalio.Campus.Protocol.UDP.Dalmezo.Body.IBase Body;
 
         /// <summary>
-        /// Flat list of body fields in the order they are written; ConsLs appends to it, so calling
-        /// LsString twice writes the fields twice.
+        /// Flat list of body fields in the order they are written; ConsLs appends to it, and LsString
+        /// empties it first.
         /// </summary>
         protected List<Property> ls;
 
@@ -38,6 +38,7 @@ namespace Seldalio.Campus.Protocol.UDP.Dalmezo
         /// <returns>所有有效数据串连成的字符串</returns>
         public string LsString()
         {
+            ls.Clear();
             if (this.Body != null)
             {
                 // A function number set by hand is kept; the lookup by body type runs only when it
@@ -68,13 +69,12 @@ namespace Seldalio.Campus.Protocol.UDP.Dalmezo
                     // mscorlib; any other type gives null and the catch below swallows it.
                     Type currType = Type.GetType(f.FieldType.FullName.ToString());
                     System.Reflection.FieldInfo[] f1 = currType.GetFields();
-                    object obj = new object();
+                    object obj = f.GetValue(this);
 
                     //二级循环 body类的所有属性
                     for (int i = 0; i < f1.Length; i++)
                     {
-                        // Reads each field from a plain object, which works only for static
-                        // fields; instance fields throw and the list comes back partly filled.
+                        // Reads each field from the package's own head or body.
                         Property p = (Property)f1[i].GetValue(obj);
                         Plist.Add(p);
                     }
@@ -278,14 +278,17 @@ namespace Seldalio.Campus.Protocol.UDP.Dalmezo
             iStart = iStart + Head.Length.Len;
             
             int iDataSize = int.Parse(Head.Length.Value);
-            int iMsgSize = receivemsg.Length;
+            // The length and the field widths count bytes of the default code page, not characters.
+            byte[] msgBytes = System.Text.Encoding.Default.GetBytes(receivemsg);
+            int iMsgSize = msgBytes.Length;
             // A packet that is still incomplete returns false and leaves leftmsg empty, so the
             // caller has to keep the whole buffer.
             if (iDataSize > iMsgSize)
                 return false;
             // Bytes after this packet are handed back so the next packet can be parsed.
-            leftmsg = receivemsg.Substring(iDataSize);
-            receivemsg = receivemsg.Substring(0, iDataSize);
+            leftmsg = System.Text.Encoding.Default.GetString(msgBytes, iDataSize, iMsgSize - iDataSize);
+            receivemsg = System.Text.Encoding.Default.GetString(msgBytes, 0, iDataSize);
+            Array.Resize(ref msgBytes, iDataSize);
 
 
             //2、将功能号放入Head.Func_no.Value
@@ -312,9 +315,8 @@ namespace Seldalio.Campus.Protocol.UDP.Dalmezo
             for (int i = 0; i < fieldInfo.Length; i++)
             {
                 Property p = (Property)fieldInfo[i].GetValue(obj);
-                // Assumes the byte width equals the character count; a body shorter than the
-                // declared widths throws.
-                p.Value = receivemsg.Substring(iStart, p.Len);
+                // A body shorter than the declared widths throws.
+                p.Value = System.Text.Encoding.Default.GetString(msgBytes, iStart, p.Len);
                 iStart = iStart + p.Len;
                 fieldInfo[i].SetValue(obj, p);
             }
