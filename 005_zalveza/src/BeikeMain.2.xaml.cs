@@ -20,9 +20,10 @@ namespace zalveza
     {
         public void Bind_Data(string resType)
         {
-            // Type "4" is folded into "1" before anything else runs, so every later test for "4"
-            // in this method is never true. Courseware and materials share the list_kj tiles.
-            if (resType == "4")
+            // Types "4" and "3" are folded into "1" before anything else runs, so every later test
+            // for "4" or "3" in this method is never true. Courseware and materials share the
+            // list_kj tiles, which the "1" query fills with all three types.
+            if (resType == "4" || resType == "3")
             {
                 resType = "1";
             }
@@ -449,9 +450,9 @@ namespace zalveza
         {
             // Hiding the loading dialog lets the ShowDialog call in DeleteHomeworkClick return.
             loading.Hide();
-            // A null result is the only failure signal. The tiles are reloaded only after a
+            // A worker error or a null result is a failure. The tiles are reloaded only after a
             // confirmed delete.
-            if (e.Result != null)
+            if (e.Error == null && e.Result != null)
             {
                 queryHomework(BBTPublic.PackID);
             }
