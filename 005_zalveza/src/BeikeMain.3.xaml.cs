@@ -128,6 +128,7 @@ namespace zalveza
                     }
                     filename = filename + " (" + i.ToString() + ")";
                 }
+                packSaveFile = packSavePath + filename + ".zip";
                 // The download runs in the record window under a new 32-hex-digit task id; usage
                 // is logged only when the user confirms a folder.
                 recordList.StartTask(Guid.NewGuid().ToString("N"), "", packSavePath + filename + ".zip", filename, packInfo, "local", downList);
@@ -143,6 +144,9 @@ namespace zalveza
         {
             List<ResourseInfo> itemList = e.Argument as List<ResourseInfo>;
             foreach (ResourseInfo item in itemList) {
+                HttpWebResponse response = null;
+                Stream netStream = null;
+                FileStream fs = null;
                 try
                 {
                     //获取下载文件地址，即不带自动播放的路径
@@ -166,10 +170,10 @@ namespace zalveza
                     }
 
                     HttpWebRequest request = (HttpWebRequest)WebRequest.Create(downLoadFile);  //创建一个新的HTTP请求
-                    HttpWebResponse response = (HttpWebResponse)request.GetResponse();//从Internet上获取信息
+                    response = (HttpWebResponse)request.GetResponse();//从Internet上获取信息
 
-                    Stream netStream = response.GetResponseStream();
-                    FileStream fs = new FileStream(tmpPackPath, FileMode.Create, FileAccess.Write);//保存到本地
+                    netStream = response.GetResponseStream();
+                    fs = new FileStream(tmpPackPath, FileMode.Create, FileAccess.Write);//保存到本地
 
                     //文件大小
                     long fileLen = response.ContentLength;
@@ -229,6 +233,14 @@ namespace zalveza
                     fs.Close();
                 }
                 catch (Exception ex) {
+                    // A failed download still releases its response and streams, so the file is
+                    // not left locked.
+                    if (fs != null)
+                        fs.Close();
+                    if (netStream != null)
+                        netStream.Close();
+                    if (response != null)
+                        response.Close();
                     LogText log = new LogText(System.DateTime.Now.ToString("yyyy-MM-dd"));
                     log.ErrWriter(ex);
                     string msgEx = ex.Message;
@@ -255,12 +267,11 @@ namespace zalveza
         private void packageDownWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             ResourseInfo packInfo = package_name.SelectedItem as ResourseInfo;
-            // This folder is built without downLessonName, unlike the tmpPath set in
-            // DownPackageRes, so the two match only when downLessonName is empty.
-            string folderName = AppDomain.CurrentDomain.BaseDirectory + @"\temp\" + packInfo.resName;
-            // The zip is written to the bare package name here, not to the " (n)" name chosen to
-            // avoid overwriting in DownPackageRes.
-            string saveFile = packSavePath + "\\" + packInfo.resName + ".zip";
+            // The folder the items were downloaded into (the tmpPath set in DownPackageRes).
+            string folderName = packInfo.tmpPath;
+            // The zip is written to the " (n)" name chosen to avoid overwriting in
+            // DownPackageRes.
+            string saveFile = packSaveFile;
 
             ZipHelper.ZipDirectory(folderName, saveFile);
         }

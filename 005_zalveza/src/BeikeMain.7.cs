@@ -70,6 +70,7 @@ namespace zalveza
         private ObservableCollection<ResourseInfo> resTJViewList;
         private bool packNameOpen;
         private string packSavePath;
+        private string packSaveFile;
         private string downLessonName = "";
         private List<ResourseInfo> HomeworkList;
         private List<ResourseInfo> daoXueList;
