@@ -62,6 +62,12 @@ namespace zalveza
         /// <param name="e"></param>
         private void tips_ja_AddResClick(object sender, RoutedEventArgs e)
         {
+            // One upload at a time: the upload workers cannot be started again while busy.
+            if (uploadWorker.IsBusy || uploadCloudhostWorker.IsBusy)
+            {
+                Alert.Show("正在上传，请稍后再试！", this);
+                return;
+            }
             // An empty PackID means no lesson package exists yet. One is created before anything
             // is uploaded, and the click is abandoned if creation fails.
             if (BBTPublic.PackID == "")
@@ -141,8 +147,7 @@ namespace zalveza
                 g_pb = rwxk.progressBar;
                 Bind_Data_2("2", rwxk);
                 // The card is added to the list before the upload starts and shows 50% until the
-                // worker reports. RunWorkerAsync throws InvalidOperationException if uploadWorker
-                // is still busy with an earlier upload.
+                // worker reports. uploadWorker is idle here (checked on entry).
                 uploadWorker.RunWorkerAsync(resInfo);
             }
             gridMask.Visibility = Visibility.Collapsed;
@@ -155,6 +160,11 @@ namespace zalveza
         /// <param name="e"></param>
         private void tips_kj_AddResClick(object sender, RoutedEventArgs e)
         {
+            if (uploadWorker.IsBusy || uploadCloudhostWorker.IsBusy)
+            {
+                Alert.Show("正在上传，请稍后再试！", this);
+                return;
+            }
             if (BBTPublic.PackID == "")
             {
                 if (!AddPackage())//添加备课包
@@ -487,9 +497,11 @@ namespace zalveza
                 }
 
                 Process[] mysqlbackup = Process.GetProcessesByName(processName);
-                // The process list is re-read after each pass, and the loop ends only once no
-                // process with that name remains. Individual Kill failures are ignored.
-                while (mysqlbackup.Length != 0)//循环杀死进程，直到进程不存在
+                // The process list is re-read after each pass, and the loop ends once no process
+                // with that name remains, or after a pass in which a Kill failed (a process that
+                // cannot be killed is left running).
+                bool killFailed = false;
+                while (mysqlbackup.Length != 0 && !killFailed)//循环杀死进程，直到进程不存在
                 {
                     foreach (Process showprocess in mysqlbackup)
                     {
@@ -500,6 +512,7 @@ namespace zalveza
                         }
                         catch
                         {
+                            killFailed = true;
                         }
                     }
 
@@ -520,6 +533,11 @@ namespace zalveza
         /// <param name="e"></param>
         private void upload_Click(object sender, RoutedEventArgs e)
         {
+            if (uploadWorker.IsBusy || uploadCloudhostWorker.IsBusy)
+            {
+                Alert.Show("正在上传，请稍后再试！", this);
+                return;
+            }
             WrapPanel_MouseLeftButtonDown(null, null);
             string resType = "";
             List<bbtPublic.ResInfo> resInfos = new List<bbtPublic.ResInfo>();
