@@ -257,7 +257,8 @@ namespace zalveza
 
         private void delWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            string result = e.Result as string;
+            // A worker error (e.g. a malformed reply) is a failure like "N".
+            string result = e.Error == null ? e.Result as string : "N";
             if (result != "N")
             {
                 if (result == "4" || result == "3")
@@ -389,6 +390,9 @@ namespace zalveza
             BackgroundWorker worker = sender as BackgroundWorker;
             try
             {
+                HttpWebResponse webpose = null;
+                Stream netStream = null;
+                FileStream diskStream = null;
                 try
                 {
                     Uri uri = new Uri(args["DownloadUrl"].ToString());
@@ -397,9 +401,9 @@ namespace zalveza
                     request.Timeout = 30000;
                     request.ContentType = "application/x-www-form-urlencoded";
                     ServicePointManager.Expect100Continue = false; //预提交方式
-                    HttpWebResponse webpose = (HttpWebResponse)request.GetResponse();
-                    Stream netStream = webpose.GetResponseStream();
-                    FileStream diskStream = new FileStream(args["LocalPath"].ToString(), FileMode.Create, FileAccess.Write);
+                    webpose = (HttpWebResponse)request.GetResponse();
+                    netStream = webpose.GetResponseStream();
+                    diskStream = new FileStream(args["LocalPath"].ToString(), FileMode.Create, FileAccess.Write);
 
                     long total = webpose.ContentLength;
                     int n = 0;
@@ -451,6 +455,14 @@ namespace zalveza
                 }
                 catch (Exception ex)
                 {
+                    // A failed download still releases its response and streams, so the file is
+                    // not left locked.
+                    if (diskStream != null)
+                        diskStream.Close();
+                    if (netStream != null)
+                        netStream.Close();
+                    if (webpose != null)
+                        webpose.Close();
                     LogText errlog = new LogText(DateTime.Now.ToString("yyyy-MM-dd"));
                     errlog.ErrWriter(ex);
                     string errorMsg = ex.Message;
@@ -501,7 +513,9 @@ namespace zalveza
             {
                 try
                 {
-
+                    // The message of an earlier attempt is cleared; a failed resource delete
+                    // below keeps the package (and its message) instead of deleting it anyway.
+                    resInfo.errorMsg = "";
                     for (int i = 0; i < list_ja.Items.Count - 1; i++)
                     {
                         LessonView lessonView = list_ja.Items[i] as LessonView;
@@ -522,6 +536,11 @@ namespace zalveza
                             resInfo.errorMsg = "删除课件失败，请重试！";
                             break;
                         }
+                    }
+                    if (resInfo.errorMsg != "")
+                    {
+                        e.Result = resInfo;
+                        return;
                     }
 
                     ServerHelper helper = new ServerHelper();
@@ -651,9 +670,12 @@ namespace zalveza
                         if (fileMD5 != fileBakMD5)
                         {
                             //处理
-                            deleteResInfo = OpenList[i];
+                            // Each deferred upload keeps its own document; deleteResInfo is set
+                            // when it runs, for task_Completed.
+                            ResInfo changedRes = OpenList[i];
                             DispatcherOperation op = Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                             {
+                                deleteResInfo = changedRes;
                                 upload(deleteResInfo);
                             }));
                             op.Completed += task_Completed;
