@@ -616,8 +616,8 @@ namespace zalveza
         private void deleteDaoXueWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // DoWork sets Result to the deleted item only on code "200"; null means a network
-            // failure or a server rejection.
-            if (e.Result != null)
+            // failure or a server rejection, and a worker error (a malformed reply) fails too.
+            if (e.Error == null && e.Result != null)
             {
                 queryDaoXueList();
             }

@@ -533,8 +533,8 @@ namespace zalveza
             }
 
 
-            // The package is added locally before the server call. On failure it stays in
-            // packageList, but the method returns false.
+            // The package is added locally before the server call. On failure it is removed
+            // again and the method returns false.
             packageList.Add(resInfo);
 
             #region 调用创建备课包接口
@@ -555,6 +555,7 @@ namespace zalveza
             string result = httpPost.PostData_test(ServerConfig.SERVER_CREATE_PACK, param1);
             if (result == "01" || String.IsNullOrEmpty(result))
             {
+                packageList.Remove(resInfo);
                 Alert.Show("添加备课包失败，请重试！", this);
                 return false;
             }
@@ -578,6 +579,7 @@ namespace zalveza
                 }
                 else
                 {
+                    packageList.Remove(resInfo);
                     Alert.Show("添加备课包失败，请重试！", this);
                     return false;
                 }
@@ -605,10 +607,14 @@ namespace zalveza
         //重命名
         private void RenamePack_Click(object sender, RoutedEventArgs e)
         {
+            // A package must be selected: with nothing selected (a double-click on an empty list)
+            // there is nothing to rename.
+            if (package_name.SelectedItem == null)
+            {
+                return;
+            }
             Delegate_Function_Action action_set = new Delegate_Function_Action(FunctionStatistic.Function_Action);
             action_set.BeginInvoke("SK_0002", "备课包重命名", "1", null, null);
-            // A package must be selected. With nothing selected, resInfo is null and the Tag
-            // comparison below throws.
             ResourseInfo resInfo = package_name.SelectedItem as ResourseInfo;
             // The rename and action controls are found in the visual tree by name and matched on
             // Tag equal to resId. Only rows that are currently realized can be matched.
@@ -821,13 +827,18 @@ namespace zalveza
                 }
             }
             // The package is handed to the completion handler through Result. A throw in DoWork
-            // leaves Result unreadable there.
+            // leaves Result unreadable there, so the handler checks Error first.
             e.Result = resInfo;
         }
 
         private void loadPackgeResWorker_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
             loading.Hide();
+            if (e.Error != null)
+            {
+                Alert.Show("加载备课包资源失败，请重试！", this);
+                return;
+            }
             ResourseInfo resInfo = e.Result as ResourseInfo;
             // Types other than 0 show the exercise and guided-learning headers. Type 0 collapses
             // those headers along with their tips and lists.
