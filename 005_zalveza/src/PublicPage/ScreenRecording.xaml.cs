@@ -489,10 +489,11 @@ namespace zalveza.PublicPage
 
             //重命名
             string tmpFile = AppDomain.CurrentDomain.BaseDirectory + "\\live_screen\\" + bbtRecord.fileKey + ".mp4";
-            // The renamed file's name becomes the uploaded file name. After the move, the fileKey
-            // path no longer exists for save or close.
+            // The renamed file's name becomes the uploaded file name. After the move, fileKey names
+            // the moved file, so a retry, save or close after a failed upload finds it.
             string moveFile = AppDomain.CurrentDomain.BaseDirectory + "\\live_screen\\" + bbtPublic.LoginInfo.CourseInfo["articleName"].ToString() + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".mp4";
             File.Move(tmpFile, moveFile);
+            bbtRecord.fileKey = Path.GetFileNameWithoutExtension(moveFile);
             
             uploadWorker.RunWorkerAsync(moveFile);
             // The worker is started before the modal dialog, which RunWorkerCompleted hides.
@@ -522,6 +523,7 @@ namespace zalveza.PublicPage
                 // the catch with a failed result.
                 var data = new byte[stream.Length];
                 stream.Read(data, 0, Convert.ToInt32(stream.Length));
+                stream.Close();
                 var uploader = new HttpUploader();
                 var items = new ArrayList();
                 var fileName = Path.GetFileName(moveFile);

@@ -127,6 +127,9 @@ namespace zalveza.mycontrol
             // timestamp, with the .mp4 extension.
             string rename = System.AppDomain.CurrentDomain.BaseDirectory + @"\live_screen\" + LoginInfo.CourseInfo["articleName"].ToString() + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".mp4";
             System.IO.File.Move(newfileurl, rename);
+            // fileKey now names the moved file, so a retry after a failed upload, or the recording
+            // window's save and upload, find it.
+            _ScreenRecording.bbtRecord.fileKey = System.IO.Path.GetFileNameWithoutExtension(rename);
             uploadWorker.RunWorkerAsync(rename);
             // The progress dialog stays up until the completed handler hides it.
             uploading.ShowDialog();
@@ -297,6 +300,7 @@ namespace zalveza.mycontrol
                 // Convert.ToInt32 throw, which is caught below and gives Result false.
                 byte[] bytes = new byte[fs.Length];
                 fs.Read(bytes, 0, Convert.ToInt32(fs.Length));
+                fs.Close();
                 HttpUploader uploader = new HttpUploader();
 
                 ArrayList formData = new ArrayList();
