@@ -11,6 +11,9 @@ namespace zalveza
     /// </summary>
     public partial class MessageBoxX:Window
     {
+        /// <summary>True when Show wrapped the owner's content in the dimming grid; closing unwraps it then only.</summary>
+        private bool wrapped = false;
+
         public MessageBoxX()
         {
             InitializeComponent();
@@ -80,6 +83,7 @@ namespace zalveza
                 g2.Children.Add(u);
                 g2.Children.Add(g1);
                 Owner.Content = g2;
+                _message.wrapped = true;
             }
             _message.Owner = Owner;
             return _message.ShowDialog();
@@ -101,6 +105,7 @@ namespace zalveza
                 g2.Children.Add(u);
                 g2.Children.Add(g1);
                 Owner.Content = g2;
+                _message.wrapped = true;
             }
             _message.Owner = Owner;
             return _message.ShowDialog();
@@ -136,6 +141,7 @@ namespace zalveza
                 g2.Children.Add(u);
                 g2.Children.Add(g1);
                 Owner.Content = g2;
+                _message.wrapped = true;
                 _message.Owner = Owner;
             }
             else
@@ -153,12 +159,12 @@ namespace zalveza
                 // closes.
                 if (Owner.GetType() != typeof(TeachMain) && Owner.GetType() != typeof(zalveza.Activity.ResourceUploadSuccessful) && Owner.GetType() != typeof(MyCloudsResWindow))//20161221--Moditfy--解决批量上传资源等弹出窗口后母窗口自转
                 {
-                    if (Owner.GetType() == typeof(BeikeMain))
+                    if (Owner.GetType() == typeof(BeikeMain) && !wrapped)
                     {
                         BeikeMain bm = Owner as BeikeMain;
                         bm.gridMask.Visibility = Visibility.Hidden;
                     }
-                    else
+                    else if (wrapped)
                     {
                         // This undoes the wrapping from Show: child 0 is the original content. It
                         // is removed from the wrapper before becoming Content again, since WPF
@@ -185,12 +191,12 @@ namespace zalveza
                 // Cancel checks the same owner types as OK, plus BatchlotShareClass.
                 if (Owner.GetType() != typeof(TeachMain) && Owner.GetType() != typeof(zalveza.Activity.ResourceUploadSuccessful) && Owner.GetType() != typeof(MyCloudsResWindow) && Owner.GetType() != typeof(zalveza.mycontrol.BatchlotShareClass))//20161109--Moditfy--解决批量上传资源等弹出窗口后母窗口自转  
                 {
-                    if (Owner.GetType() == typeof(BeikeMain))
+                    if (Owner.GetType() == typeof(BeikeMain) && !wrapped)
                     {
                         BeikeMain bm = Owner as BeikeMain;
                         bm.gridMask.Visibility = Visibility.Hidden;
                     }
-                    else
+                    else if (wrapped)
                     {
                         Grid g = Owner.Content as Grid;
                         UIElement u = VisualTreeHelper.GetChild(g, 0) as UIElement;
