@@ -771,11 +771,16 @@ namespace zalveza
             g_pb.Visibility = Visibility.Hidden;
 
             // LocalPath is cleared by both failure paths of downWorker_DoWork, so the dialog only
-            // returns true after a finished download.
+            // returns true after a finished download. A failed item is taken out of resList, since
+            // the next double-click fills the same resInfo and adds it again.
             if (resInfo.LocalPath != "")
             {
                 DialogResult = true;
                 Close();
+            }
+            else
+            {
+                resList.Remove(resInfo);
             }
         }
 
@@ -1059,6 +1064,7 @@ namespace zalveza
                                 resInfo.jjyResId = lv1.jyyResId;
                                 resInfo.toopTip = lv1.content;
                                 resInfo.DataSources = lv1.dataSource;
+                                resInfo.resourceFrom = lv1.resourceFrom;
 
                                 //播放视频直接打开
                                 if (resInfo.resExt.ToLower().Equals("mp4") || resInfo.resExt.ToLower().Equals("mp3") || resInfo.resExt.ToLower().Equals("wma") || resInfo.resType == "20" || resInfo.resType == "21")
