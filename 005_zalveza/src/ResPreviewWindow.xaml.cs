@@ -351,6 +351,7 @@ namespace zalveza
         {
             // When the user is not logged in, the modal login dialog runs first, and the add is
             // tried only if login then succeeded.
+            bool added = false;
             if (!BBTPublic.IsLogin)
             {
                 Login lo = new Login();
@@ -359,7 +360,7 @@ namespace zalveza
                 if(BBTPublic.IsLogin)
                 {
                     string strMess = "";
-                    AddMyRes(resInfo, ref strMess);
+                    added = AddMyRes(resInfo, ref strMess);
                     MsgBoxEx msg = new MsgBoxEx(1, strMess);
                     msg.Show();
                 }
@@ -367,16 +368,18 @@ namespace zalveza
             else
             {
                 string strMess = "";
-                AddMyRes(resInfo, ref strMess);
+                added = AddMyRes(resInfo, ref strMess);
                 MsgBoxEx msg = new MsgBoxEx(1, strMess);
                 msg.Show();
 
             }
-            // The favorites counter on the cloud window is incremented on every path through this
-            // handler, whatever AddMyRes returned.
-            _cloudResWindow.Favorites = _cloudResWindow.Favorites + 1;
-            _cloudResWindow.boder_FavoritesCount.Visibility = Visibility.Visible;
-            _cloudResWindow.txt_FavoritesCount.Text = _cloudResWindow.Favorites.ToString();
+            // The favorites counter on the cloud window counts only resources AddMyRes added.
+            if (added)
+            {
+                _cloudResWindow.Favorites = _cloudResWindow.Favorites + 1;
+                _cloudResWindow.boder_FavoritesCount.Visibility = Visibility.Visible;
+                _cloudResWindow.txt_FavoritesCount.Text = _cloudResWindow.Favorites.ToString();
+            }
         }
 
         /// <summary>
