@@ -874,6 +874,10 @@ namespace zalveza
 
                 if ((bool)e.Result == true)
                 {
+                    // SetLoginInfo saves the entry of the account in the boxes: that of the scanned user
+                    txtAccount.Text = UserAuth.UserId;
+                    txtPassword.Password = StringHelper.symmetry_Decode(new IniFiles(AppDomain.CurrentDomain.BaseDirectory + "\\users.ini").ReadString(UserAuth.UserId, "PASSWORD", ""), "YOUR_KEY");
+                    chkRememberPass.IsChecked = !string.IsNullOrEmpty(txtPassword.Password);
                     SetLoginInfo();
 
                     //埋点统计
