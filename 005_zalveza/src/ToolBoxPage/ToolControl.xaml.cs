@@ -53,7 +53,7 @@ namespace zalveza.ToolBoxPage
                     // Every "../" is removed, so "../skin/a.png" becomes "skin/a.png" and is then
                     // joined to the application base directory.
                     _ImagePath = _ImagePath.Replace("../", "").ToString();
-                    if (_ImagePath.Contains("http://"))
+                    if (_ImagePath.Contains("http://") || _ImagePath.Contains("https://"))
                     {
                         if (!ServerHelper.IsPathExists(_ImagePath))
                         {
