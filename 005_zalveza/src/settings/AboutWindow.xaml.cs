@@ -20,7 +20,7 @@ namespace zalveza.settings
             // With no title bar, a left press anywhere on the window starts a drag.
             this.MouseLeftButtonDown += new MouseButtonEventHandler(MessageWindow_MouseLeftButtonDown);
             WindowInteropHelper wih = new WindowInteropHelper(this);
-            BorderHelper.SetWindowNoBorder(wih.Handle);
+            BorderHelper.SetWindowNoBorder(wih.EnsureHandle());
         }
 
         private void btnCancel_Click(object sender, RoutedEventArgs e)
