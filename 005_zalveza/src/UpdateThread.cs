@@ -90,33 +90,34 @@ namespace zalveza
 
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.DtdProcessing = DtdProcessing.Prohibit;
-                XmlReader reader = XmlReader.Create(UpdateINI_URL, settings);
-                while (reader.Read())
+                using (XmlReader reader = XmlReader.Create(UpdateINI_URL, settings))
                 {
-                    switch (reader.NodeType)
+                    while (reader.Read())
                     {
-                        case XmlNodeType.Attribute:
-                            for (int i = 0; i < reader.AttributeCount; i++)
-                            {
-                                reader.MoveToAttribute(i);
-                            }
-                            break;
-                        case XmlNodeType.Element:
-                            if (reader.Name == "setupfile")
-                            {
-                                version = reader.GetAttribute("version");
-                                logTxt.LogWriter("服务器端版本：" + version, false);
-                            }
+                        switch (reader.NodeType)
+                        {
+                            case XmlNodeType.Attribute:
+                                for (int i = 0; i < reader.AttributeCount; i++)
+                                {
+                                    reader.MoveToAttribute(i);
+                                }
+                                break;
+                            case XmlNodeType.Element:
+                                if (reader.Name == "setupfile")
+                                {
+                                    version = reader.GetAttribute("version");
+                                    logTxt.LogWriter("服务器端版本：" + version, false);
+                                }
 
-                            if (reader.Name == "file")
-                            {
-                                fileSize = reader.GetAttribute("size");
-                            }
+                                if (reader.Name == "file")
+                                {
+                                    fileSize = reader.GetAttribute("size");
+                                }
 
-                            break;
+                                break;
+                        }
                     }
                 }
-                reader.Close();
             }
             catch (Exception ex)
             {
