@@ -84,43 +84,48 @@ namespace zalveza
             string logPath = System.DateTime.Now.ToString("yyyy-MM-dd");
             LogText logTxt = new LogText(logPath);
             string version = "";
+            XmlReader reader = null;
             try
             {
                 logTxt.LogWriter("开始检测服务器端软件版本...", false);
 
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.DtdProcessing = DtdProcessing.Prohibit;
-                using (XmlReader reader = XmlReader.Create(UpdateINI_URL, settings))
+                reader = XmlReader.Create(UpdateINI_URL, settings);
+                while (reader.Read())
                 {
-                    while (reader.Read())
+                    switch (reader.NodeType)
                     {
-                        switch (reader.NodeType)
-                        {
-                            case XmlNodeType.Attribute:
-                                for (int i = 0; i < reader.AttributeCount; i++)
-                                {
-                                    reader.MoveToAttribute(i);
-                                }
-                                break;
-                            case XmlNodeType.Element:
-                                if (reader.Name == "setupfile")
-                                {
-                                    version = reader.GetAttribute("version");
-                                    logTxt.LogWriter("服务器端版本：" + version, false);
-                                }
+                        case XmlNodeType.Attribute:
+                            for (int i = 0; i < reader.AttributeCount; i++)
+                            {
+                                reader.MoveToAttribute(i);
+                            }
+                            break;
+                        case XmlNodeType.Element:
+                            if (reader.Name == "setupfile")
+                            {
+                                version = reader.GetAttribute("version");
+                                logTxt.LogWriter("服务器端版本：" + version, false);
+                            }
 
-                                if (reader.Name == "file")
-                                {
-                                    fileSize = reader.GetAttribute("size");
-                                }
+                            if (reader.Name == "file")
+                            {
+                                fileSize = reader.GetAttribute("size");
+                            }
 
-                                break;
-                        }
+                            break;
                     }
                 }
+                reader.Close();
             }
             catch (Exception ex)
             {
+                // A failed read still closes the reader and its HTTP stream.
+                if (reader != null)
+                {
+                    reader.Close();
+                }
                 logTxt.ErrWriter(ex);
                 return null;
             }
